@@ -1,0 +1,58 @@
+using UnityEngine;
+
+using System.Collections.Generic;
+
+public class CA_Heal : CAction
+{
+	public	Vector2	RandomMultiplierRange 	= new Vector2(0.5f, 1);
+	public string	CharacterStateToHealId	= "Injury";
+	
+	public override void Execute (List<CharacterEntity> actors)
+	{
+		// Owner must be a CharacterEntity; otherwise it logs an error and returns before
+		// base.Execute.
+		CharacterEntity characterEntity = _OwnerEntity as CharacterEntity;
+
+		if (characterEntity == null)
+		{
+			TPDebug.LogError(string.Format("This action is supposed to be used on CharacterEntities only, but owner ({0}) isn't one! Aborting...", _OwnerEntity), this);
+			return;
+		}
+
+		// Randomize heal amount
+		float	randomMultiplier	= Random.Range(RandomMultiplierRange.x, RandomMultiplierRange.y);
+		// Only skill above 50 heals, scaled by a random multiplier. Example: skill 80 and
+		// multiplier 0.5 gives 15.
+		int 	heal 				= Mathf.RoundToInt(randomMultiplier * Mathf.Max(0, GetValueAfterAction(actors) - 50));
+
+		if(_extendedDebug.Logs)
+			TPDebug.Log(string.Format("Randomed {0} (Range is {1}-{2}). Final heal after modifiers is {3}", randomMultiplier,
+		                                                     									   RandomMultiplierRange.x, RandomMultiplierRange.y,
+		                                                     									   heal), this);
+
+		// HEAL !
+		CActionEffect.AddToCharacterState(characterEntity, CharacterStateToHealId, -heal, false);
+
+		base.Execute(actors);
+	}
+
+	public override float GetValueAfterAction (List<CharacterEntity> actors)
+	{
+		float value = 0;
+		
+		for (int i = 0, m = actors.Count; i < m; ++i)
+			if (actors[i] != null)
+				value += actors[i].GetSkillFinalValue(SkillToCheck.name);
+		
+		return value;
+	}
+
+	protected override void PrepareActionResultPopup()
+	{
+		CharacterEntity character = _OwnerEntity as CharacterEntity;
+		if (character != null)
+			TPSingleton<Logic>.Get().ActionResultPopup.PrepareForCharacter(character, Name, Description);
+		else
+			base.PrepareActionResultPopup();
+	}
+}

@@ -1,0 +1,75 @@
+using System.Collections;
+
+using UnityEngine;
+
+[RequireComponent(typeof(Animator))]
+public class MonsterAttackSignAnim : TPBehavior
+{
+	#region Attributes
+
+	private bool _finished;
+	private Animator _animator;
+
+	#endregion
+
+	#region Unity
+
+	protected override void Awake()
+	{
+		base.Awake();
+		_animator = GetComponent<Animator>();
+	}
+
+	protected override void Start()
+	{
+		base.Start();
+	}
+
+	protected override void Update()
+	{
+		base.Update();
+	}
+
+	protected override void OnEnable()
+	{
+		base.OnEnable();
+	}
+
+	protected override void OnDisable()
+	{
+		base.OnDisable();
+	}
+
+	#endregion
+
+	/// <summary>
+	/// Coroutine that fires the "Play" trigger and resumes only once Finish is called.
+	/// </summary>
+	public IEnumerator Play()
+	{
+		_finished = false;
+		_animator.SetTrigger("Play");
+
+		// Wait
+		while (!_finished)
+			yield return null;
+	}
+
+	public void PlayFightSignSfx()
+	{
+		TPSingleton<SoundManager>.Get().PlayFightSignSound();
+	}
+
+	public void PlaySwipeSfx()
+	{
+		TPSingleton<SoundManager>.Get().PlaySkillcheckSwipeSound();
+	}
+
+	/// <summary>
+	/// Finish ends the wait in the running Play coroutine.
+	/// </summary>
+	public void Finish()
+	{
+		_finished = true;
+	}
+}
