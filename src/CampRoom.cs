@@ -559,7 +559,7 @@ public class CampRoom : Room
         }
 
         Logic.Get().EnableHUD(true);
-        ParallaxScrollingCam.Get().EnableManualScrolling();
+        ParallaxScrollingCam.Get().EnableManualScrolling(true);
     }
     #endregion
 

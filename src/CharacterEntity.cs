@@ -3139,7 +3139,7 @@ public class CharacterEntity : LivingEntity
 
 	private void	InitOpinionsDict()
 	{
-		foreach (DataCharacterOpinionThresholds opinionData in _dataCharacterOpinions.Opinions) {
+		foreach (DataCharacterOpinion opinionData in _dataCharacterOpinions.Opinions) {
 			
 			string key = opinionData._TargetCharacter;
 			if (_opinions.ContainsKey(key)) {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Static, read-only lookup of story encounters keyed by identifier. All data is built once, when
 /// the type is first accessed, and GetEvent is the only way to read it.
 /// </summary>
-public static class DataEvents
+public static partial class DataLookup
 {
   /// <summary>
   /// Every encounter is registered once, under a key that must equal the identifier passed as the

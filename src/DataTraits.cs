@@ -5,7 +5,7 @@ using System.Xml.Schema;
 /// <summary>
 /// Static class that handles Data regarding all data traits.
 /// </summary>
-public static class DataTraits
+public static partial class DataLookup
 {
 	/// <summary>
 	/// Maps each trait id to one shared DataTrait instance built once at class load, so every

@@ -5,7 +5,7 @@ using System.Xml.Schema;
 /// <summary>
 /// Static class that handles Data regarding all the game tutos. 
 /// </summary>
-public static class DataTutos
+public static partial class DataLookup
 {
 	/// <summary>
 	/// Lists every tuto id that may be shown. The getters below refuse any id not in this list, so

@@ -260,7 +260,7 @@ public class DayManager : TPSingleton<DayManager>
 			_AdvancingTime = true;
 
 			TPSingleton<Logic>.Get().EnableHUD(false);
-			yield return StartCoroutine(TPSingleton<Logic>.Get().CampRoom.ExecuteCampActions());
+			yield return StartCoroutine(TPSingleton<Logic>.Get().CampRoom.ExecuteCampActions(1f));
 		}
 
 		_TimeOfDay = _nextTimeOfDay;
@@ -280,7 +280,7 @@ public class DayManager : TPSingleton<DayManager>
 			_AdvancingTime = false;
 
 			TPSingleton<ParallaxScrollingCam>.Get().OnStopScrolling();
-			TPSingleton<ParallaxScrollingCam>.Get().EnableManualScrolling();
+			TPSingleton<ParallaxScrollingCam>.Get().EnableManualScrolling(true);
 
 			if(TPSingleton<QuestManager>.Get()._CurrentQuestId == "TUTO_NEXT" || TPSingleton<QuestManager>.Get()._CurrentQuestId == "TUTO_FOOD") {
 				TPSingleton<QuestManager>.Get().ValidateCurrentQuestFlag();
@@ -304,12 +304,12 @@ public class DayManager : TPSingleton<DayManager>
 		// Saves after the day number has gone up in PrepareCampForDay, so a loaded game starts on
 		// the new day.
 		TPSingleton<SaveManager>.Get().Save(true);
-		TPSingleton<Logic>.Get().CampRoom.DisplayAllEntitiesLabel();
+		TPSingleton<Logic>.Get().CampRoom.DisplayAllEntitiesLabel(true);
 
 		if(OnDayStarted != null)
 			OnDayStarted();
 
-		TPSingleton<ParallaxScrollingCam>.Get().EnableManualScrolling();
+		TPSingleton<ParallaxScrollingCam>.Get().EnableManualScrolling(true);
 	}
 
 	/**
@@ -370,8 +370,8 @@ public class DayManager : TPSingleton<DayManager>
 	{
 		TPSingleton<SoundManager>.Get().SetMusic(1);
 
-		// reposition is false at night, while the day call passes true.
-		CharacterEntity.BackupAllSlotsAndGoToFireCamp(reposition:false);
+		// restore is false at night, while the day call passes true.
+		CharacterEntity.BackupAllSlotsAndGoToFireCamp(restore:false);
 
 		FireCampEntity fireCampEntity = TPSingleton<Logic>.Get().CampRoom.GetCampEntity("FireCampEntity") as FireCampEntity;
 
@@ -518,7 +518,7 @@ public class DayManager : TPSingleton<DayManager>
 		if(TPSingleton<GameFlags>.Get().GetFlag("FireCamp").value) {
 			FireCampEntity firecampEntity = FindObjectOfType<FireCampEntity>();
 			if(firecampEntity != null) {
-				firecampEntity.DecreaseFireIntensity();
+				firecampEntity.DecreaseFireIntensity(1);
 			}
 		}
 		else {

@@ -1,0 +1,7 @@
+public enum E_CActionConditionType
+{
+	None,
+	Flag,
+	CharacterStateValue,
+	ItemInInventory
+}

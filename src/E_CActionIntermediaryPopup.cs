@@ -1,0 +1,8 @@
+public enum E_CActionIntermediaryPopup
+{
+	None,
+	ActorsChoice,
+	Crafting,
+	ItemSelection,
+	CookWarning
+}

@@ -1,0 +1,5 @@
+public enum E_GOOGLE_PLAY_BTN
+{
+	Login,
+	DisplayAchivement
+}

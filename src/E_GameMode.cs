@@ -1,0 +1,6 @@
+// Saved as its int value.
+public enum E_GameMode
+{
+	Normal,
+	Easy
+}

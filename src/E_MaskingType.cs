@@ -1,0 +1,6 @@
+public enum E_MaskingType
+{
+	None,
+	FullMask,
+	MaskBlocker
+}

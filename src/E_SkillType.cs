@@ -1,0 +1,6 @@
+// Learnable skills start with a random offset.
+public enum E_SkillType
+{
+	Innate,
+	Learnable
+}

@@ -1,0 +1,15 @@
+// Replacement for NGUI: TweenScale, tweens the object's local scale from -> to.
+using UnityEngine;
+
+public class TweenScale : UITweener
+{
+	public Vector3 from = Vector3.one;
+	public Vector3 to = Vector3.one;
+
+	public Vector3 value { get { return cachedTransform.localScale; } set { cachedTransform.localScale = value; } }
+
+	protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+
+	public override void SetStartToCurrentValue() { from = value; }
+	public override void SetEndToCurrentValue() { to = value; }
+}

@@ -1,0 +1,116 @@
+// Replacement for NGUI: UICamera, the event sender. The host (start, tests) calls Hover/Click/Drag; the
+// messages go by SendMessage to the target object's own components, as NGUI's camera did after a raycast.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public class MouseOrTouch
+	{
+		public GameObject current;	// object under the pointer
+		public GameObject last;		// object the pointer was last over (the drop target at the end of a drag)
+		public GameObject pressed;
+		public GameObject dragged;
+	}
+
+	public LayerMask eventReceiverMask = new LayerMask { value = -1 };
+
+	public static MouseOrTouch currentTouch = null;
+	public static int currentTouchID = -100;
+	public static GameObject hoveredObject = null;
+
+	static readonly List<UICamera> _list = new List<UICamera>();
+
+	void OnEnable() { _list.Add(this); }
+	void OnDisable() { _list.Remove(this); }
+
+	// An object gets events when it is active, its layer is in the mask of an enabled UICamera (any
+	// layer when there is none) and no disabled UIButton on it switches its events off.
+	public static bool IsReceiver(GameObject go)
+	{
+		if (go == null || !go.activeInHierarchy) return false;
+		UIButton btn = go.GetComponent<UIButton>();
+		if (btn != null && !btn._receivesEvents) return false;
+		if (_list.Count == 0) return true;
+		foreach (UICamera cam in _list)
+			if ((cam.eventReceiverMask.value & (1 << go.layer)) != 0) return true;
+		return false;
+	}
+
+	static void Send(GameObject go, string message, object arg)
+	{
+		if (IsReceiver(go)) go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+	}
+
+	static void Send(GameObject go, string message)
+	{
+		if (IsReceiver(go)) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// Pointer leaves the hovered object (OnTooltip(false), OnHover(false)) and enters go (OnHover(true),
+	// OnTooltip(true)). go may be null: hover out only.
+	public static void Hover(GameObject go)
+	{
+		MouseOrTouch prevTouch = currentTouch;
+		int prevID = currentTouchID;
+		currentTouch = new MouseOrTouch { current = go, last = go };
+		currentTouchID = -1;
+		GameObject old = hoveredObject;
+		if (old != null && old != go)
+		{
+			Send(old, "OnTooltip", false);
+			Send(old, "OnHover", false);
+		}
+		hoveredObject = go;
+		if (go != null && old != go)
+		{
+			Send(go, "OnHover", true);
+			Send(go, "OnTooltip", true);
+		}
+		currentTouch = prevTouch;
+		currentTouchID = prevID;
+	}
+
+	// A press and release on go: OnPress(true), OnPress(false), OnClick. touchID -1 is the left mouse
+	// button, -2 the right one.
+	public static void Click(GameObject go, int touchID = -1)
+	{
+		MouseOrTouch prevTouch = currentTouch;
+		int prevID = currentTouchID;
+		GameObject prevHover = hoveredObject;
+		currentTouch = new MouseOrTouch { current = go, last = go, pressed = go };
+		currentTouchID = touchID;
+		hoveredObject = go;
+		Send(go, "OnPress", true);
+		Send(go, "OnPress", false);
+		Send(go, "OnClick");
+		currentTouch = prevTouch;
+		currentTouchID = prevID;
+		hoveredObject = prevHover;
+	}
+
+	// Press on from, drag it over to and release there.
+	public static void Drag(GameObject from, GameObject to)
+	{
+		MouseOrTouch prevTouch = currentTouch;
+		int prevID = currentTouchID;
+		GameObject prevHover = hoveredObject;
+		MouseOrTouch t = currentTouch = new MouseOrTouch { current = from, last = from, pressed = from };
+		currentTouchID = -1;
+		hoveredObject = from;
+		Send(from, "OnPress", true);
+		t.dragged = from;
+		Send(from, "OnDragStart");
+		Send(from, "OnDrag", Vector2.zero);
+		t.current = t.last = hoveredObject = to;
+		Send(to, "OnDragOver", from);
+		Send(to, "OnDrop", from);
+		Send(to, "OnDragOut", from);
+		Send(from, "OnDragEnd");
+		t.dragged = null;
+		Send(from, "OnPress", false);
+		currentTouch = prevTouch;
+		currentTouchID = prevID;
+		hoveredObject = prevHover;
+	}
+}

@@ -1,0 +1,63 @@
+// Stand-in for the Unity engine (UnityEngine.Camera): keeps its settings, renders nothing, converts world/viewport/screen points.
+using System;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public sealed class Camera : Behaviour
+	{
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float depth;
+		public int cullingMask = -1;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
+		public RenderTexture targetTexture;
+		float _aspect = -1f;
+
+		public bool isOrthoGraphic { get => orthographic; set => orthographic = value; }
+		public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
+		public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
+		// Follows the pixel size until set, as Unity (ResetAspect goes back to that).
+		public float aspect { get => _aspect > 0f ? _aspect : (float)pixelWidth / pixelHeight; set => _aspect = value; }
+		public void ResetAspect() => _aspect = -1f;
+
+		public static Camera[] allCameras => FindObjectsOfType<Camera>();
+		public static int allCamerasCount => allCameras.Length;
+		public static Camera main
+		{
+			get
+			{
+				Camera[] all = allCameras;
+				foreach (Camera c in all) if (c.CompareTag("MainCamera")) return c;
+				return all.Length > 0 ? all[0] : null;
+			}
+		}
+
+		public void Render() { }
+		public void RenderWithShader(Shader shader, string replacementTag) { }
+
+		// Half-height of the view at distance z (in camera space).
+		float HalfHeight(float z) => orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+
+		public Vector3 WorldToViewportPoint(Vector3 p)
+		{
+			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			float h = HalfHeight(l.z);
+			return new Vector3(l.x / (h * aspect) * 0.5f + 0.5f, l.y / h * 0.5f + 0.5f, l.z);
+		}
+		public Vector3 ViewportToWorldPoint(Vector3 v)
+		{
+			float h = HalfHeight(v.z);
+			Vector3 l = new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
+			return transform.position + transform.rotation * l;
+		}
+		public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+		public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
+		public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
+		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
+	}
+}

@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine (UnityEngine.PlayerPrefs): kept as JSON in persistentDataPath/PlayerPrefs.json.
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		class Store
+		{
+			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
+			public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
+			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
+		}
+		static Store _store;
+		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+		static Store S => _store ??= File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
+
+		public static int GetInt(string key, int defaultValue = 0) => S.Ints.TryGetValue(key, out int v) ? v : defaultValue;
+		public static float GetFloat(string key, float defaultValue = 0f) => S.Floats.TryGetValue(key, out float v) ? v : defaultValue;
+		public static string GetString(string key, string defaultValue = "") => S.Strings.TryGetValue(key, out string v) ? v : defaultValue;
+		public static void SetInt(string key, int value) { DeleteKey(key); S.Ints[key] = value; }
+		public static void SetFloat(string key, float value) { DeleteKey(key); S.Floats[key] = value; }
+		public static void SetString(string key, string value) { DeleteKey(key); S.Strings[key] = value; }
+		public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key);
+		public static void DeleteKey(string key) { S.Ints.Remove(key); S.Floats.Remove(key); S.Strings.Remove(key); }
+		public static void DeleteAll() => _store = new Store();
+		public static void Save() { if (_store != null) File.WriteAllText(FilePath, JsonSerializer.Serialize(_store)); }
+		internal static void Unload() => _store = null;
+	}
+}

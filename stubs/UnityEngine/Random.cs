@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine (UnityEngine.Random): seedable, deterministic random numbers (fixed seed 0 at start).
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static int _seed;
+		static System.Random _rng = new System.Random(0);
+
+		// Unity 4: setting the seed restarts the sequence.
+		public static int seed { get => _seed; set { _seed = value; _rng = new System.Random(value); } }
+
+		// [0, 1] inclusive, as Unity.
+		public static float value => (float)(_rng.Next() / (double)(int.MaxValue - 1));
+
+		// Max exclusive; with max < min the result lies in (max, min], as Unity.
+		public static int Range(int min, int max)
+			=> min == max ? min : min < max ? min + _rng.Next(max - min) : min - _rng.Next(min - max);
+
+		// Both ends inclusive.
+		public static float Range(float min, float max) => min + (max - min) * value;
+
+		public static Vector2 insideUnitCircle
+		{
+			get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
+		}
+		public static Vector3 insideUnitSphere
+		{
+			get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
+		}
+	}
+}
