@@ -1,3 +1,4 @@
+#pragma warning disable CS8981 // the lowercase name is the one DataLookup.cs uses
 namespace CalvoRo.Utils.Unity
 {
 	/// <summary>

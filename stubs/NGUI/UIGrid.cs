@@ -48,7 +48,7 @@ public class UIGrid : MonoBehaviour
 			int x = arrangement == Arrangement.Horizontal ? a : b;
 			int y = arrangement == Arrangement.Horizontal ? b : a;
 			Vector3 p = list[i].localPosition;
-			list[i].localPosition = new Vector3(cellWidth * x, -cellHeight * y, p.z);
+			list[i].localPosition = new Vector3(cellWidth * x, cellHeight * -y, p.z);
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -33,10 +32,9 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public TextAsset() { }
-		public TextAsset(string text) { this.text = text; bytes = Encoding.UTF8.GetBytes(text); }
+		public TextAsset(string text) { this.text = text; }
 		public string text { get; private set; } = "";
-		public byte[] bytes { get; private set; } = new byte[0];
-		internal static TextAsset FromFile(string file) => new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file), bytes = File.ReadAllBytes(file) };
+		internal static TextAsset FromFile(string file) => new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) };
 	}
 
 	public static class Resources

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Component, Behaviour, MonoBehaviour): shortcuts, enabled, coroutines, Invoke.
+// Stand-in for the Unity engine (UnityEngine.Component, Behaviour, MonoBehaviour): shortcuts, enabled, coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;

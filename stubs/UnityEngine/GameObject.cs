@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -50,7 +49,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-		public Component AddComponent(string className) => AddComponent(Messages.FindType(className));
 
 		public Component GetComponent(Type type) => _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed);
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

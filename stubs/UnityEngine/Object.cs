@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -18,7 +18,6 @@ namespace UnityEngine
 		public virtual string name { get => _name; set => _name = value; }
 		[NonSerialized] public HideFlags hideFlags;
 
-		public int GetInstanceID() => _id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && _destroyed;
 		public override int GetHashCode() => _id;
@@ -35,7 +34,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null);
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t)
@@ -45,7 +43,6 @@ namespace UnityEngine
 			else if (!obj._destroyPending) { obj._destroyPending = true; Engine._toDestroy.Add(obj); }
 		}
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;

@@ -21,7 +21,6 @@ namespace UnityEngine
 	{
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
-		static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
 
 		// args: 0 = prefer no parameter, 1 = prefer one parameter; either is accepted.
 		internal static MethodInfo Find(Type type, string name, int args)
@@ -69,14 +68,6 @@ namespace UnityEngine
 		{
 			for (; t != null; t = t.BaseType) if (t.Name == name || t.FullName == name) return true;
 			return false;
-		}
-
-		internal static Type FindType(string name)
-		{
-			if (_types.TryGetValue(name, out Type t)) return t;
-			t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-				.FirstOrDefault(x => (x.Name == name || x.FullName == name) && typeof(Component).IsAssignableFrom(x));
-			return _types[name] = t;
 		}
 	}
 
