@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Shows the result of an action, an event or the night: a title, a description, a picture (a
-/// character's portrait, an entity's sprite or an interface sprite) and the effects log's lines.
+/// character's portrait, an entity's sprite or an interface sprite); the effects log's text follows
+/// the description.
 /// </summary>
 public class ActionResultPopup : ScalingPopup
 {
@@ -11,8 +12,6 @@ public class ActionResultPopup : ScalingPopup
     protected UILabel _titleLbl;
     [SerializeField]
     protected UILabel _descLbl;
-    [SerializeField]
-    protected UILabel _logLbl;
     [SerializeField]
     protected UIScrollView _scrollView;
     // Atlas picture: portraits and interface sprites.
@@ -23,6 +22,7 @@ public class ActionResultPopup : ScalingPopup
     protected UI2DSprite _entity2DSprt;
     #endregion
 
+    protected string _desc;
     protected bool _isEventResult;
 
     #region Prepare
@@ -80,7 +80,7 @@ public class ActionResultPopup : ScalingPopup
     protected void Prepare(string title, string desc)
     {
         _titleLbl.text = title;
-        _descLbl.text = desc;
+        _desc = desc;
         _isEventResult = false;
     }
     #endregion
@@ -90,8 +90,9 @@ public class ActionResultPopup : ScalingPopup
     {
         base.OnPopupDisplay();
 
-        // The lines logged since the last flush.
-        _logLbl.text = string.Join("\n", TPSingleton<EffectsLog>.Get()._Entries);
+        // The lines logged since the last flush, after the description (as the sequenced popup).
+        EffectsLog log = TPSingleton<EffectsLog>.Get();
+        _descLbl.text = log._IsEmpty ? _desc : string.IsNullOrEmpty(_desc) ? log._Text : _desc + "\n\n" + log._Text;
         _scrollView.ResetPosition();
 
         ParallaxScrollingCam.Get(false).EnableManualScrolling(false, false);

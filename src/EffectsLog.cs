@@ -109,12 +109,6 @@ public class EffectsLog : TPSingleton<EffectsLog>
 		}
 	}
 
-	public IReadOnlyList<DynamicLogEntry> _DynamicLogEntries {
-		get {
-			return _dynamicLog;
-		}
-	}
-
 	/// <summary>
 	/// Plays the current entries, then empties the log (entries added meanwhile are played too).
 	/// One after the other, each taking duration; or all at once over duration, stacked above
@@ -187,6 +181,8 @@ public class EffectsLog : TPSingleton<EffectsLog>
 		actorGO.transform.parent = _outsideCampCharacterSpotTR;
 		actorGO.transform.localPosition = Vector3.zero;
 		actorGO.transform.localScale = Vector3.one;
+		// Only shown: clicks go through it.
+		actorGO.GetComponent<Collider2D>().enabled = false;
 		_CharacterTargetSprt = actorGO.GetComponent<Uni2DSprite>();
 		yield return StartCoroutine(CharacterEntity.ActivateAndFadeInUni2DSprite(_CharacterTargetSprt));
 

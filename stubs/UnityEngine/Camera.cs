@@ -19,10 +19,20 @@ namespace UnityEngine
 		float _aspect = -1f;
 
 		public bool isOrthoGraphic { get => orthographic; set => orthographic = value; }
-		public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
-		public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
+		// Normalized viewport rect on the screen (or target texture).
+		public Rect rect = new Rect(0f, 0f, 1f, 1f);
+		public Rect pixelRect
+		{
+			get
+			{
+				float w = targetTexture != null ? targetTexture.width : Screen.width, h = targetTexture != null ? targetTexture.height : Screen.height;
+				return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
+			}
+		}
+		public int pixelWidth => (int)pixelRect.width;
+		public int pixelHeight => (int)pixelRect.height;
 		// Follows the pixel size until set, as Unity (ResetAspect goes back to that).
-		public float aspect { get => _aspect > 0f ? _aspect : (float)pixelWidth / pixelHeight; set => _aspect = value; }
+		public float aspect { get { Rect r = pixelRect; return _aspect > 0f ? _aspect : r.width / r.height; } set => _aspect = value; }
 		public void ResetAspect() => _aspect = -1f;
 
 		public static Camera[] allCameras => FindObjectsOfType<Camera>();
@@ -55,8 +65,8 @@ namespace UnityEngine
 			Vector3 l = new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
 			return transform.position + transform.rotation * l;
 		}
-		public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
+		public Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
+		public Vector3 ScreenToViewportPoint(Vector3 s) { Rect r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
 		public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
 		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
 	}
