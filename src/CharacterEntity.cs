@@ -1063,7 +1063,7 @@ public class CharacterEntity : LivingEntity
 	public Uni2DSprite	GetCharacterSpriteForPose(int index)
 	{
 		// The index is clamped before indexing PosesGOs.
-		index = Mathf.Clamp(index, 0, PosesGOs.Length);
+		index = Mathf.Clamp(index, 0, PosesGOs.Length - 1);
 		
 		return PosesGOs[index].GetComponent<Uni2DSprite>();
 	}
@@ -1483,7 +1483,7 @@ public class CharacterEntity : LivingEntity
 	{
 		AddToSkillValue(skillId, 1f);
 		// Spending a point adds 1 to the skill and decrements the pool via the decrement operator.
-		_SkillPointsToDistribute++;
+		_SkillPointsToDistribute--;
 	}
 
 	public string	GetSkillTooltipText(string id)

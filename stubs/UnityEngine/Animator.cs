@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class RuntimeAnimatorController : Object
 	{
-		internal class State { public string name, endEvent, next; public float length; public readonly List<(float time, string method)> events = new List<(float, string)>(); }
+		internal class State { public string name, endEvent, next; public float length; public Action<GameObject> apply; public readonly List<(float time, string method)> events = new List<(float, string)>(); }
 		internal class Transition { public string from, parameter, to; public bool value; }
 		internal readonly Dictionary<string, State> _states = new Dictionary<string, State>();
 		internal readonly List<Transition> _transitions = new List<Transition>();
@@ -23,6 +23,12 @@ namespace UnityEngine
 		public RuntimeAnimatorController AddTransition(string fromState, string parameter, string toState, bool boolValue = true)
 		{
 			_transitions.Add(new Transition { from = fromState, parameter = parameter, to = toState, value = boolValue });
+			return this;
+		}
+		// What the state's clip sets on the object when the state starts (e.g. a panel's alpha).
+		public RuntimeAnimatorController AddCurve(string state, Action<GameObject> apply)
+		{
+			_states[state].apply = apply;
 			return this;
 		}
 		// An animation event sent at the given time of a state's clip.
@@ -62,6 +68,7 @@ namespace UnityEngine
 			_state = name != null && _controller != null && _controller._states.TryGetValue(name, out var s) ? s : null;
 			_stateTime = 0f;
 			_ended = false;
+			_state?.apply?.Invoke(gameObject);
 		}
 
 		void OnEnable() => Enter(_controller?.defaultState);

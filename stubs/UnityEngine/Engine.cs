@@ -269,6 +269,7 @@ namespace UnityEngine
 			PlayerPrefs.Unload();
 			_prefabAssets.Clear();
 			Resources._loaded.Clear();
+			Random.seed = 0; Screen.SetResolution(1280, 720, false); AudioListener.volume = 1f; Social.Active = null;
 		}
 
 		public static void PressKey(KeyCode key) => Input._pressed.Add(key);
