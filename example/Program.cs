@@ -1,8 +1,124 @@
-// The start: plays the Unity player's part for the game's scenes.
+// The start: plays the Unity player's part for the game's scenes. It loads the first scene, runs
+// frames with simulated time and turns typed commands (one per line) into key presses and NGUI
+// events: key <KeyCode>, click <path>, hover <path>, drag <from> <to>, wait <seconds>, screen, quit.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
 public static class Program
 {
+	const float __SETTLE_TIME = 0.5f;
+
 	public static int Main(string[] args)
 	{
+		GameScenes.Register();
+		string scene = args.FirstOrDefault(a => !a.StartsWith("--")) ?? GameScenes.FirstScene;
+		if (args.Contains("--expo"))
+		{
+			new GameObject("DemoManager").AddComponent<DemoManager>();
+		}
+		Engine.LoadScene(scene);
+		Engine.Run(5f);
+
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+			{
+				continue;
+			}
+			try
+			{
+				if (!Execute(words))
+				{
+					break;
+				}
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("! " + e.Message);
+			}
+		}
+		Engine.Quit();
 		return 0;
+	}
+
+	static bool Execute(string[] words)
+	{
+		switch (words[0])
+		{
+		case "key":
+			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+			break;
+		case "click":
+			UICamera.Click(Find(words[1]));
+			break;
+		case "hover":
+			UICamera.Hover(Find(words[1]));
+			break;
+		case "drag":
+			UICamera.Drag(Find(words[1]), Find(words[2]));
+			break;
+		case "wait":
+			Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+			return true;
+		case "screen":
+			PrintScreen();
+			return true;
+		case "quit":
+			return false;
+		default:
+			Console.WriteLine("! unknown command: " + words[0]);
+			return true;
+		}
+		Engine.Run(__SETTLE_TIME);
+		return true;
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	/// <summary>An object by its hierarchy path, or by the end of it when that is unique; "path#n" takes the n-th of several (from 1).</summary>
+	static GameObject Find(string path)
+	{
+		int hash = path.LastIndexOf('#');
+		int nth = hash > 0 ? int.Parse(path.Substring(hash + 1)) : 0;
+		path = hash > 0 ? path.Substring(0, hash) : path;
+		List<GameObject> all = Engine.AllObjects().Where(go => go.activeInHierarchy).ToList();
+		List<GameObject> found = all.Where(go => PathOf(go.transform) == path).ToList();
+		if (found.Count == 0)
+		{
+			found = all.Where(go => ("/" + PathOf(go.transform)).EndsWith("/" + path)).ToList();
+		}
+		if (found.Count == 0 || (nth == 0 && found.Count > 1) || nth > found.Count)
+		{
+			throw new ArgumentException(found.Count == 0 ? "no object " + path : found.Count + " objects match " + path + ": add #n");
+		}
+		return found[Math.Max(nth, 1) - 1];
+	}
+
+	static void PrintScreen()
+	{
+		Console.WriteLine("[scene] " + Engine.CurrentScene);
+		foreach (GameObject go in Engine.AllObjects().Where(go => go.activeInHierarchy).OrderBy(go => PathOf(go.transform), StringComparer.Ordinal))
+		{
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				System.Reflection.PropertyInfo visible = c.GetType().GetProperty("Visible");
+				if (c.GetType().Name.EndsWith("Popup") && visible != null && visible.PropertyType == typeof(bool) && (bool)visible.GetValue(c))
+				{
+					Console.WriteLine("[popup] " + PathOf(go.transform));
+				}
+			}
+		}
+		foreach (UILabel label in Engine.AllObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<UILabel>())
+			.Where(l => l.enabled && l.finalAlpha > 0f && !string.IsNullOrEmpty(l.text)).OrderBy(l => PathOf(l.transform), StringComparer.Ordinal))
+		{
+			Console.WriteLine(PathOf(label.transform) + ": " + label.text.Replace("\n", " "));
+		}
 	}
 }
