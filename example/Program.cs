@@ -4,34 +4,23 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using UnityEngine;
 
 public static class Program
 {
 	const float __SETTLE_TIME = 0.5f;
+	const float __BOOT_TIME = 5f;
 
 	public static int Main(string[] args)
 	{
-		GameScenes.Register();
-		string scene = args.FirstOrDefault(a => !a.StartsWith("--")) ?? GameScenes.FirstScene;
-		if (args.Contains("--expo"))
-		{
-			new GameObject("DemoManager").AddComponent<DemoManager>();
-		}
-		Engine.LoadScene(scene);
-		Engine.Run(5f);
-
+		Boot(args.FirstOrDefault(a => !a.StartsWith("--")), args.Contains("--expo"));
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 		{
-			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0 || words[0].StartsWith("#"))
-			{
-				continue;
-			}
 			try
 			{
-				if (!Execute(words))
+				if (!Execute(line))
 				{
 					break;
 				}
@@ -45,8 +34,26 @@ public static class Program
 		return 0;
 	}
 
-	static bool Execute(string[] words)
+	/// <summary>Loads the first scene (or the one named), with the expo build's DemoManager when asked, and runs the boot frames.</summary>
+	public static void Boot(string scene = null, bool expo = false)
 	{
+		GameScenes.Register();
+		if (expo)
+		{
+			new GameObject("DemoManager").AddComponent<DemoManager>();
+		}
+		Engine.LoadScene(scene ?? GameScenes.FirstScene);
+		Engine.Run(__BOOT_TIME);
+	}
+
+	/// <summary>Runs one typed command; false on quit.</summary>
+	public static bool Execute(string line)
+	{
+		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#"))
+		{
+			return true;
+		}
 		switch (words[0])
 		{
 		case "key":
@@ -65,7 +72,7 @@ public static class Program
 			Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
 			return true;
 		case "screen":
-			PrintScreen();
+			Console.Write(Screen());
 			return true;
 		case "quit":
 			return false;
@@ -83,7 +90,7 @@ public static class Program
 	}
 
 	/// <summary>An object by its hierarchy path, or by the end of it when that is unique; "path#n" takes the n-th of several (from 1).</summary>
-	static GameObject Find(string path)
+	public static GameObject Find(string path)
 	{
 		int hash = path.LastIndexOf('#');
 		int nth = hash > 0 ? int.Parse(path.Substring(hash + 1)) : 0;
@@ -101,24 +108,23 @@ public static class Program
 		return found[Math.Max(nth, 1) - 1];
 	}
 
-	static void PrintScreen()
+	/// <summary>The scene name, the popups shown and the text of every visible label, in path order.</summary>
+	public static string Screen()
 	{
-		Console.WriteLine("[scene] " + Engine.CurrentScene);
-		foreach (GameObject go in Engine.AllObjects().Where(go => go.activeInHierarchy).OrderBy(go => PathOf(go.transform), StringComparer.Ordinal))
+		StringBuilder screen = new StringBuilder("[scene] " + Engine.CurrentScene + "\n");
+		List<GameObject> shown = Engine.AllObjects().Where(go => go.activeInHierarchy).OrderBy(go => PathOf(go.transform), StringComparer.Ordinal).ToList();
+		foreach (Component c in shown.SelectMany(go => go.GetComponents<Component>()))
 		{
-			foreach (Component c in go.GetComponents<Component>())
+			System.Reflection.PropertyInfo visible = c.GetType().GetProperty("Visible");
+			if (c.GetType().Name.EndsWith("Popup") && visible != null && visible.PropertyType == typeof(bool) && (bool)visible.GetValue(c))
 			{
-				System.Reflection.PropertyInfo visible = c.GetType().GetProperty("Visible");
-				if (c.GetType().Name.EndsWith("Popup") && visible != null && visible.PropertyType == typeof(bool) && (bool)visible.GetValue(c))
-				{
-					Console.WriteLine("[popup] " + PathOf(go.transform));
-				}
+				screen.Append("[popup] " + PathOf(c.transform) + "\n");
 			}
 		}
-		foreach (UILabel label in Engine.AllObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<UILabel>())
-			.Where(l => l.enabled && l.finalAlpha > 0f && !string.IsNullOrEmpty(l.text)).OrderBy(l => PathOf(l.transform), StringComparer.Ordinal))
+		foreach (UILabel label in shown.SelectMany(go => go.GetComponents<UILabel>()).Where(l => l.enabled && l.finalAlpha > 0f && !string.IsNullOrEmpty(l.text)))
 		{
-			Console.WriteLine(PathOf(label.transform) + ": " + label.text.Replace("\n", " "));
+			screen.Append(PathOf(label.transform) + ": " + label.text.Replace("\n", " ") + "\n");
 		}
+		return screen.ToString();
 	}
 }
