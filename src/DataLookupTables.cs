@@ -65,6 +65,13 @@ public static partial class DataLookup
 			new DataUIE_ExecuteListsOnFlagsValues.FlaggedDataUIEList(Constants.__GAMEFLAG__GATHER_ROPE, true, "CAMP_Gather_Rope"),
 			new DataUIE_ExecuteListsOnFlagsValues.FlaggedDataUIEList(Constants.__GAMEFLAG__GATHER_MEDICINALPLANTS, true, "CAMP_Gather_MedicinalPlants"),
 			new DataUIE_ExecuteListsOnFlagsValues.FlaggedDataUIEList(Constants.__GAMEFLAG__GATHER_ALL, true, "CAMP_Gather_All") }));
+		// Choosing the gathering focus: its flag on, every other one off (GatheringToolsCampEntity.ClearFocus's flags)
+		foreach (string focus in __GATHER_FOCUSES)
+		{
+			List<DataUsableItemEffect> flags = new List<DataUsableItemEffect>() { new DataUIE_SetFlag("CAMP_Gather_Nothing", false) };
+			foreach (string other in __GATHER_FOCUSES) flags.Add(new DataUIE_SetFlag("CAMP_Gather_" + other, other == focus));
+			AddList("CAMP_GatherFocus_" + focus, flags.ToArray());
+		}
 		AddList("CAMP_Gather_Wood", new DataUIE_GiveItem("Wood", new Vector2(2f, 4f), "Scavenging", null));
 		AddList("CAMP_Gather_Stone", new DataUIE_GiveItem("Stone", new Vector2(2f, 4f), "Scavenging", null));
 		AddList("CAMP_Gather_Rope", new DataUIE_GiveItem("Rope", new Vector2(2f, 4f), "Scavenging", null));
@@ -135,6 +142,8 @@ public static partial class DataLookup
 	{
 		_items.Add(id, new DataItem(id, type));
 	}
+
+	public static readonly string[] __GATHER_FOCUSES = { "Wood", "Stone", "Rope", "MedicinalPlants", "All" };
 
 	private static void AddList(string id, params DataUsableItemEffect[] effects)
 	{

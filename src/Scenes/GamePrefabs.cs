@@ -79,6 +79,9 @@ public static class GamePrefabs
 		if (dialogues != null)
 			foreach (Match m in Regex.Matches(dialogues.text, "\"portrait\"\\s*:\\s*\"([^\"]+)\""))
 				if (!FaceIds.Contains(m.Groups[1].Value)) FaceIds.Add(m.Groups[1].Value);
+		// EventPopup shows the actor's "<name>_Neutral" face.
+		foreach (string name in CharacterNames)
+			if (!FaceIds.Contains(name + "_Neutral")) FaceIds.Add(name + "_Neutral");
 		foreach (string id in FaceIds)
 		{
 			string f = id;
@@ -93,11 +96,11 @@ public static class GamePrefabs
 	}
 
 	#region Helpers
-	static GameObject Child(GameObject parent, string name, float x = 0f, float y = 0f)
+	static GameObject Child(GameObject parent, string name, float x = 0f)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.parent = parent.transform;
-		go.transform.localPosition = new Vector3(x, y, 0f);
+		go.transform.localPosition = new Vector3(x, 0f, 0f);
 		return go;
 	}
 
@@ -125,7 +128,7 @@ public static class GamePrefabs
 		return go.AddComponent<T>();
 	}
 
-	static T Action<T>(Entity owner, string name, string skill, E_CActionIntermediaryPopup popup, bool showResult, string icon = null) where T : CAction
+	static T AddAction<T>(Entity owner, string name, string skill, E_CActionIntermediaryPopup popup, bool showResult, string icon = null) where T : CAction
 	{
 		T a = owner.transform.FindChild("CActions").gameObject.AddComponent<T>();
 		a.Name = name;
@@ -215,7 +218,7 @@ public static class GamePrefabs
 		Entity entity = EntityRoot<Entity>(null, __ROOM_ENTITIES[index, 0], 0f);
 		entity.Name = __ROOM_ENTITIES[index, 0];
 		entity.AlwaysDisplayLbl = true;
-		CA_GiveItemRange give = Action<CA_GiveItemRange>(entity, "Gather " + __ROOM_ENTITIES[index, 1], __ROOM_ENTITIES[index, 2], E_CActionIntermediaryPopup.ActorsChoice, true);
+		CA_GiveItemRange give = AddAction<CA_GiveItemRange>(entity, "Gather " + __ROOM_ENTITIES[index, 1], __ROOM_ENTITIES[index, 2], E_CActionIntermediaryPopup.ActorsChoice, true);
 		give.ItemId = __ROOM_ENTITIES[index, 1];
 		give.QuantityRange = new Vector2(1f, 3f);
 		give.NbUses = 3;
@@ -252,6 +255,9 @@ public static class GamePrefabs
 		CampEntity entity = name == "FireCampEntity" ? EntityRoot<FireCampEntity>(parent, name, x)
 			: name == "InfirmaryEntity" ? EntityRoot<InfirmaryCampEntity>(parent, name, x)
 			: name == "GatheringToolsEntity" ? EntityRoot<GatheringToolsCampEntity>(parent, name, x)
+			: name == "WorkshopEntity" ? EntityRoot<WorkCampEntity>(parent, name, x)
+			: name == "CookingPotEntity" ? EntityRoot<WorkCampEntity>(parent, name, x).Set("_neededItemIds", new List<string> { "Fish", "Meat" })
+			: name == "MeatDryerEntity" ? EntityRoot<WorkCampEntity>(parent, name, x).Set("_neededItemIds", new List<string> { "Meat" })
 			: EntityRoot<CampEntity>(parent, name, x);
 		entity.Name = name;
 		entity.UsesConditionSystem = __CAMP[index, 5] == "y";
@@ -281,10 +287,10 @@ public static class GamePrefabs
 			GameObject on = Child(visual, "FireOn");
 			((FireCampEntity)entity).FlameSprite = SpriteChild(on, "Flame");
 			entity.Set("FireVisualsGO", on).Set("FireOffVisualsGO", Child(visual, "FireOff"));
-			Action<CA_OpenFireIntensityPopup>(entity, "Fire intensity", null, E_CActionIntermediaryPopup.None, false);
+			AddAction<CA_OpenFireIntensityPopup>(entity, "Fire intensity", null, E_CActionIntermediaryPopup.None, false);
 			foreach (string food in new[] { "Fish", "Meat" })
 			{
-				CA_Cook cook = Action<CA_Cook>(entity, "Cook " + food, "Cooking", E_CActionIntermediaryPopup.CookWarning, true);
+				CA_Cook cook = AddAction<CA_Cook>(entity, "Cook " + food, "Cooking", E_CActionIntermediaryPopup.CookWarning, true);
 				cook.UsedItemId = food;
 				cook.CreatedItemId = "Meal";
 				cook.Conditions.Add(Condition(E_CActionConditionType.Flag, Constants.__GAMEFLAG__FIRECAMP));
@@ -305,12 +311,15 @@ public static class GamePrefabs
 			action.EffectOnActionRemoved = "PlaneEmpty_Effect";
 		}
 		else if (name == "JungleEntity")
-			Action<CA_OpenMapInExplorationMode>(entity, "Choose the area to explore", null, E_CActionIntermediaryPopup.None, false, "HUD_btMap");
+			AddAction<CA_OpenMapInExplorationMode>(entity, "Choose the area to explore", null, E_CActionIntermediaryPopup.None, false, "HUD_btMap");
 		else if (name == "WorkshopEntity")
-			Action<CA_Craft>(entity, "Craft", null, E_CActionIntermediaryPopup.Crafting, false);
+			AddAction<CA_Craft>(entity, "Craft", null, E_CActionIntermediaryPopup.Crafting, false);
+		else if (name == "GatheringToolsEntity")
+			foreach (string focus in DataLookup.__GATHER_FOCUSES)
+				AddAction<CA_ApplyEffectsList>(entity, "Gather_" + focus, null, E_CActionIntermediaryPopup.None, false).EffectsListId = "CAMP_GatherFocus_" + focus;
 
 		if (entity.UsesConditionSystem)
-			Action<CA_OpenCampEntityConditionPopup>(entity, "Repair", null, E_CActionIntermediaryPopup.None, false);
+			AddAction<CA_OpenCampEntityConditionPopup>(entity, "Repair", null, E_CActionIntermediaryPopup.None, false);
 		return entity;
 	}
 
@@ -330,7 +339,6 @@ public static class GamePrefabs
 		go.AddComponent<Collider2D>();
 		SpriteChild(go, "Arrow");
 		CampEntitySlot slot = go.AddComponent<CampEntitySlot>();
-		slot.Name = owner.name + " " + index;
 		return slot.Set("_haloRenderer", SpriteChild(go, "Halo")).Set("_circleRenderer", SpriteChild(go, "Circle"))
 			.Set("_activateArrowOnQuestIds", arrowQuests).Set("_impactOnSkills", new CampEntitySlot.S_Impact[0])
 			.Set("_contentDisplayLayer", 5).Set("_characterDirection", index % 2 == 0 ? E_CharacterDirection.Left : E_CharacterDirection.Right)
@@ -391,11 +399,11 @@ public static class GamePrefabs
 		character.CActionResultAnimator = Child(null, "CActionResultFx").AddComponent<Animator>();
 
 		// Index 1 and 2 are the item actions UseItemPopup switches between characters with.
-		Action<CA_OpenCharacterSheet>(character, "Character sheet", null, E_CActionIntermediaryPopup.None, false);
-		Action<CA_UseItem>(character, "Use an item", null, E_CActionIntermediaryPopup.ItemSelection, true);
-		Action<CA_EquipItem>(character, "Equip a weapon", null, E_CActionIntermediaryPopup.ItemSelection, true);
-		Action<CA_PickCharacter>(character, "Move", null, E_CActionIntermediaryPopup.None, false);
-		character.SendToLastEntityAction = Action<CA_SendToCampEntity>(character, "Go back", null, E_CActionIntermediaryPopup.None, false);
+		AddAction<CA_OpenCharacterSheet>(character, "Character sheet", null, E_CActionIntermediaryPopup.None, false);
+		AddAction<CA_UseItem>(character, "Use an item", null, E_CActionIntermediaryPopup.ItemSelection, true);
+		AddAction<CA_EquipItem>(character, "Equip a weapon", null, E_CActionIntermediaryPopup.ItemSelection, true);
+		AddAction<CA_PickCharacter>(character, "Move", null, E_CActionIntermediaryPopup.None, false);
+		character.SendToLastEntityAction = AddAction<CA_SendToCampEntity>(character, "Go back", null, E_CActionIntermediaryPopup.None, false);
 		character.SendToLastEntityAction.ComputeName = true;
 
 		DataCharacterSkills skills = ScriptableObject.CreateInstance<DataCharacterSkills>();
@@ -424,7 +432,7 @@ public static class GamePrefabs
 			.Set("_dataTooltipsSkillValueToColor", ColorTable(bad, mid, Color.white, Color.green))
 			.Set("_dataTooltipsStateValueToColor", ColorTable(Color.green, Color.white, mid, bad));
 		foreach (string state in new[] { "Hunger", "Fatigue", "Sickness", "Injury", "Depression" })
-			character.Set("_data" + state + "TextRecap", StringTable("", "", state + "_Recap_1", state + "_Recap_2"));
+			character.Set("_data" + state + "TextRecap", StringTable("", "", state + "_Recap_1", state + "_Recap_2", state + "_Recap_2"));
 		return character.gameObject;
 	}
 	#endregion

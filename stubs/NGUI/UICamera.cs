@@ -98,17 +98,20 @@ public class UICamera : MonoBehaviour
 		MouseOrTouch t = currentTouch = new MouseOrTouch { current = from, last = from, pressed = from };
 		currentTouchID = -1;
 		hoveredObject = from;
+		// Only the press is found through the event mask; the pressed object then gets the drag and
+		// the release whatever the mask becomes meanwhile.
+		bool pressed = IsReceiver(from);
 		Send(from, "OnPress", true);
 		t.dragged = from;
-		Send(from, "OnDragStart");
-		Send(from, "OnDrag", Vector2.zero);
+		if (pressed) from.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+		if (pressed) from.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.DontRequireReceiver);
 		t.current = t.last = hoveredObject = to;
 		Send(to, "OnDragOver", from);
 		Send(to, "OnDrop", from);
 		Send(to, "OnDragOut", from);
-		Send(from, "OnDragEnd");
+		if (pressed) from.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
 		t.dragged = null;
-		Send(from, "OnPress", false);
+		if (pressed) from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		currentTouch = prevTouch;
 		currentTouchID = prevID;
 		hoveredObject = prevHover;
