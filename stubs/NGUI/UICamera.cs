@@ -89,7 +89,8 @@ public class UICamera : MonoBehaviour
 		hoveredObject = prevHover;
 	}
 
-	// Press on from, drag it over to and release there.
+	// Press on from, drag it over to and release there: from gets OnPress(true), OnDragStart, OnDrag;
+	// to gets OnDragOver and OnDrop; from gets OnDragEnd and OnPress(false); to gets OnDragOut.
 	public static void Drag(GameObject from, GameObject to)
 	{
 		MouseOrTouch prevTouch = currentTouch;
@@ -108,10 +109,11 @@ public class UICamera : MonoBehaviour
 		t.current = t.last = hoveredObject = to;
 		Send(to, "OnDragOver", from);
 		Send(to, "OnDrop", from);
-		Send(to, "OnDragOut", from);
 		if (pressed) from.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
 		t.dragged = null;
 		if (pressed) from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		// The target is left once the drag has ended (a food drop needs the hovered character then).
+		Send(to, "OnDragOut", from);
 		currentTouch = prevTouch;
 		currentTouchID = prevID;
 		hoveredObject = prevHover;
