@@ -480,22 +480,11 @@ public static partial class GameScene
 	static OptionsPopup BuildOptionsPopup(Transform root)
 	{
 		OptionsPopup p = PPopup<OptionsPopup>(root, false, true);
-		Transform t = p.transform;
-		// One row per setting: its value label between a left and a right button.
-		foreach (string row in new string[] { "MusicVolume", "SfxVolume", "DisplayMode", "Resolution", "Language", "SkipTuto" })
-		{
-			Transform r = PChild(t, row).transform;
-			string callback = row == "SkipTuto" ? "OnSkipTutoBtnClicked" : null;
-			UIButton left = PBtn(r, "LeftBtn", p, callback ?? "On" + row + "LeftBtnClicked");
-			UIButton right = PBtn(r, "RightBtn", p, callback ?? "On" + row + "RightBtnClicked");
-			string field = row == "Resolution" ? "_resolutions" : "_" + char.ToLowerInvariant(row[0]) + row.Substring(1);
-			p.Set(field + "Lbl", PLabel(r, "Value"));
-			if (row == "Resolution" || row == "SkipTuto")
-				p.Set(field + "LeftBtn", left).Set(field + "RightBtn", right);
-		}
-		PBtn(t, "MainMenuBtn", () => TPSingleton<Logic>.Get().OnMainMenuBtnClicked());
-		PBtn(t, "CloseBtn", p, "Hide");
-		return p;
+		OptionsPanelAnimatorEvents options = p.gameObject.AddComponent<OptionsPanelAnimatorEvents>();
+		MainMenuScene.OptionsRows(options);
+		PBtn(p.transform, "MainMenuBtn", () => TPSingleton<Logic>.Get().OnMainMenuBtnClicked());
+		PBtn(p.transform, "CloseBtn", p, "Hide");
+		return p.Set("_options", options);
 	}
 
 	static CookWarningPopup BuildCookWarningPopup(Transform root)

@@ -141,6 +141,14 @@ public static class MainMenuScene
 	static OptionsPanelAnimatorEvents OptionsPanel(GameObject ui, MenuLogic menu)
 	{
 		OptionsPanelAnimatorEvents panel = Panel<OptionsPanelAnimatorEvents>(ui, "OptionsPanel", "Show", "ShowMainMenuNow");
+		OptionsRows(panel);
+		GameScenes.Button(panel.gameObject, "BackBtn", "Back_caps", menu, "OnBackFromOptionsScreenButtonClicked");
+		return panel;
+	}
+
+	/// <summary>The options' rows (a value label between a left and a right button), in the menu and in the game's OptionsPopup.</summary>
+	internal static void OptionsRows(OptionsPanelAnimatorEvents panel)
+	{
 		string[,] rows = { { "MusicVolume", "_musicVolume" }, { "SfxVolume", "_sfxVolume" }, { "DisplayMode", "_displayMode" }, { "Resolution", "_resolutions" }, { "Language", "_language" }, { "SkipTuto", "_skipTuto" } };
 		for (int i = 0; i < rows.GetLength(0); i++)
 		{
@@ -153,8 +161,7 @@ public static class MainMenuScene
 				panel.Set(rows[i, 1] + "LeftBtn", left).Set(rows[i, 1] + "RightBtn", right);
 			}
 		}
-		GameScenes.Button(panel.gameObject, "BackBtn", "Back_caps", menu, "OnBackFromOptionsScreenButtonClicked");
-		return panel.Set("_playSoundSwipe", panel.gameObject.AddComponent<UIPlaySound>());
+		panel.Set("_playSoundSwipe", panel.gameObject.AddComponent<UIPlaySound>());
 	}
 	#endregion
 
