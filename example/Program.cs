@@ -66,7 +66,7 @@ public static class Program
 			UICamera.Hover(Find(words[1]));
 			break;
 		case "drag":
-			UICamera.Drag(Find(words[1]), Find(words[2]));
+			UICamera.Drag(Find(words[1]), Find(words[2], true));
 			break;
 		case "wait":
 			Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
@@ -89,13 +89,16 @@ public static class Program
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	/// <summary>An object by its hierarchy path, or by the end of it when that is unique; "path#n" takes the n-th of several (from 1).</summary>
-	public static GameObject Find(string path)
+	/// <summary>
+	/// An object by its hierarchy path, or by the end of it when that is unique; "path#n" takes the
+	/// n-th of several (from 1). A drop target may still be inactive: dragging shows it.
+	/// </summary>
+	public static GameObject Find(string path, bool orInactive = false)
 	{
 		int hash = path.LastIndexOf('#');
 		int nth = hash > 0 ? int.Parse(path.Substring(hash + 1)) : 0;
 		path = hash > 0 ? path.Substring(0, hash) : path;
-		List<GameObject> all = Engine.AllObjects().Where(go => go.activeInHierarchy).ToList();
+		List<GameObject> all = Engine.AllObjects().Where(go => orInactive || go.activeInHierarchy).ToList();
 		List<GameObject> found = all.Where(go => PathOf(go.transform) == path).ToList();
 		if (found.Count == 0)
 		{

@@ -45,13 +45,13 @@ public class CheckIfObbFileExists : MonoBehaviour {
 			string patchOBB = GooglePlayDownloader.GetPatchOBBPath(expPath);
 			AddDebug("Main = ..."+(mainOBB == null?" NOT AVAILABLE":mainOBB.Substring(expPath.Length)));
 			AddDebug("Patch = ..."+(patchOBB == null?" NOT AVAILABLE":patchOBB.Substring(expPath.Length)));
-			// Starts a fetch when either the main or patch file is missing; when both exist, no
-			// scene load starts here.
+			// Starts a fetch when either the main or patch file is missing; the scene loads once
+			// the main file is there.
 			if (mainOBB == null || patchOBB == null)
 			{
 				GooglePlayDownloader.FetchOBB();
-				StartCoroutine(loadLevel());
 			}
+			StartCoroutine(loadLevel());
 		}
 	}
 
