@@ -75,40 +75,6 @@ public class CampRoom : Room
         Logic.Get().CampRoom = this;
         Logic.Get().EnableCampHUD(true);
 
-        #region Plane Camp
-        // A value of -1 leaves the plane action as configured; 0 removes it.
-        if (Logic.Get().PlaneUsesOnLoad != -1)
-        {
-            // Entities are found by GameObject name, so renaming these objects in the scene turns
-            // these lookups into null.
-            CampEntity planeCampEntity = GetCampEntity("PlaneEntity");
-            if (planeCampEntity != null)
-            {
-                // If player has used the plane ALL of its uses, he won't be able to use it here (we remove its CampAction, so that it doesn't show)
-                if (Logic.Get().PlaneUsesOnLoad == 0)
-                {
-                    planeCampEntity.RemoveCampAction(planeCampEntity._Action);
-                }
-                else
-                {
-                    // If he still have some uses, update the uses count displayed on it.
-                    planeCampEntity._Action.NbUses = Logic.Get().PlaneUsesOnLoad;
-                }
-            }
-        }
-        #endregion
-
-        #region Library
-        if (Crafting.Get()._IsResearchComplete)
-        {
-            CampEntity libraryCampEntity = GetCampEntity("LibraryEntity");
-            if (libraryCampEntity != null)
-            {
-                libraryCampEntity.RemoveCampAction(libraryCampEntity._Action);
-            }
-        }
-        #endregion
-
         // We need to compute all the position of our AutoScrollSpots.
         RefreshAutoScrollSpotPositionsForCurrentAspectRatio();
     }
@@ -403,6 +369,41 @@ public class CampRoom : Room
                 charEntity.CurrentSlot = GetSlotById(charEntity._SavedData.SlotId);
             }
         }
+
+        // The loaded plane uses and research need the entities, which exist only from here on.
+        #region Plane Camp
+        // A value of -1 leaves the plane action as configured; 0 removes it.
+        if (Logic.Get().PlaneUsesOnLoad != -1)
+        {
+            // Entities are found by GameObject name, so renaming these objects in the scene turns
+            // these lookups into null.
+            CampEntity planeCampEntity = GetCampEntity("PlaneEntity");
+            if (planeCampEntity != null)
+            {
+                // If player has used the plane ALL of its uses, he won't be able to use it here (we remove its CampAction, so that it doesn't show)
+                if (Logic.Get().PlaneUsesOnLoad == 0)
+                {
+                    planeCampEntity.RemoveCampAction(planeCampEntity._Action);
+                }
+                else
+                {
+                    // If he still have some uses, update the uses count displayed on it.
+                    planeCampEntity._Action.NbUses = Logic.Get().PlaneUsesOnLoad;
+                }
+            }
+        }
+        #endregion
+
+        #region Library
+        if (Crafting.Get()._IsResearchComplete)
+        {
+            CampEntity libraryCampEntity = GetCampEntity("LibraryEntity");
+            if (libraryCampEntity != null)
+            {
+                libraryCampEntity.RemoveCampAction(libraryCampEntity._Action);
+            }
+        }
+        #endregion
     }
 
     /// <summary>
