@@ -44,7 +44,7 @@ public static partial class DataLookup
 		AddList("CAMP_Fruit", new DataUIE_GiveItem("Fruit", new Vector2(-1f, -1f)), new DataUIE_GiveWater(__CONVERT_FRUITS_INTO_WATER_RANGE));
 
 		// Camp entities' actions
-		AddList("CAMP_Plane", new DataUIE_GiveItem("Coffee Cup", new Vector2(1f, 2f), "Scavenging", null), new DataUIE_GiveItem("Rope", new Vector2(1f, 2f), "Scavenging", null));
+		AddList("CAMP_Plane", new DataUIE_GiveItem("Coffee Cup", new Vector2(1f, 2f), "Scavenging", null), new DataUIE_GiveItem("Rope", new Vector2(1f, 2f), "Scavenging", null), new DataUIE_GiveItem("Wood", new Vector2(2f, 4f), "Scavenging", null));
 		AddList("CAMP_Library", new DataUIE_AddToResearch(new Vector2(10f, 20f), "Intelligence", null));
 		AddList("CAMP_Workshop", new DataUIE_AddToCrafting(new Vector2(10f, 20f), "Crafting", null));
 		AddList("CAMP_Jungle", new DataUIE_AddToExploration(new Vector2(20f, 40f), "Exploration", null));
@@ -87,9 +87,9 @@ public static partial class DataLookup
 		}
 		#endregion
 
-		#region Craftables (research tiers in this order; index 0 is known from the start)
+		#region Craftables (research tiers in this order; index 0 is known from the start and needs no materials, as the tutorial has it chosen before any gathering)
 		_craftableItems = new DataCraftableElem[] {
-			new DataCraftableElem("CampFire", E_CraftTargetType.Flag, Constants.__GAMEFLAG__FIRECAMP, 20f, 20f, new DataInventoryEntry("Wood", 3)),
+			new DataCraftableElem("CampFire", E_CraftTargetType.Flag, Constants.__GAMEFLAG__FIRECAMP, 20f, 20f),
 			new DataCraftableElem("SleepingArea", E_CraftTargetType.Flag, Constants.__GAMEFLAG_SLEEPINGAREA, 30f, 25f, new DataInventoryEntry("Wood", 3), new DataInventoryEntry("Rope", 1)),
 			new DataCraftableElem("GatheringTools", E_CraftTargetType.Flag, Constants.__GAMEFLAG_GATHERINGTOOLS, 40f, 25f, new DataInventoryEntry("Wood", 2), new DataInventoryEntry("Stone", 2)),
 			new DataCraftableElem("FruitBasket", E_CraftTargetType.Flag, Constants.__GAMEFLAG_HARVESTINGTOOLS, 50f, 30f, new DataInventoryEntry("Rope", 2)),

@@ -31,9 +31,10 @@ public class QuestManager : TPSingleton<QuestManager>
 	};
 	protected static readonly string[] __POPUP_ONLY_QUESTS = { "TUTO_PLANE", "TUTO_LIBRARY", "TUTO_EXPLORATION", "TUTO_WORKSHOP" };
 	/// <summary>
-	/// The tutorials whose goal is to advance time; the others keep the button hidden.
+	/// The first tutorial that advances time; those before it keep the button hidden, those after
+	/// it need time to pass (research, nights).
 	/// </summary>
-	protected static readonly string[] __ADVANCE_TIME_QUESTS = { "TUTO_NEXT", "TUTO_NIGHT", "TUTO_FOOD" };
+	protected const string __FIRST_ADVANCE_TIME_QUEST = "TUTO_NEXT";
 	protected const string __TUTO_PREFIX = "TUTO_";
 
 	[SerializeField]
@@ -139,7 +140,7 @@ public class QuestManager : TPSingleton<QuestManager>
 
 	public bool _ShouldAdvanceTimeBtnBeUnlocked {
 		get {
-			return !_IsCurrentQuestTuto || System.Array.IndexOf(__ADVANCE_TIME_QUESTS, _CurrentQuestId) >= 0;
+			return !_IsCurrentQuestTuto || _currentQuestIndex >= System.Array.IndexOf(__QUESTS, __FIRST_ADVANCE_TIME_QUEST);
 		}
 	}
 

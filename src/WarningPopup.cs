@@ -96,15 +96,15 @@ public class WarningPopup : ScalingPopup
 		if (TPSingleton<QuestManager>.Get()._CurrentQuestId == "TUTO_NEXT")
 		{
 			CampEntity campEntity = TPSingleton<Logic>.Get().CampRoom.GetCampEntity("PlaneEntity");
-			// Each station needs a minimum number of assigned characters for the step to count:
-			// plane 1, library 2, jungle 3, workshop 2.
+			// Each station needs an assigned character for the step to count (the five survivors
+			// could not fill plane 1, library 2, jungle 3 and workshop 2 at once).
 			bool planeDone = campEntity != null && campEntity._AssignedCharacters.Count >= 1;
 			campEntity = TPSingleton<Logic>.Get().CampRoom.GetCampEntity("LibraryEntity");
-			bool libraryDone = campEntity != null && campEntity._AssignedCharacters.Count >= 2;
+			bool libraryDone = campEntity != null && campEntity._AssignedCharacters.Count >= 1;
 			campEntity = TPSingleton<Logic>.Get().CampRoom.GetCampEntity("JungleEntity");
-			bool jungleDone = campEntity != null && campEntity._AssignedCharacters.Count >= 3;
+			bool jungleDone = campEntity != null && campEntity._AssignedCharacters.Count >= 1;
 			campEntity = TPSingleton<Logic>.Get().CampRoom.GetCampEntity("WorkshopEntity");
-			bool workshopDone = campEntity != null && campEntity._AssignedCharacters.Count >= 2;
+			bool workshopDone = campEntity != null && campEntity._AssignedCharacters.Count >= 1;
 			// An index of -1 means no recipe is selected in the crafting station.
 			bool craftingDone = TPSingleton<Crafting>.Get().CurrentlySelectedCraftableElementIndex != -1;
 			if (!planeDone || !libraryDone || !jungleDone || !workshopDone || !craftingDone)
