@@ -347,6 +347,10 @@ public class DayManager : TPSingleton<DayManager>
 		// Order matters: states and deaths are resolved before food sharing, and water, spoilage
 		// and wear come last.
 		yield return StartCoroutine(ApplyNightStatesEffects());
+		// Everyone dead: ApplyNightStatesEffects has shown the game over, the night ends there.
+		if(TPSingleton<Logic>.Get().GameIsOver) {
+			yield break;
+		}
 		yield return StartCoroutine(ShareTheFood());
 		ApplyNightGenericEffects();
 

@@ -111,10 +111,10 @@ public static partial class GameScene
 		mask.enabled = false;
 		day.Set("_maskGenerator", mask);
 
-		// The world as NGUI sees it: entities, characters, camp slots and the camp's background.
+		// The world as NGUI sees it: entities, characters (masked at night), camp slots and the camp's background.
 		UICamera worldUICam = worldCam.AddComponent<UICamera>();
 		worldUICam.eventReceiverMask = 1 << Constants.__LAYER_DEFAULT | 1 << Constants.__LAYER_ENTITY | 1 << Constants.__LAYER_ENTITY_SELECTED
-			| 1 << Constants.__LAYER_CAMP_SLOTS | 1 << Constants.__LAYER_CAMP_BG;
+			| 1 << Constants.__LAYER_CAMP_SLOTS | 1 << Constants.__LAYER_CAMP_BG | 1 << Constants.__LAYER_LUT_MASK_FULL | 1 << Constants.__LAYER_LUT_MASK_BLOCKER;
 		logic.WorldCamAsUICam = worldUICam;
 
 		// Camera effects: drunkenness and the fight's shake.

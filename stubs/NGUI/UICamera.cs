@@ -90,7 +90,8 @@ public class UICamera : MonoBehaviour
 	}
 
 	// Press on from, drag it over to and release there: from gets OnPress(true), OnDragStart, OnDrag;
-	// to gets OnDragOver and OnDrop; from gets OnDragEnd and OnPress(false); to gets OnDragOut.
+	// to gets OnDragOver, a frame runs, then to gets OnDrop; from gets OnDragEnd and OnPress(false);
+	// to gets OnDragOut.
 	public static void Drag(GameObject from, GameObject to)
 	{
 		MouseOrTouch prevTouch = currentTouch;
@@ -108,6 +109,8 @@ public class UICamera : MonoBehaviour
 		if (pressed) from.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.DontRequireReceiver);
 		t.current = t.last = hoveredObject = to;
 		Send(to, "OnDragOver", from);
+		// The pointer rests a frame over the target before the release, as a hand does.
+		Engine.Frame();
 		Send(to, "OnDrop", from);
 		if (pressed) from.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
 		t.dragged = null;
