@@ -1,0 +1,338 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Camp play driven with the start's typed commands, in free play unless a test wants the tutorial.</summary>
+public abstract class CampTest : GameTest
+{
+	/// <summary>A new game through the menu (NewGame's path, waiting only as long as needed); in free play the intro and the first tip are closed.</summary>
+	protected static void Play(bool skipTuto = true)
+	{
+		if (skipTuto)
+		{
+			PlayerPrefs.SetInt("SkipTuto", 1);
+		}
+		Program.Boot();
+		Do("click NewGameBtn", "click Slot1Btn");
+		Until(() => Engine.CurrentScene == "Game" && Logic.Get(true) != null && Logic.Get().DialogPopup.Visible, 15f);
+		if (skipTuto)
+		{
+			CloseDialogue();
+			Do("click TutoPopup/OkBtn");
+		}
+	}
+
+	protected static void CloseDialogue()
+	{
+		for (int i = 0; i < 10 && Logic.Get().DialogPopup.Visible; i++)
+		{
+			// A question takes its last answer.
+			Do(Screen.Contains("DialogPopup/ChoiceBtn1/Text") ? "click DialogPopup/ChoiceBtn1" : "click DialogPopup/NextBtn");
+		}
+	}
+
+	protected static void Until(Func<bool> done, float seconds)
+	{
+		bool ok;
+		for (float t = 0f; !(ok = done()) && t < seconds; t += 0.5f)
+		{
+			Do("wait 0.5");
+		}
+		Assert.True(ok, "still waiting after " + seconds + " s:\n" + Screen);
+	}
+
+	/// <summary>Clicks the n-th button of the actions popup.</summary>
+	protected static void Act(int n)
+	{
+		Do("click " + Btn(n));
+	}
+
+	/// <summary>The path of the actions popup's n-th button.</summary>
+	protected static string Btn(int n)
+	{
+		return "UIRoot/CActionsPopup/Slot" + n + "/" + Program.Find("UIRoot/CActionsPopup/Slot" + n).transform.GetChild(0).name;
+	}
+
+	protected static void Drag(string name, string slot)
+	{
+		Do("drag " + name + "/Visual/" + name + "_Standing(Clone) " + slot);
+	}
+
+	/// <summary>The advance time button, then the camp's actions until time stands still again.</summary>
+	protected static void Advance()
+	{
+		Do("click HudPanel/AdvanceTimeBtn");
+		if (Logic.Get().WarningPopup.Visible)
+		{
+			Do("click WarningPopup/ContinueBtn");
+		}
+		Until(() => !DayManager.Get()._AdvancingTime, 60f);
+	}
+
+	/// <summary>Afternoon and night: dialogue, food sharing and the night results (returned) up to the next morning.</summary>
+	protected static string Night()
+	{
+		int day = DayManager.Get()._DayNumber;
+		string results = null;
+		Advance();
+		Do("click HudPanel/AdvanceTimeBtn");
+		Until(() => {
+			Logic l = Logic.Get();
+			if (l.DialogPopup.Visible) CloseDialogue();
+			else if (l.ShareTheFoodPopup.Visible) Do("click ShareTheFoodPopup/OkBtn");
+			else if (l.ActionResultPopup.Visible) { results = Screen; Do("click ActionResultPopup/OkBtn"); }
+			return DayManager.Get()._DayNumber > day && !DayManager.Get()._AdvancingTime;
+		}, 60f);
+		return results;
+	}
+
+	protected static int Qty(string item) { return Inventory.Get().GetItemQuantity(item); }
+
+	protected static void Give(string item, int n) { Inventory.Get().AddItem(item, n, true); }
+
+	protected static CharacterEntity Char(string name) { return CharacterEntity.__Characters.First(c => c.Name == name); }
+
+	protected static FireCampEntity Fire { get { return (FireCampEntity)Logic.Get().CampRoom.GetCampEntity("FireCampEntity"); } }
+
+	protected static bool Shown(string popup) { return Screen.Contains("[popup] UIRoot/" + popup + "\n"); }
+}
+
+/// <summary>Issue 14's camp jobs, one test each.</summary>
+public class CampJobsTests : CampTest
+{
+	[Fact]
+	public void NewGameLoadsPartyIslandAndCampThenIntroDialogueThenFirstQuest()
+	{
+		Play(false);
+		Assert.Contains("UIRoot/DialogPopup/Text: Everyone still alive? Good.", Screen);
+		Assert.Equal(5, CharacterEntity.__Characters.Count(c => c.CurrentSlot.OwnerEntity is FireCampEntity));
+		Logic logic = Logic.Get();
+		Assert.Same(logic.CampRoom, logic.CurrentRoom);
+		Assert.Equal(new Vector2(2f, 2f), logic.CampRoom.MapPosition);
+		Room beach = Room.GetRoomAtPos(new Vector2(2f, 1f));
+		Assert.Equal(E_RoomType.Beach, beach.RoomType);
+		Assert.True(beach._HasEntities);
+		Assert.False(Shown("TutoPopup"));
+		CloseDialogue();
+		Until(() => Shown("TutoPopup"), 3f);
+		Assert.Contains("UIRoot/HudPanel/Quest/Text: Send someone to search the plane wreck.", Screen);
+	}
+
+	[Fact]
+	public void ActionsPopupListsEntityActionsDisablesUnmetOnesAndRunsTheChosenOne()
+	{
+		Play();
+		Do("click FireCampEntity/Colliders");
+		Assert.Contains("Lbl: Fire intensity", Screen);
+		Assert.Contains("Lbl: Cook fish", Screen);
+		// No fish and no lit fire: cooking can't be chosen.
+		Assert.False(Program.Find(Btn(1)).GetComponent<UIButton>().isEnabled);
+		Do("click " + Btn(1));
+		Assert.True(Shown("CActionsPopup"));
+		Assert.False(Logic.Get().ActionResultPopup.Visible);
+		Act(0);
+		Assert.True(Shown("FireCampPopup"));
+	}
+
+	[Fact]
+	public void GatheringInAnExploredRoomGivesItemsAndCountsItsUsesDown()
+	{
+		Play();
+		Room beach = Room.GetRoomAtPos(new Vector2(2f, 1f));
+		beach.ExploredValue = beach._ExplorationNeededValue;
+		Do("click HudPanel/MapBtn", "click Map/Tiles/Tile_2_1", "click Slot1/FruitTree/Colliders");
+		Assert.Contains("Lbl: Pick fruit", Screen);
+		Assert.Contains("NbUses: (x3)", Screen);
+		Act(0);
+		Do("click ActionActorsChoicePopup/CharBtn1", "click ActionActorsChoicePopup/OkBtn");
+		Until(() => Shown("SequencedActionResultPopup"), 15f);
+		Assert.Contains("Winters's Stealth check: SUCCESS", Screen);
+		int fruit = Qty("Fruit");
+		Assert.InRange(fruit, 1, 9);
+		Assert.Contains("+" + fruit + " Fruit", Screen);
+		Do("click SequencedActionResultPopup/OkBtn", "click Slot1/FruitTree/Colliders");
+		Assert.Contains("NbUses: (x2)", Screen);
+	}
+
+	[Fact]
+	public void CookingOnALowFireAsksFirstThenCooks()
+	{
+		Play();
+		CActionEffect.SetFlag(Constants.__GAMEFLAG__FIRECAMP, true);
+		Fire.Intensity = 30f;
+		Give("Fish", 2);
+		Do("click FireCampEntity/Colliders");
+		Act(1);
+		Assert.True(Shown("CookWarningPopup"));
+		Assert.Equal(2, Qty("Fish"));
+		Do("click CookWarningPopup/OkBtn");
+		Assert.Equal(1, Qty("Fish"));
+		Assert.Contains("ActionResultPopup/Title: Cook fish", Screen);
+		Assert.Contains("-1 Fish", Screen);
+	}
+
+	[Fact]
+	public void ExploringFromTheJunglePathFillsTheChosenArea()
+	{
+		Play();
+		Do("click JungleEntity/Colliders");
+		Act(0);
+		Assert.Contains("UIRoot/Map/Mode: Choose the area to explore", Screen);
+		Do("click Map/Tiles/Tile_1_2");
+		Room shore = Room.GetRoomAtPos(new Vector2(1f, 2f));
+		Assert.Same(shore, Logic.Get().CurrentlyExploredRoom);
+		Drag("Bob", "JungleEntity/Slot0");
+		Advance();
+		Assert.InRange(shore._ExploredValuePercentage, 1f, 100f);
+		Do("click HudPanel/MapBtn");
+		Assert.Contains("Tile_1_2/Explored: " + Mathf.FloorToInt(shore._ExploredValuePercentage) + "%", Screen);
+	}
+
+	[Fact]
+	public void InfirmaryHealsTheInjuredWithABandageAndTalkByTheFireEasesDepression()
+	{
+		Play();
+		CActionEffect.SetFlag(Constants.__GAMEFLAG_INFIRMARY, true);
+		Give("Bandage", 1);
+		Char("Jacob").AddToStateValueFromId("Injury", 40f);
+		Char("Alejandro").AddToStateValueFromId("Depression", 30f);
+		float injury = Char("Jacob").GetStateValueFromId("Injury"), depression = Char("Alejandro").GetStateValueFromId("Depression");
+		Drag("Julia", "InfirmaryEntity/Slot0");
+		Drag("Jacob", "InfirmaryEntity/Slot1");
+		Advance();
+		Assert.True(Char("Jacob").GetStateValueFromId("Injury") < injury);
+		Assert.Equal(0, Qty("Bandage"));
+		Assert.True(Char("Alejandro").GetStateValueFromId("Depression") < depression);
+	}
+
+	[Fact]
+	public void UsingAnItemOnACharacterSpendsItAndAppliesItsEffect()
+	{
+		Play();
+		Give("Coffee Cup", 1);
+		Char("Alejandro").AddToStateValueFromId("Fatigue", 50f);
+		float fatigue = Char("Alejandro").GetStateValueFromId("Fatigue");
+		Do("click Alejandro/Visual/Alejandro_Standing(Clone)");
+		Act(1);
+		Assert.Contains("UseItemPopup/Title: Alejandro will use an item", Screen);
+		Do("click UseItemPopup/ScrollView/Grid/ItemSlot(Clone)", "click UseItemPopup/OkBtn");
+		Assert.Equal(0, Qty("Coffee Cup"));
+		Assert.True(Char("Alejandro").GetStateValueFromId("Fatigue") < fatigue);
+		Assert.Contains("ActionResultPopup/Title: Coffee cup", Screen);
+	}
+
+	[Fact]
+	public void InventoryShowsEachStockAndTheSelectedItem()
+	{
+		Play();
+		Give("Wood", 5);
+		Give("Rope", 2);
+		Do("click HudPanel/InventoryBtn");
+		Assert.Contains("ItemSlot(Clone)/Quantity: x5", Screen);
+		Assert.Contains("ItemSlot(Clone)/Quantity: x2", Screen);
+		Assert.Contains("InventoryPopup/SelectedItemName: Wood", Screen);
+		Do("click InventoryPopup/ScrollView/Grid/ItemSlot(Clone)#2");
+		Assert.Contains("InventoryPopup/SelectedItemName: Rope", Screen);
+	}
+
+	[Fact]
+	public void RepairingACampEntityTurnsOneResourceIntoCondition()
+	{
+		Play();
+		Give("Wood", 2);
+		Logic.Get().CampRoom.GetCampEntity("WorkshopEntity").AddToCondition(-50f);
+		Do("click WorkshopEntity/Colliders");
+		Act(1);
+		Assert.Contains("CampEntityConditionPopup/Condition: 50%", Screen);
+		Do("click CampEntityConditionPopup/ConvertBtn");
+		Assert.Equal(1, Qty("Wood"));
+		int condition = Mathf.RoundToInt(Logic.Get().CampRoom.GetCampEntity("WorkshopEntity").Condition);
+		Assert.InRange(condition, 55, 60);
+		Assert.Contains("CampEntityConditionPopup/Condition: " + condition + "%", Screen);
+		Assert.Contains("WorkshopLbl: Workshop (" + condition + "%)", Screen);
+	}
+
+	[Fact]
+	public void FirePopupBurnsWoodIntoIntensityAndTheNightBurnsItDown()
+	{
+		Play();
+		CActionEffect.SetFlag(Constants.__GAMEFLAG__FIRECAMP, true);
+		Fire.Intensity = 50f;
+		Give("Wood", 2);
+		Do("key F");
+		Assert.Contains("FireCampPopup/FireOn/Intensity: 50%", Screen);
+		Do("click FireCampPopup/FireOn/ConvertBtn");
+		Assert.Equal(1, Qty("Wood"));
+		float intensity = Fire.Intensity;
+		Assert.InRange(intensity, 51f, 53f);
+		Assert.Contains("FireOn/Intensity: " + intensity + "%", Screen);
+		Do("click FireCampPopup/CloseBtn");
+		string results = Night();
+		Assert.InRange(intensity - Fire.Intensity, 2f, 12f);
+		Assert.Contains("Fire intensity -" + (intensity - Fire.Intensity), results);
+	}
+
+	[Fact]
+	public void WaterPopupTurnsFruitIntoWaterAndTheNightDrinksOnePerSurvivor()
+	{
+		Play();
+		Give("Fruit", 1);
+		Do("key W");
+		Assert.Contains("WaterSuppliesPopup/RemainingSupplies: 50", Screen);
+		Do("click WaterSuppliesPopup/ConvertBtn");
+		Assert.Equal(0, Qty("Fruit"));
+		int water = WaterSupplies.Get().Value;
+		Assert.InRange(water, 51, 52);
+		Assert.Contains("WaterSuppliesPopup/RemainingSupplies: " + water, Screen);
+		Assert.False(Program.Find("WaterSuppliesPopup/ConvertBtn").GetComponent<UIButton>().isEnabled);
+		Do("click WaterSuppliesPopup/CloseBtn");
+		Night();
+		Assert.Equal(water - 5, WaterSupplies.Get().Value);
+		Assert.Contains("WaterSupplies: Water supplies: " + (water - 5), Screen);
+	}
+
+	[Fact]
+	public void CraftingResearchAndTheRadioLeadToTheGameComplete()
+	{
+		Play();
+		Do("click WorkshopEntity/Colliders");
+		Act(0);
+		Do("click CraftingPopup/ScrollView/Grid/CraftingRecipe(Clone)#1", "click CraftingPopup/OkBtn");
+		Assert.Equal(0, Crafting.Get().CurrentlySelectedCraftableElementIndex);
+		// The radio as if built and used twice: its third use finds the signal.
+		CActionEffect.SetFlag("Radio", true);
+		Crafting.Get().UseRadio();
+		Crafting.Get().UseRadio();
+		Drag("Jacob", "WorkshopEntity/Slot0");
+		Drag("Julia", "LibraryEntity/Slot0");
+		Drag("Bob", "RadioEntity/Slot0");
+		Do("click HudPanel/AdvanceTimeBtn");
+		Until(() => Shown("ActionResultPopup"), 40f);
+		Assert.True(GameFlags.Get().GetFlag(Constants.__GAMEFLAG__FIRECAMP).value);
+		Assert.Equal(-1, Crafting.Get().CurrentlySelectedCraftableElementIndex);
+		Assert.True(Crafting.Get()._CurrentResearchValue > 0f);
+		Assert.Contains("ActionResultPopup/Title: SIGNAL FOUND", Screen);
+		Do("click ActionResultPopup/OkBtn");
+		Until(() => Engine.CurrentScene != "Game", 10f);
+		Assert.Equal(1, PlayerPrefs.GetInt("CreditsUpg"));
+	}
+
+	[Fact]
+	public void CharactersGoToCampSlotsByDragOrMoveAndActThere()
+	{
+		Play();
+		Drag("Alejandro", "PlaneEntity/Slot0");
+		Do("click Winters/Visual/Winters_Standing(Clone)");
+		Assert.Contains("Lbl: Move [WINTERS]", Screen);
+		Act(3);
+		Do("click LibraryEntity/Slot0");
+		Assert.Equal("PlaneEntity", Char("Alejandro").CurrentSlot.OwnerEntity.name);
+		Assert.Equal("LibraryEntity", Char("Winters").CurrentSlot.OwnerEntity.name);
+		Assert.Contains("PlaneEntity/ActionName: Search the wreck", Screen);
+		Advance();
+		Assert.True(Qty("Coffee Cup") + Qty("Rope") > 0);
+		Assert.True(Crafting.Get()._CurrentResearchValue > 0f);
+		Assert.Contains("TimeOfDay: PM", Screen);
+	}
+}
