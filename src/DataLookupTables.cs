@@ -48,7 +48,8 @@ public static partial class DataLookup
 		AddList("CAMP_Library", new DataUIE_AddToResearch(new Vector2(10f, 20f), "Intelligence", null));
 		AddList("CAMP_Workshop", new DataUIE_AddToCrafting(new Vector2(10f, 20f), "Crafting", null));
 		AddList("CAMP_Jungle", new DataUIE_AddToExploration(new Vector2(20f, 40f), "Exploration", null));
-		AddList("CAMP_FireCamp", new DataUIE_AddToState("Depression", new Vector2(-10f, -5f), "Discussion", null));
+		// Talking by the fire, the survivors also learn about one of them (trait XP)
+		AddList("CAMP_FireCamp", new DataUIE_AddToState("Depression", new Vector2(-10f, -5f), "Discussion", null), new DataUIE_AddToTraitXp(new Vector2(10f, 20f)));
 		AddList("CAMP_SleepingArea", new DataUIE_AddToState("Fatigue", new Vector2(-20f, -10f), "Constitution", null));
 		AddList("CAMP_FishingRod", new DataUIE_GiveItem("Fish", new Vector2(1f, 2f), "Fishing", null));
 		AddList("CAMP_HuntingBow", new DataUIE_GiveItem("Meat", new Vector2(1f, 2f), "Hunting", null));
@@ -65,6 +66,8 @@ public static partial class DataLookup
 			new DataUIE_ExecuteListsOnFlagsValues.FlaggedDataUIEList(Constants.__GAMEFLAG__GATHER_ROPE, true, "CAMP_Gather_Rope"),
 			new DataUIE_ExecuteListsOnFlagsValues.FlaggedDataUIEList(Constants.__GAMEFLAG__GATHER_MEDICINALPLANTS, true, "CAMP_Gather_MedicinalPlants"),
 			new DataUIE_ExecuteListsOnFlagsValues.FlaggedDataUIEList(Constants.__GAMEFLAG__GATHER_ALL, true, "CAMP_Gather_All") }));
+		// A search whose event (CA024_Search_EVENT) tells what is found
+		AddList("CA024_Search");
 		// Choosing the gathering focus: its flag on, every other one off (GatheringToolsCampEntity.ClearFocus's flags)
 		foreach (string focus in __GATHER_FOCUSES)
 		{
@@ -89,7 +92,7 @@ public static partial class DataLookup
 
 		#region Craftables (research tiers in this order; index 0 is known from the start and needs no materials, as the tutorial has it chosen before any gathering)
 		_craftableItems = new DataCraftableElem[] {
-			new DataCraftableElem("CampFire", E_CraftTargetType.Flag, Constants.__GAMEFLAG__FIRECAMP, 20f, 20f),
+			new DataCraftableElem("CampFire", E_CraftTargetType.Flag, Constants.__GAMEFLAG__FIRECAMP, 20f, 10f),
 			new DataCraftableElem("SleepingArea", E_CraftTargetType.Flag, Constants.__GAMEFLAG_SLEEPINGAREA, 30f, 25f, new DataInventoryEntry("Wood", 3), new DataInventoryEntry("Rope", 1)),
 			new DataCraftableElem("GatheringTools", E_CraftTargetType.Flag, Constants.__GAMEFLAG_GATHERINGTOOLS, 40f, 25f, new DataInventoryEntry("Wood", 2), new DataInventoryEntry("Stone", 2)),
 			new DataCraftableElem("FruitBasket", E_CraftTargetType.Flag, Constants.__GAMEFLAG_HARVESTINGTOOLS, 50f, 30f, new DataInventoryEntry("Rope", 2)),

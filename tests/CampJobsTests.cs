@@ -81,6 +81,7 @@ public abstract class CampTest : GameTest
 			Logic l = Logic.Get();
 			if (l.DialogPopup.Visible) CloseDialogue();
 			else if (l.ShareTheFoodPopup.Visible) Do("click ShareTheFoodPopup/OkBtn");
+			else if (l.TraitDiscoveredPopup.Visible) Do("click TraitDiscoveredPopup/OkBtn");
 			else if (l.ActionResultPopup.Visible) { results = Screen; Do("click ActionResultPopup/OkBtn"); }
 			return DayManager.Get()._DayNumber > day && !DayManager.Get()._AdvancingTime;
 		}, 60f);
@@ -153,6 +154,25 @@ public class CampJobsTests : CampTest
 		Assert.Contains("+" + fruit + " Fruit", Screen);
 		Do("click SequencedActionResultPopup/OkBtn", "click Slot1/FruitTree/Colliders");
 		Assert.Contains("NbUses: (x2)", Screen);
+	}
+
+	[Fact]
+	public void SearchingOpensAnEventWhoseChoicesLeadToTheirOutcomeThenOkEndsIt()
+	{
+		Play();
+		Room beach = Room.GetRoomAtPos(new Vector2(2f, 1f));
+		beach.ExploredValue = beach._ExplorationNeededValue;
+		Do("click HudPanel/MapBtn", "click Map/Tiles/Tile_2_1", "click Slot1/FruitTree/Colliders");
+		Act(1);
+		Do("click ActionActorsChoicePopup/CharBtn1", "click ActionActorsChoicePopup/OkBtn");
+		Until(() => Shown("EventPopup"), 15f);
+		Assert.Contains("Choices/ChoiceBtn2/Title: CA024_Search_EVENT_CHOICE_3", Screen);
+		Do("click Choices/ChoiceBtn0");
+		Until(() => !Screen.Contains("Title: CA024_Search_EVENT_NAME"), 10f);
+		Assert.Matches("Text/Title: CA024_Search_OK_[23]_NAME", Screen);
+		Assert.DoesNotContain("ChoiceBtn0", Screen);
+		Do("click Choices/OkBtn", "wait 0.5");
+		Assert.False(Shown("EventPopup"));
 	}
 
 	[Fact]
@@ -308,7 +328,10 @@ public class CampJobsTests : CampTest
 		Drag("Julia", "LibraryEntity/Slot0");
 		Drag("Bob", "RadioEntity/Slot0");
 		Do("click HudPanel/AdvanceTimeBtn");
-		Until(() => Shown("ActionResultPopup"), 40f);
+		Until(() => {
+			if (Logic.Get().TraitDiscoveredPopup.Visible) Do("click TraitDiscoveredPopup/OkBtn");
+			return Shown("ActionResultPopup");
+		}, 40f);
 		Assert.True(GameFlags.Get().GetFlag(Constants.__GAMEFLAG__FIRECAMP).value);
 		Assert.Equal(-1, Crafting.Get().CurrentlySelectedCraftableElementIndex);
 		Assert.True(Crafting.Get()._CurrentResearchValue > 0f);

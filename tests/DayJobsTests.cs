@@ -52,6 +52,7 @@ public abstract class DayTest : GameTest
 			seen += string.Join("", Screen.Split('\n').Where(l => l.StartsWith("[popup]") && !seen.Contains(l)).Select(l => l + "\n"));
 			Do(L.DialogPopup.transform.Find("ChoiceBtn0").gameObject.activeInHierarchy ? "click DialogPopup/ChoiceBtn0"
 				: L.ShareTheFoodPopup.Visible ? "click ShareTheFoodPopup/OkBtn" : L.ActionResultPopup.Visible ? "click ActionResultPopup/OkBtn"
+				: L.TraitDiscoveredPopup.Visible ? "click TraitDiscoveredPopup/OkBtn"
 				: L.WarningPopup.Visible ? "click WarningPopup/ContinueBtn" : "key Return");
 		}
 		Assert.True(done());
@@ -111,20 +112,6 @@ public class DayJobsTests : DayTest
 		Do("click OptionsBtn", "click OptionsPopup/MainMenuBtn", "wait 4");
 		Assert.Equal("MainMenu", Engine.CurrentScene);
 		Assert.Equal(new[] { Constants.__SAVE_FILENAME + ".sib" }, Saves());
-	}
-
-	[Fact]
-	public void EventChoicesLeadToTheirNextEventThenOkEndsIt()
-	{
-		Play();
-		L.EventPopup.Display(Char("Julia"), "CA023_Talk1_EVENT");
-		Do("wait 1");
-		Assert.Contains("Choices/ChoiceBtn2/Title: CA023_Talk1_EVENT_CHOICE_3", Screen);
-		Do("click Choices/ChoiceBtn1", "wait 1");
-		Assert.Contains("Text/Title: CA023_Talk1_OK_2_NAME", Screen);
-		Assert.DoesNotContain("ChoiceBtn1", Screen);
-		Do("click Choices/OkBtn", "wait 0.5");
-		Assert.False(L.EventPopup.Visible);
 	}
 
 	[Fact]

@@ -222,6 +222,13 @@ public static class GamePrefabs
 		give.ItemId = __ROOM_ENTITIES[index, 1];
 		give.QuantityRange = new Vector2(1f, 3f);
 		give.NbUses = 3;
+		// The fruit tree also hides something to search: the search's event (DataEvents) opens.
+		if (__ROOM_ENTITIES[index, 0] == "FruitTree")
+		{
+			CA_ApplyEffectsList search = AddAction<CA_ApplyEffectsList>(entity, "Search", "Knowledge", E_CActionIntermediaryPopup.ActorsChoice, false);
+			search.EffectsListId = "CA024_Search";
+			search.NbUses = 1;
+		}
 		return entity.gameObject;
 	}
 	#endregion
