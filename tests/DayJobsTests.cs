@@ -61,21 +61,6 @@ public abstract class DayTest : GameTest
 
 	protected static int Day { get { return TPSingleton<DayManager>.Get()._DayNumber; } }
 
-	protected static string Output(Action act)
-	{
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
-		{
-			act();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return output.ToString();
-	}
 
 	protected string[] Saves()
 	{

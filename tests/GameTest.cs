@@ -38,6 +38,23 @@ public abstract class GameTest : IDisposable
 		get { return Program.Screen(); }
 	}
 
+	/// <summary>What the game prints meanwhile.</summary>
+	protected static string Output(Action act)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			act();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
 	/// <summary>From the main menu to the Game scene through a new game in the first profile slot.</summary>
 	protected static void NewGame()
 	{

@@ -68,22 +68,6 @@ public abstract class MenuTest : GameTest, IDisposable
 		return Directory.Exists(folder) ? Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal).ToArray() : new string[0];
 	}
 
-	/// <summary>What the game prints meanwhile.</summary>
-	protected static string Output(Action act)
-	{
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
-		{
-			act();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return output.ToString();
-	}
 
 	/// <summary>The scenes passed through while the frames of the given time run.</summary>
 	protected static string Scenes(float seconds)
