@@ -98,8 +98,7 @@ public static class GamePrefabs
 	#region Helpers
 	static GameObject Child(GameObject parent, string name, float x = 0f)
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
+		GameObject go = GameScenes.Child(parent, name);
 		go.transform.localPosition = new Vector3(x, 0f, 0f);
 		return go;
 	}
