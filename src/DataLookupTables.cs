@@ -44,7 +44,7 @@ public static partial class DataLookup
 		AddList("CAMP_Fruit", new DataUIE_GiveItem("Fruit", new Vector2(-1f, -1f)), new DataUIE_GiveWater(__CONVERT_FRUITS_INTO_WATER_RANGE));
 
 		// Camp entities' actions
-		AddList("CAMP_Plane", new DataUIE_GiveItem("Coffee Cup", new Vector2(1f, 2f), "Scavenging", null), new DataUIE_GiveItem("Rope", new Vector2(1f, 2f), "Scavenging", null), new DataUIE_GiveItem("Wood", new Vector2(2f, 4f), "Scavenging", null));
+		AddList("CAMP_Plane", new DataUIE_GiveItem("Coffee Cup", new Vector2(1f, 2f), "Scavenging", null), new DataUIE_GiveItem("Rope", new Vector2(1f, 2f), "Scavenging", null), new DataUIE_GiveItem("Wood", new Vector2(2f, 4f), "Scavenging", null), new DataUIE_GiveItem("Knife", new Vector2(1f, 1f)));
 		AddList("CAMP_Library", new DataUIE_AddToResearch(new Vector2(10f, 20f), "Intelligence", null));
 		AddList("CAMP_Workshop", new DataUIE_AddToCrafting(new Vector2(10f, 20f), "Crafting", null));
 		AddList("CAMP_Jungle", new DataUIE_AddToExploration(new Vector2(20f, 40f), "Exploration", null));

@@ -791,7 +791,8 @@ public class Logic : TPSingleton<Logic> {
                    EventPopup.Visible ||
                    TutoPopup.Visible ||
                    CampEntityConditionPopup.Visible ||
-                   CookWarningPopup.Visible;
+                   CookWarningPopup.Visible ||
+                   ShareTheFoodPopup.Visible;
         }
     }
 

@@ -399,8 +399,12 @@ public class UseItemPopup : ScalingPopup
 	
 	public void OnClickOK()
 	{
-		// Only UseItem runs an action here; EquipItem does nothing on OK.
-		if (_type == E_ItemPopupType.UseItem)
+		// Each type runs its own action on the selected item.
+		if (_type == E_ItemPopupType.EquipItem)
+		{
+			(_actionToPerform as CA_EquipItem).Execute(_actionToPerform._OwnerEntity as CharacterEntity, SelectedItemSlot.AssignedItemId);
+		}
+		else if (_type == E_ItemPopupType.UseItem)
 		{
 			(_actionToPerform as CA_UseItem).Execute(_actionToPerform._OwnerEntity as CharacterEntity, SelectedItemSlot.AssignedItemId);
 			
@@ -423,9 +427,8 @@ public class UseItemPopup : ScalingPopup
 		CharacterEntity tempPrevChar = CharacterEntity.GetPreviousLivingCharacter(tempActor);
 		if (tempPrevChar != null && tempPrevChar != tempActor)
 		{
-			// Index 2 of GetActions is taken as this character's item action; SetContent rejects
-			// it if it is not a use or equip action.
-			bool tempRes = SetContent(tempPrevChar.GetActions()[2]);
+			// Index 1 of GetActions is the character's use-item action, as FocusCharacter takes it.
+			bool tempRes = SetContent(tempPrevChar.GetActions()[1]);
 		}
 	}
 	
@@ -435,7 +438,7 @@ public class UseItemPopup : ScalingPopup
 		CharacterEntity tempNextChar = CharacterEntity.GetNextLivingCharacter(tempActor);
 		if (tempNextChar != null && tempNextChar != tempActor)
 		{
-			bool tempRes = SetContent(tempNextChar.GetActions()[2]);
+			bool tempRes = SetContent(tempNextChar.GetActions()[1]);
 		}
 	}
 	#endregion

@@ -243,6 +243,38 @@ public class CampJobsTests : CampTest
 	}
 
 	[Fact]
+	public void NextAndPreviousInTheUseItemPopupKeepUsingAnItem()
+	{
+		Play();
+		Give("Coffee Cup", 1);
+		Do("click Julia/Visual/Julia_Standing(Clone)");
+		Act(1);
+		Do("click SwitchChars/NextBtn");
+		Assert.Contains("UseItemPopup/Title: Jacob will use an item", Screen);
+		Do("click SwitchChars/PrevBtn", "click SwitchChars/PrevBtn");
+		Assert.Contains("UseItemPopup/Title: Winters will use an item", Screen);
+		Do("click UseItemPopup/ScrollView/Grid/ItemSlot(Clone)", "click UseItemPopup/OkBtn");
+		Assert.Equal(0, Qty("Coffee Cup"));
+		Assert.Contains("ActionResultPopup/Title: Coffee cup", Screen);
+	}
+
+	[Fact]
+	public void AKnifeFoundInThePlaneIsEquippedWithItsResult()
+	{
+		Play();
+		Drag("Alejandro", "PlaneEntity/Slot0");
+		Advance();
+		Assert.Equal(1, Qty("Knife"));
+		Do("click Jacob/Visual/Jacob_Standing(Clone)");
+		Act(2);
+		Assert.Contains("UseItemPopup/Title: Jacob will equip the weapon...", Screen);
+		Assert.Contains("UseItemPopup/SelectedItemName: Knife", Screen);
+		string output = Output(() => Do("click UseItemPopup/OkBtn"));
+		Assert.Contains("Item equipped!", output);
+		Assert.Contains("ActionResultPopup/Title: Equip a weapon", Screen);
+	}
+
+	[Fact]
 	public void InventoryShowsEachStockAndTheSelectedItem()
 	{
 		Play();

@@ -214,6 +214,19 @@ public class DayJobsTests : DayTest
 	}
 
 	[Fact]
+	public void EnterEndsTheFoodSharingAndNoShortcutOpensOverIt()
+	{
+		Play();
+		PlayUntil(() => L.ShareTheFoodPopup.Visible);
+		Do("key I");
+		Assert.False(L.InventoryPopup.Visible);
+		Do("key Return");
+		Assert.False(L.ShareTheFoodPopup.Visible);
+		Assert.False(TPSingleton<DayManager>.Get()._SharingTheFood);
+		Assert.True(Until(() => L.ActionResultPopup.Visible));
+	}
+
+	[Fact]
 	public void RunningOutOfWaterEndsTheGameNextMorning()
 	{
 		Play();
