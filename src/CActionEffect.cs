@@ -95,8 +95,7 @@ public class CActionEffect {
     }
 
     public static void AddToCraft(int index, float offset) {
-        // An index outside the recipes (-1: none selected) is refused by Craft.
-        TPSingleton<Crafting>.Get().Craft(index, (index >= 0 && index < TPSingleton<Crafting>.Get()._CraftingValues.Length ? TPSingleton<Crafting>.Get()._CraftingValues[index] : 0f) + offset);
+        TPSingleton<Crafting>.Get().Craft(index, TPSingleton<Crafting>.Get()._CraftingValues[index] + offset);
     }
 
     //! Adds a certain value to a target's character state.

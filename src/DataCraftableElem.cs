@@ -10,7 +10,6 @@ public class DataCraftableElem
 	public static class E_DataCraftableElemType
 	{
 		public const E_CraftTargetType BLUEPRINT	= E_CraftTargetType.Flag;
-		public const E_CraftTargetType ITEM			= E_CraftTargetType.Item;
 	}
 
 	public readonly string					_Id;

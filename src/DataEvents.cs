@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Static, read-only lookup of story encounters keyed by identifier. All data is built once, when
-/// the type is first accessed, and GetEvent is the only way to read it.
+/// Static, read-only lookup of story encounters keyed by identifier, DataLookup's part. All data is
+/// built once, when DataLookup is first accessed, and GetEvent is the only way to read it.
 /// </summary>
 public static partial class DataLookup
 {
@@ -13,7 +13,7 @@ public static partial class DataLookup
   /// stored identifier. If the two differed, a lookup would return an encounter whose own
   /// identifier is a different string. The collection initializer calls Add for each pair, so a
   /// duplicate key throws ArgumentException while the static initializer runs. The CLR then turns
-  /// the first access to any DataEvents member into a TypeInitializationException, and every later
+  /// the first access to any DataLookup member into a TypeInitializationException, and every later
   /// access fails the same way. Adding or copying an entry must therefore keep each key unique.
   /// </summary>
   private static readonly Dictionary<string, DataEvent> _events = new Dictionary<string, DataEvent>()

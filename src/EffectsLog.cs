@@ -61,15 +61,6 @@ public class EffectsLog : TPSingleton<EffectsLog>
 	}
 
 	/// <summary>
-	/// The lines added since the last Flush, empty lines included.
-	/// </summary>
-	public List<string> _Entries {
-		get {
-			return _entries;
-		}
-	}
-
-	/// <summary>
 	/// The lines as one text, without the empty lines at its start and end.
 	/// </summary>
 	public string _Text {

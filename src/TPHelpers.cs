@@ -42,7 +42,7 @@ public static class TPHelpers
 	#endregion
 
 	#region Enums
-	// Position of the value among the enum's declared values.
+	// Position of the value among the enum's values, in the order of their numeric values.
 	public static int EnumAsIndex<T>(T value) where T : struct
 	{
 		return Array.IndexOf(Enum.GetValues(typeof(T)), value);

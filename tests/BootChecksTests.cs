@@ -51,16 +51,6 @@ public class BootChecksTests : MenuTest
 	}
 
 	[Fact]
-	public void AndroidBootWithThePermissionAndTheExpansionFileShowsTheSplashscreens()
-	{
-		Android("1");
-		File.WriteAllText(Path.Combine(DataPath, "obb", "main.1.game.obb"), "data");
-		string output = Output(() => Program.Boot("AndroidBoot"));
-		Assert.Contains("[Movie] Splashscreens.mp4", output);
-		Assert.Equal("MainMenu", Engine.CurrentScene);
-	}
-
-	[Fact]
 	public void AndroidBootWithBothExpansionFilesGoesOn()
 	{
 		Android("1");
@@ -71,14 +61,14 @@ public class BootChecksTests : MenuTest
 	}
 
 	[Fact]
-	public void AndroidBootFetchesAMissingExpansionFileAndWaitsForIt()
+	public void AndroidBootFetchesAMissingExpansionFileAndWaitsForItThenShowsTheSplashscreens()
 	{
 		Android("1");
 		Assert.Contains("FetchOBB", Output(() => Program.Boot("AndroidBoot")));
 		Assert.Equal("AndroidBoot", Engine.CurrentScene);
 		File.WriteAllText(Path.Combine(DataPath, "obb", "main.1.game.obb"), "data");
-		Do("wait 1");
-		Assert.NotEqual("AndroidBoot", Engine.CurrentScene);
+		Assert.Contains("[Movie] Splashscreens.mp4", Output(() => Do("wait 5")));
+		Assert.Equal("MainMenu", Engine.CurrentScene);
 	}
 
 	[Fact]

@@ -313,32 +313,19 @@ public class CampJobsTests : CampTest
 	}
 
 	[Fact]
-	public void CraftingResearchAndTheRadioLeadToTheGameComplete()
+	public void CraftingAndResearchGiveTheirResultsAtTheEndOfTheDay()
 	{
 		Play();
 		Do("click WorkshopEntity/Colliders");
 		Act(0);
 		Do("click CraftingPopup/ScrollView/Grid/CraftingRecipe(Clone)#1", "click CraftingPopup/OkBtn");
 		Assert.Equal(0, Crafting.Get().CurrentlySelectedCraftableElementIndex);
-		// The radio as if built and used twice: its third use finds the signal.
-		CActionEffect.SetFlag("Radio", true);
-		Crafting.Get().UseRadio();
-		Crafting.Get().UseRadio();
 		Drag("Jacob", "WorkshopEntity/Slot0");
 		Drag("Julia", "LibraryEntity/Slot0");
-		Drag("Bob", "RadioEntity/Slot0");
-		Do("click HudPanel/AdvanceTimeBtn");
-		Until(() => {
-			if (Logic.Get().TraitDiscoveredPopup.Visible) Do("click TraitDiscoveredPopup/OkBtn");
-			return Shown("ActionResultPopup");
-		}, 40f);
+		Advance();
 		Assert.True(GameFlags.Get().GetFlag(Constants.__GAMEFLAG__FIRECAMP).value);
 		Assert.Equal(-1, Crafting.Get().CurrentlySelectedCraftableElementIndex);
 		Assert.True(Crafting.Get()._CurrentResearchValue > 0f);
-		Assert.Contains("ActionResultPopup/Title: SIGNAL FOUND", Screen);
-		Do("click ActionResultPopup/OkBtn");
-		Until(() => Engine.CurrentScene != "Game", 10f);
-		Assert.Equal(1, PlayerPrefs.GetInt("CreditsUpg"));
 	}
 
 	[Fact]

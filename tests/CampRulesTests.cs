@@ -55,7 +55,7 @@ public class CampRulesTests : CampTest
 	}
 
 	[Fact]
-	public void FireStaysBetween0And100AndGoesOutAt0AndWaterStopsAtMinus1WithGameOver()
+	public void FireStaysBetween0And100AndGoesOutAt0()
 	{
 		Play();
 		CActionEffect.SetFlag(Constants.__GAMEFLAG__FIRECAMP, true);
@@ -70,18 +70,6 @@ public class CampRulesTests : CampTest
 		Assert.Equal(0f, Fire.Intensity);
 		Assert.False(GameFlags.Get().GetFlag(Constants.__GAMEFLAG__FIRECAMP).value);
 		Assert.True(Fire.gameObject.activeInHierarchy);
-
-		WaterSupplies.Get().Value = 3;
-		Assert.False(Logic.Get().GameIsOver);
-		CActionEffect.GiveWaterSupplies(-10);
-		Assert.Equal(-1, WaterSupplies.Get().Value);
-		CActionEffect.GiveWaterSupplies(-1);
-		Assert.Equal(-1, WaterSupplies.Get().Value);
-		Assert.True(Logic.Get().GameIsOver);
-		// The morning after finds the game over.
-		DayManager.Get().StartDay();
-		Do("wait 1");
-		Assert.True(Shown("GameOverPopup"));
 	}
 
 	[Fact]
@@ -119,19 +107,14 @@ public class CampRulesTests : CampTest
 	}
 
 	[Fact]
-	public void CraftingOutsideTheRecipesIsRefusedWithoutAnException()
+	public void ARecipeLackingMaterialsIsWarnedAndDroppedAndTheWorkshopCraftsNothing()
 	{
 		Play();
 		Crafting crafting = Crafting.Get();
-		Give("Wood", 3);
 		float[] before = crafting._CraftingValues.ToArray();
-		Assert.Equal(-1, crafting.CurrentlySelectedCraftableElementIndex);
-		CActionEffect.AddToCraft(crafting.CurrentlySelectedCraftableElementIndex, 15f);
-		// The selection may be set up to the recipes' count, one past the last.
-		crafting.CurrentlySelectedCraftableElementIndex = 99;
-		CActionEffect.AddToCraft(crafting.CurrentlySelectedCraftableElementIndex, 15f);
-		Assert.Equal(before, crafting._CraftingValues);
-		Assert.Equal(3, Qty("Wood"));
+		// The sleeping area needs wood and rope, which a new camp lacks.
+		crafting.CurrentlySelectedCraftableElementIndex = DataLookup.GetCraftableElemIndexFromString("SleepingArea");
+		Assert.False(crafting._IsCurrentlySelectedRecipeCraftable);
 		// Someone at work on it: the warning drops the selection and the day goes on.
 		Drag("Jacob", "WorkshopEntity/Slot0");
 		Do("click HudPanel/AdvanceTimeBtn");

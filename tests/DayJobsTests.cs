@@ -109,7 +109,10 @@ public class DayJobsTests : DayTest
 		Assert.Contains("DialogPopup/Text: We set up camp here and wait for help.", Screen);
 		Do("click DialogPopup/NextBtn");
 		Assert.False(L.DialogPopup.Visible);
-		DataLookup.GetDialogue(DialoguerDialogues.Night_Sounds).Play();
+		// Each night plays one of the dialogues not played yet: on to the one that asks.
+		Until(() => L.TutoPopup.Visible);
+		Do("click TutoPopup/OkBtn");
+		PlayUntil(() => Screen.Contains("DialogPopup/Text: Did you hear that"), 300);
 		Do("click DialogPopup/NextBtn");
 		Assert.Contains("ChoiceBtn1/Text: Go back to sleep.", Screen);
 		Do("click DialogPopup/ChoiceBtn1");

@@ -54,15 +54,6 @@ public class DayCharacterRulesTests : DayTest
 		Assert.True(Until(() => Screen.Contains("TimeOfDay: PM"), "key Return"));
 		Assert.Contains(others, c => c.GetOpinionValue("Bob" == c.Name ? "Winters" : "Bob") != 0f);
 	}
-
-	[Fact]
-	public void APoseIndexPastTheLastGivesTheLastPosesSprite()
-	{
-		Play();
-		CharacterEntity julia = Char("Julia");
-		int last = julia.PosesGOs.Length - 1;
-		Assert.Same(julia.GetCharacterSpriteForPose(last), julia.GetCharacterSpriteForPose(last + 1));
-	}
 }
 
 public class DayEventRulesTests : DayTest

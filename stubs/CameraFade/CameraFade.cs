@@ -6,7 +6,6 @@ public class CameraFade : MonoBehaviour
 {
 	static CameraFade _instance;
 
-	Color _color = Color.clear;	// overlay colour; alpha 0 = scene visible, 1 = covered
 	float _from, _to, _duration, _delay, _elapsed;
 	Action _onFinish;
 	bool _running;
@@ -23,7 +22,6 @@ public class CameraFade : MonoBehaviour
 		CameraFade f = _instance;
 		f._from = isFadeIn ? 1f : 0f;
 		f._to = isFadeIn ? 0f : 1f;
-		f._color = new Color(newScreenOverlayColor.r, newScreenOverlayColor.g, newScreenOverlayColor.b, f._from);
 		f._duration = fadeDuration; f._delay = fadeDelay; f._elapsed = 0f;
 		f._onFinish = OnFadeFinish;
 		f._running = true;
@@ -34,7 +32,6 @@ public class CameraFade : MonoBehaviour
 		if (!_running) return;
 		_elapsed += Time.deltaTime;
 		float t = _duration > 0f ? Mathf.Clamp01((_elapsed - _delay) / _duration) : (_elapsed >= _delay ? 1f : 0f);
-		_color.a = _from + (_to - _from) * t;
 		if (t < 1f) return;
 		_running = false;
 		Action cb = _onFinish;

@@ -10,7 +10,6 @@ namespace DialoguerTypes
 	// What a text node shows: speaker name, portrait (face id, e.g. "Alejandro_Neutral"), text and the choices (empty when none).
 	public class DialoguerTextData
 	{
-		public int dialogueId;
 		public string name, portrait, text;
 		public string[] choices;
 	}
@@ -85,6 +84,6 @@ public static class Dialoguer
 		DialogueNode n = _current.nodes[_node];
 		var choices = new List<string>();
 		if (n.choices != null) foreach (DialogueChoice c in n.choices) choices.Add(c.text);
-		events.TextPhase(new DialoguerTextData { dialogueId = _current.id, name = n.name, portrait = n.portrait, text = n.text, choices = choices.ToArray() });
+		events.TextPhase(new DialoguerTextData { name = n.name, portrait = n.portrait, text = n.text, choices = choices.ToArray() });
 	}
 }
