@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// Each test plays in a fresh engine with its own data folder, driven with the start's own typed
-/// commands (Program.Execute) on the real scenes.
+/// commands (Program.Execute) on the real scenes, with fixed rolls (the player seeds them from the clock).
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		Engine.Reset();
+		UnityEngine.Random.seed = 0;
 	}
 
 	public void Dispose()

@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine (UnityEngine.Random): seedable, deterministic random numbers (fixed seed 0 at start).
+// Stand-in for the Unity engine (UnityEngine.Random): random numbers seeded from the clock at program start, as Unity's player; setting `seed` makes them repeatable.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static int _seed;
-		static System.Random _rng = new System.Random(0);
+		static int _seed = System.Environment.TickCount;
+		static System.Random _rng = new System.Random(_seed);
 
 		// Unity 4: setting the seed restarts the sequence.
 		public static int seed { get => _seed; set { _seed = value; _rng = new System.Random(value); } }
