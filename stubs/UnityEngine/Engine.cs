@@ -256,6 +256,7 @@ namespace UnityEngine
 			foreach (GameObject go in AllObjects())
 				foreach (Component c in go._components.ToArray()) if (c is MonoBehaviour && go.activeInHierarchy) Messages.Call(c, "OnApplicationQuit");
 			PlayerPrefs.Save();
+			Screen.Save();
 		}
 
 		public static void Reset()
@@ -269,7 +270,7 @@ namespace UnityEngine
 			PlayerPrefs.Unload();
 			_prefabAssets.Clear();
 			Resources._loaded.Clear();
-			Random.seed = 0; Screen.SetResolution(1280, 720, false); AudioListener.volume = 1f; Social.Active = null;
+			Screen.Unload(); AudioListener.volume = 1f; Social.Active = null;
 		}
 
 		public static void PressKey(KeyCode key) => Input._pressed.Add(key);
