@@ -60,13 +60,13 @@ public static class Program
 			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
 			break;
 		case "click":
-			UICamera.Click(Find(words[1]));
+			UICamera.Click(Shown(words[1]));
 			break;
 		case "hover":
-			UICamera.Hover(Find(words[1]));
+			UICamera.Hover(Shown(words[1]));
 			break;
 		case "drag":
-			UICamera.Drag(Find(words[1]), Find(words[2], true));
+			UICamera.Drag(Shown(words[1]), () => Shown(words[2]));
 			break;
 		case "wait":
 			Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
@@ -91,14 +91,14 @@ public static class Program
 
 	/// <summary>
 	/// An object by its hierarchy path, or by the end of it when that is unique; "path#n" takes the
-	/// n-th of several (from 1). A drop target may still be inactive: dragging shows it.
+	/// n-th of several (from 1).
 	/// </summary>
-	public static GameObject Find(string path, bool orInactive = false)
+	public static GameObject Find(string path)
 	{
 		int hash = path.LastIndexOf('#');
 		int nth = hash > 0 ? int.Parse(path.Substring(hash + 1)) : 0;
 		path = hash > 0 ? path.Substring(0, hash) : path;
-		List<GameObject> all = Engine.AllObjects().Where(go => orInactive || go.activeInHierarchy).ToList();
+		List<GameObject> all = Engine.AllObjects().Where(go => go.activeInHierarchy).ToList();
 		List<GameObject> found = all.Where(go => PathOf(go.transform) == path).ToList();
 		if (found.Count == 0)
 		{
@@ -111,6 +111,27 @@ public static class Program
 		return found[Math.Max(nth, 1) - 1];
 	}
 
+	/// <summary>An object the player sees, as Find: active and not in a hidden popup (popups hide by shrinking, still active).</summary>
+	static GameObject Shown(string path)
+	{
+		GameObject go = Find(path);
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			if (t.GetComponents<Component>().Any(c => PopupVisible(c) == false))
+			{
+				throw new ArgumentException("no object " + path);
+			}
+		}
+		return go;
+	}
+
+	/// <summary>Whether a popup (a *Popup component with a Visible flag) is shown; null for other components.</summary>
+	static bool? PopupVisible(Component c)
+	{
+		System.Reflection.PropertyInfo visible = c.GetType().GetProperty("Visible");
+		return c.GetType().Name.EndsWith("Popup") && visible != null && visible.PropertyType == typeof(bool) ? (bool)visible.GetValue(c) : (bool?)null;
+	}
+
 	/// <summary>The scene name, the popups shown and the text of every visible label, in path order.</summary>
 	public static string Screen()
 	{
@@ -118,8 +139,7 @@ public static class Program
 		List<GameObject> shown = Engine.AllObjects().Where(go => go.activeInHierarchy).OrderBy(go => PathOf(go.transform), StringComparer.Ordinal).ToList();
 		foreach (Component c in shown.SelectMany(go => go.GetComponents<Component>()))
 		{
-			System.Reflection.PropertyInfo visible = c.GetType().GetProperty("Visible");
-			if (c.GetType().Name.EndsWith("Popup") && visible != null && visible.PropertyType == typeof(bool) && (bool)visible.GetValue(c))
+			if (PopupVisible(c) == true)
 			{
 				screen.Append("[popup] " + PathOf(c.transform) + "\n");
 			}

@@ -358,4 +358,13 @@ public class CampJobsTests : CampTest
 		Assert.True(Crafting.Get()._CurrentResearchValue > 0f);
 		Assert.Contains("TimeOfDay: PM", Screen);
 	}
+
+	[Fact]
+	public void ADragOntoASlotOfAnEntityNotYetBuiltIsRefusedAndTheCharacterStays()
+	{
+		Play();
+		CampEntitySlot slot = Char("Julia").CurrentSlot;
+		Assert.Equal("no object RadioEntity/Slot0", Assert.Throws<ArgumentException>(() => Drag("Julia", "RadioEntity/Slot0")).Message);
+		Assert.Same(slot, Char("Julia").CurrentSlot);
+	}
 }

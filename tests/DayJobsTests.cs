@@ -154,6 +154,14 @@ public class DayJobsTests : DayTest
 	}
 
 	[Fact]
+	public void AClosedPopupsButtonsTakeNoClick()
+	{
+		Play();
+		Assert.Equal("no object CharacterSheetPopup/NextBtn", Assert.Throws<ArgumentException>(() => Do("click CharacterSheetPopup/NextBtn")).Message);
+		Assert.DoesNotContain("CharacterSheetPopup/Name", Screen);
+	}
+
+	[Fact]
 	public void TheMapChoosesTheAreaToExploreAndTravelsToExploredOnesAndBack()
 	{
 		Play();

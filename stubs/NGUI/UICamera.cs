@@ -91,8 +91,9 @@ public class UICamera : MonoBehaviour
 
 	// Press on from, drag it over to and release there: from gets OnPress(true), OnDragStart, OnDrag;
 	// to gets OnDragOver, a frame runs, then to gets OnDrop; from gets OnDragEnd and OnPress(false);
-	// to gets OnDragOut.
-	public static void Drag(GameObject from, GameObject to)
+	// to gets OnDragOut. The target is found once the drag has begun (it may show drop targets); when
+	// it is not found the release is over nothing, then the finder's error goes on to the caller.
+	public static void Drag(GameObject from, System.Func<GameObject> target)
 	{
 		MouseOrTouch prevTouch = currentTouch;
 		int prevID = currentTouchID;
@@ -107,6 +108,9 @@ public class UICamera : MonoBehaviour
 		t.dragged = from;
 		if (pressed) from.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
 		if (pressed) from.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.DontRequireReceiver);
+		GameObject to = null;
+		System.Exception notFound = null;
+		try { to = target(); } catch (System.Exception e) { notFound = e; }
 		t.current = t.last = hoveredObject = to;
 		Send(to, "OnDragOver", from);
 		// The pointer rests a frame over the target before the release, as a hand does.
@@ -120,5 +124,6 @@ public class UICamera : MonoBehaviour
 		currentTouch = prevTouch;
 		currentTouchID = prevID;
 		hoveredObject = prevHover;
+		if (notFound != null) throw notFound;
 	}
 }
