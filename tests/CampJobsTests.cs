@@ -115,8 +115,15 @@ public class CampJobsTests : CampTest
 		Assert.Equal(E_RoomType.Beach, beach.RoomType);
 		Assert.True(beach._HasEntities);
 		Assert.False(Shown("TutoPopup"));
-		CloseDialogue();
-		Until(() => Shown("TutoPopup"), 3f);
+		AudioSource music = SoundManager.Get().MusicAudioSource;
+		AudioClip introMusic = music.clip;
+		string played = Output(() => {
+			CloseDialogue();
+			Until(() => Shown("TutoPopup"), 3f);
+		});
+		// The start music's rotation goes on to its next track.
+		Assert.NotSame(introMusic, music.clip);
+		Assert.Contains("[Sound] " + music.clip.name, played);
 		Assert.Contains("UIRoot/HudPanel/Quest/Text: Send someone to search the plane wreck.", Screen);
 	}
 

@@ -140,6 +140,8 @@ public class DayJobsTests : DayTest
 		julia.UnlockRandomTrait();
 		Do("click CharacterSheetPopup/NextBtn", "click CharacterSheetPopup/PrevBtn");
 		Assert.Contains("Traits/Trait" + traits + "/Name: " + DataLookup.GetTraitName(julia._TraitsIds[traits]).ToUpper(), Screen);
+		Do("hover Traits/Trait" + traits);
+		Assert.Contains("UIRoot/Tooltip/Text: • " + DataLookup.GetTrait(julia._TraitsIds[traits]).GetDesc(null), Screen);
 	}
 
 	[Fact]
@@ -276,7 +278,7 @@ public class DayJobsTests : DayTest
 	public void SpotButtonsAndArrowsScrollTheCampCamera()
 	{
 		Play();
-		Do("click SpotBtn0", "wait 0.5");
+		Assert.Contains("[Sound] CamSwipeInSfx", Output(() => Do("click SpotBtn0", "wait 0.5")));
 		Assert.Equal(-31.7f, Camera.main.transform.position.x, 1);
 		Do("key RightArrow", "wait 0.5");
 		Assert.Equal(-15f, Camera.main.transform.position.x, 1);

@@ -25,6 +25,12 @@ public static partial class GameScene
 	static readonly string[] __NEW_GAME_LOADING_MESSAGES = { "Loading_NewGame_1", "Loading_NewGame_2", "Loading_NewGame_3", "Loading_NewGame_4" };
 	static readonly string[] __MONSTERS = { "Snake", "Panther" };
 	const int __NB_SCROLL_SPOTS = 5;
+	static readonly string[] __START_MUSICS = { "StartMusic", "StartMusic2" };
+	static readonly string[] __SFX = {
+		"CharacterDragSfx", "CharacterDropSfx", "CharacterDropFailSfx", "CharacterDeadSfx", "EntityHoverSfx", "EatFoodSfx", "PopupSwipeSfx",
+		"GaugeTickSfx", "DleGiveItemSfx", "DleFloatingTextSfx", "DleLevelUpSfx", "DleNewRoomSfx", "FightSfx", "FightHitSfx", "FightSignSfx",
+		"SkillcheckSuccessSfx", "SkillcheckFailSfx", "SkillcheckClickSfx", "SkillcheckSwipeSfx", "CamSwipeInSfx", "CamSwipeOutSfx",
+		"CraftedEntityAppearSfx", "GetDrunkSfx" };
 	#endregion
 
 	public static void RegisterPrefabs()
@@ -67,17 +73,29 @@ public static partial class GameScene
 		Manager<UnityAnalyticsIntegration>(managers);
 		DayManager day = Manager<DayManager>(managers);
 
-		// Music sources: 0 day, 1 night, 2 the new game's start.
-		SoundManager sound = Manager<SoundManager>(managers);
-		sound.MusicAudioSources = new AudioSource[3];
+		// Music sources: 0 day, 1 night, 2 the new game's start, whose rotation goes on to its next
+		// track once the intro dialogue is over. Made before the SoundManager, so that they are awake
+		// when its Awake starts the music.
+		GameObject musicsGO = Go(managers, "Musics");
+		AudioSource[] sources = new AudioSource[3];
 		string[] musics = { "DayMusic", "NightMusic", "StartMusic" };
 		for (int i = 0; i < musics.Length; i++)
 		{
-			AudioSource source = sound.MusicAudioSources[i] = Go(sound.gameObject, musics[i]).AddComponent<AudioSource>();
+			AudioSource source = sources[i] = Go(musicsGO, musics[i]).AddComponent<AudioSource>();
 			source.clip = Resources.Load<AudioClip>("Musics/" + musics[i]);
 			source.loop = true;
 		}
-		sound.MusicAudioSource = sound.MusicAudioSources[0];
+		sources[2].gameObject.AddComponent<BgMusicRotation>().MusicClips = System.Array.ConvertAll(__START_MUSICS, n => Resources.Load<AudioClip>("Musics/" + n));
+		SoundManager sound = Manager<SoundManager>(managers);
+		sound.MusicAudioSources = sources;
+		sound.MusicAudioSource = sources[0];
+		// Each sound effect plays its clip, named after the field.
+		foreach (string sfx in __SFX)
+		{
+			UIPlaySound play = sound.gameObject.AddComponent<UIPlaySound>();
+			play.audioClip = Resources.Load<AudioClip>("Sounds/" + sfx);
+			sound.Set("_" + char.ToLowerInvariant(sfx[0]) + sfx.Substring(1), play);
+		}
 
 		// Lit at night by the fire: the characters' renderers are added to it then.
 		FlickerAnim flicker = Go(day.gameObject, "FireCampFlicker").AddComponent<FlickerAnim>();
@@ -151,6 +169,11 @@ public static partial class GameScene
 
 		BuildPopups(logic, ui.transform);
 		Transform uiTR = ui.transform;
+
+		// NGUI's tooltip: what a hovered trait, skill, state or opinion (and recipe, action) tells.
+		UITooltip tooltip = PChild(uiTR, "Tooltip").AddComponent<UITooltip>();
+		tooltip.text = PLabel(tooltip.transform, "Text");
+		tooltip.text.alpha = 0f;
 		#endregion
 
 		#region HUD

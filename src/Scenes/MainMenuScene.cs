@@ -24,6 +24,8 @@ public static class MainMenuScene
 		Animator bgCam = new GameObject("BgCam").AddComponent<Animator>();
 		bgCam.runtimeAnimatorController = new RuntimeAnimatorController().AddState("UnBlur").AddState("Blur")
 			.AddTransition(null, "Blur", "Blur").AddTransition(null, "UnBlur", "UnBlur");
+		// The menu's background follows the mouse, a little.
+		bgCam.gameObject.AddComponent<LimitedCam>();
 
 		GameObject managers = new GameObject("Managers");
 		MenuLogic menu = managers.AddComponent<MenuLogic>();

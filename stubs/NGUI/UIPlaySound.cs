@@ -1,4 +1,4 @@
-// Replacement for NGUI: UIPlaySound; the sound itself is the host's, so Play does nothing.
+// Replacement for NGUI: UIPlaySound; Play plays its clip once through an audio source on its object.
 using UnityEngine;
 
 public class UIPlaySound : MonoBehaviour
@@ -6,5 +6,8 @@ public class UIPlaySound : MonoBehaviour
 	public AudioClip audioClip;
 	public float volume = 1f;
 
-	public void Play() { }
+	public void Play()
+	{
+		if (audioClip != null) gameObject.AddMissingComponent<AudioSource>().PlayOneShot(audioClip, volume);
+	}
 }

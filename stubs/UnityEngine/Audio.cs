@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.AudioClip, AudioSource, AudioListener): keep the values set, play nothing.
+// Stand-in for the Unity engine (UnityEngine.AudioClip, AudioSource, AudioListener): keep the values set, play nothing
+// but say on the console which clip is played ("[Sound] <clip>").
 namespace UnityEngine
 {
 	public sealed class AudioClip : Object
@@ -15,11 +16,16 @@ namespace UnityEngine
 
 		// True from Play until Stop or Pause: the clips never end here.
 		public bool isPlaying => _playing;
-		public void Play() => _playing = true;
+		public void Play() { _playing = true; Played(clip); }
 		public void Stop() => _playing = false;
 		public void Pause() => _playing = false;
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void PlayOneShot(AudioClip clip) => Played(clip);
+		public void PlayOneShot(AudioClip clip, float volumeScale) => Played(clip);
+
+		static void Played(AudioClip clip)
+		{
+			if (clip != null) System.Console.WriteLine("[Sound] " + clip.name);
+		}
 	}
 
 	public static class AudioListener
