@@ -152,6 +152,8 @@ public class CampJobsTests : CampTest
 		Do("click HudPanel/MapBtn", "click Map/Tiles/Tile_2_1", "click Slot1/FruitTree/Colliders");
 		Assert.Contains("Lbl: Pick fruit", Screen);
 		Assert.Contains("NbUses: (x3)", Screen);
+		// Rolls fixed from here, whatever the scene drew before: Winters's stealth check succeeds.
+		UnityEngine.Random.seed = 1;
 		Act(0);
 		Do("click ActionActorsChoicePopup/CharBtn1", "click ActionActorsChoicePopup/OkBtn");
 		Until(() => Shown("SequencedActionResultPopup"), 15f);
