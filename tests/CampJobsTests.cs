@@ -115,8 +115,15 @@ public class CampJobsTests : CampTest
 		Assert.Equal(E_RoomType.Beach, beach.RoomType);
 		Assert.True(beach._HasEntities);
 		Assert.False(Shown("TutoPopup"));
-		CloseDialogue();
-		Until(() => Shown("TutoPopup"), 3f);
+		AudioSource music = SoundManager.Get().MusicAudioSource;
+		AudioClip introMusic = music.clip;
+		string played = Output(() => {
+			CloseDialogue();
+			Until(() => Shown("TutoPopup"), 3f);
+		});
+		// The start music's rotation goes on to its next track.
+		Assert.NotSame(introMusic, music.clip);
+		Assert.Contains("[Sound] " + music.clip.name, played);
 		Assert.Contains("UIRoot/HudPanel/Quest/Text: Send someone to search the plane wreck.", Screen);
 	}
 
@@ -145,6 +152,8 @@ public class CampJobsTests : CampTest
 		Do("click HudPanel/MapBtn", "click Map/Tiles/Tile_2_1", "click Slot1/FruitTree/Colliders");
 		Assert.Contains("Lbl: Pick fruit", Screen);
 		Assert.Contains("NbUses: (x3)", Screen);
+		// Rolls fixed from here, whatever the scene drew before: Winters's stealth check succeeds.
+		UnityEngine.Random.seed = 1;
 		Act(0);
 		Do("click ActionActorsChoicePopup/CharBtn1", "click ActionActorsChoicePopup/OkBtn");
 		Until(() => Shown("SequencedActionResultPopup"), 15f);
