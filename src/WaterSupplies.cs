@@ -41,10 +41,7 @@ public class WaterSupplies : TPSingleton<WaterSupplies>
             TPSingleton<EffectsLog>.Get().AddDynamicLogEntry(new DLE_WaterSuppliesOffset(null, (int)Mathf.Round(offset)));
 
             //Update UI
-            if (WaterSuppliesLbl != null)
-            {
-                WaterSuppliesLbl.text = string.Format("Water supplies: {0}", _value);
-            }
+            OnLocalize();
 
             //GAME OVER
             if (_value == -1)
@@ -136,6 +133,15 @@ public class WaterSupplies : TPSingleton<WaterSupplies>
 	{
         base.Update();
 	}
+
+    // Also sent on a language change, so the label follows it.
+    private void OnLocalize()
+    {
+        if (WaterSuppliesLbl != null)
+        {
+            WaterSuppliesLbl.text = string.Format("{0}: {1}", Localization.Get(Constants.__LOC_WATER_SUPPLIES), _value);
+        }
+    }
 
 	/// <summary>
 	/// This function is called when the object becomes enabled and active.

@@ -166,10 +166,10 @@ public class CampJobsTests : CampTest
 		Act(1);
 		Do("click ActionActorsChoicePopup/CharBtn1", "click ActionActorsChoicePopup/OkBtn");
 		Until(() => Shown("EventPopup"), 15f);
-		Assert.Contains("Choices/ChoiceBtn2/Title: CA024_Search_EVENT_CHOICE_3", Screen);
+		Assert.Contains("Choices/ChoiceBtn2/Title: Throw a stone into the branches (Hunting)", Screen);
 		Do("click Choices/ChoiceBtn0");
-		Until(() => !Screen.Contains("Title: CA024_Search_EVENT_NAME"), 10f);
-		Assert.Matches("Text/Title: CA024_Search_OK_[23]_NAME", Screen);
+		Until(() => !Screen.Contains("Title: Something in the branches"), 10f);
+		Assert.Matches("Text/Title: (Only birds|Better left alone)", Screen);
 		Assert.DoesNotContain("ChoiceBtn0", Screen);
 		Do("click Choices/OkBtn", "wait 0.5");
 		Assert.False(Shown("EventPopup"));

@@ -490,6 +490,7 @@ public static partial class GameScene
 	static CookWarningPopup BuildCookWarningPopup(Transform root)
 	{
 		CookWarningPopup p = PPopup<CookWarningPopup>(root, false, true);
+		PLabel(p.transform, "Text", "Warning_CookOnLowFire");
 		PBtn(p.transform, "OkBtn", p, "OnClickOK");
 		PBtn(p.transform, "CloseBtn", p, "Hide");
 		return p;
@@ -544,6 +545,15 @@ public static partial class GameScene
 	}
 
 	static UILabel PLabel(Transform parent, string name) { return PChild(parent, name).AddComponent<UILabel>(); }
+
+	/// <summary>A label UILocalize puts the key's text on.</summary>
+	static GameObject PLabel(Transform parent, string name, string key, bool active = true)
+	{
+		GameObject go = PLabel(parent, name).gameObject;
+		go.AddComponent<UILocalize>().key = key;
+		go.SetActive(active);
+		return go;
+	}
 
 	static UISprite PSprite(Transform parent, string name) { return PChild(parent, name).AddComponent<UISprite>(); }
 
@@ -710,7 +720,7 @@ public static partial class GameScene
 	{
 		StealthSkillCheck check = PChild(parent, "SkillCheck").AddComponent<StealthSkillCheck>();
 		check.Set("_successLblColorTable", _popupsValueColors).Set("_skillCheckLbl", PLabel(check.transform, "Text"))
-			.Set("_successLblGO", PChild(check.transform, "Success", false)).Set("_failLblGO", PChild(check.transform, "Fail", false));
+			.Set("_successLblGO", PLabel(check.transform, "Success", Constants.__LOC_SUCCESS_CAPS, false)).Set("_failLblGO", PLabel(check.transform, "Fail", Constants.__LOC_FAIL_CAPS, false));
 		check.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
 			.AddState("Idle").AddState("Play", 2f, "Finish", "Idle").AddTransition(null, "Play", "Play")
 			.AddEvent("Play", 0f, "PlaySkillcheckSwipeSound").AddEvent("Play", 0.5f, "PlaySkillcheckClickSound")
