@@ -6,42 +6,6 @@ using Xunit;
 /// <summary>Camp play driven with the start's typed commands, in free play unless a test wants the tutorial.</summary>
 public abstract class CampTest : GameTest
 {
-	/// <summary>A new game through the menu (NewGame's path, waiting only as long as needed); in free play the intro and the first tip are closed.</summary>
-	protected static void Play(bool skipTuto = true)
-	{
-		if (skipTuto)
-		{
-			PlayerPrefs.SetInt("SkipTuto", 1);
-		}
-		Program.Boot();
-		Do("click NewGameBtn", "click Slot1Btn");
-		Until(() => Engine.CurrentScene == "Game" && Logic.Get(true) != null && Logic.Get().DialogPopup.Visible, 15f);
-		if (skipTuto)
-		{
-			CloseDialogue();
-			Do("click TutoPopup/OkBtn");
-		}
-	}
-
-	protected static void CloseDialogue()
-	{
-		for (int i = 0; i < 10 && Logic.Get().DialogPopup.Visible; i++)
-		{
-			// A question takes its last answer.
-			Do(Screen.Contains("DialogPopup/ChoiceBtn1/Text") ? "click DialogPopup/ChoiceBtn1" : "click DialogPopup/NextBtn");
-		}
-	}
-
-	protected static void Until(Func<bool> done, float seconds)
-	{
-		bool ok;
-		for (float t = 0f; !(ok = done()) && t < seconds; t += 0.5f)
-		{
-			Do("wait 0.5");
-		}
-		Assert.True(ok, "still waiting after " + seconds + " s:\n" + Screen);
-	}
-
 	/// <summary>Clicks the n-th button of the actions popup.</summary>
 	protected static void Act(int n)
 	{
@@ -91,8 +55,6 @@ public abstract class CampTest : GameTest
 	protected static int Qty(string item) { return Inventory.Get().GetItemQuantity(item); }
 
 	protected static void Give(string item, int n) { Inventory.Get().AddItem(item, n, true); }
-
-	protected static CharacterEntity Char(string name) { return CharacterEntity.__Characters.First(c => c.Name == name); }
 
 	protected static FireCampEntity Fire { get { return (FireCampEntity)Logic.Get().CampRoom.GetCampEntity("FireCampEntity"); } }
 

@@ -9,33 +9,6 @@ public abstract class DayTest : GameTest
 {
 	protected static Logic L { get { return TPSingleton<Logic>.Get(); } }
 
-	protected static CharacterEntity Char(string name) { return CharacterEntity.GetCharacter(name); }
-
-	/// <summary>New game (tutorial skipped unless asked), intro dialogue clicked through.</summary>
-	protected static void Play(bool skipTuto = true)
-	{
-		if (skipTuto)
-			PlayerPrefs.SetInt("SkipTuto", 1);
-		NewGame();
-		Dialog();
-		if (skipTuto && Until(() => L.TutoPopup.Visible))
-			Do("click TutoPopup/OkBtn");
-	}
-
-	protected static void Dialog()
-	{
-		for (int i = 0; i < 10 && L.DialogPopup.Visible && !L.DialogPopup.transform.Find("ChoiceBtn0").gameObject.activeSelf; i++)
-			Do("click DialogPopup/NextBtn");
-	}
-
-	/// <summary>Runs half seconds (each with the command given, if any) until done; false if it never is.</summary>
-	protected static bool Until(Func<bool> done, string command = "wait 0.5", int max = 60)
-	{
-		for (int i = 0; i < max && !done(); i++)
-			Do(command);
-		return done();
-	}
-
 	/// <summary>
 	/// Plays on until done (Enter; the first choice of a dialogue; OK or Continue on the other popups); returns the popups seen.
 	/// </summary>
@@ -60,13 +33,6 @@ public abstract class DayTest : GameTest
 	}
 
 	protected static int Day { get { return TPSingleton<DayManager>.Get()._DayNumber; } }
-
-
-	protected string[] Saves()
-	{
-		string folder = Path.Combine(DataPath, "0", "Profile0");
-		return Directory.Exists(folder) ? Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal).ToArray() : new string[0];
-	}
 }
 
 public class DayJobsTests : DayTest
@@ -79,7 +45,7 @@ public class DayJobsTests : DayTest
 		Do("click AdvanceTimeBtn");
 		Assert.Contains("[popup] UIRoot/WarningPopup", Screen);
 		Do("click WarningPopup/ContinueBtn");
-		Assert.True(Until(() => Screen.Contains("TimeOfDay: PM"), "key Return"));
+		Until(() => Screen.Contains("TimeOfDay: PM"), 30f, "key Return");
 		string seen = null;
 		string output = Output(() => seen = PlayUntil(() => Day == 2 && !TPSingleton<DayManager>.Get()._AdvancingTime));
 		Assert.Contains("DialogPopup\n[popup] UIRoot/ShareTheFoodPopup\n[popup] UIRoot/ActionResultPopup", seen);
@@ -87,7 +53,7 @@ public class DayJobsTests : DayTest
 		Assert.Contains("Day/DayNumber: DAY 2", Screen);
 		Assert.Contains("Day/TimeOfDay: AM", Screen);
 		Assert.Contains("Water supplies: 4", Screen);
-		Assert.Equal(new[] { Constants.__SAVE_FILENAME + ".sib", Constants.__SAVE_FILENAME + "_002.sib" }, Saves());
+		Assert.Equal(new[] { Constants.__SAVE_FILENAME + ".sib", Constants.__SAVE_FILENAME + "_002.sib" }, SaveFiles());
 	}
 
 	[Fact]
@@ -96,7 +62,7 @@ public class DayJobsTests : DayTest
 		Play();
 		Do("click OptionsBtn", "click OptionsPopup/MainMenuBtn", "wait 4");
 		Assert.Equal("MainMenu", Engine.CurrentScene);
-		Assert.Equal(new[] { Constants.__SAVE_FILENAME + ".sib" }, Saves());
+		Assert.Equal(new[] { Constants.__SAVE_FILENAME + ".sib" }, SaveFiles());
 	}
 
 	[Fact]
@@ -187,7 +153,8 @@ public class DayJobsTests : DayTest
 	public void TutorialsChainOnOkAndTheQuestTextFollows()
 	{
 		Play(false);
-		Assert.True(Until(() => L.TutoPopup.Visible));
+		CloseDialogue();
+		Until(() => L.TutoPopup.Visible);
 		Assert.Contains("Quest/Text: Send someone to search the plane wreck.", Screen);
 		Assert.False(L.AdvanceTimeBtn.gameObject.activeSelf);
 		string first = Screen;
@@ -206,9 +173,9 @@ public class DayJobsTests : DayTest
 		foreach (CharacterEntity c in CharacterEntity.__Characters)
 			c.SetHungerStateValue(99f);
 		string output = Output(() => PlayUntil(() => L.GameOverPopup.Visible));
-		Assert.True(Until(() => Screen.Contains("GameOverPopup/FirstPart/Title: EVERYONE IS DEAD")));
+		Until(() => Screen.Contains("GameOverPopup/FirstPart/Title: EVERYONE IS DEAD"));
 		Assert.False(L.ShareTheFoodPopup.Visible);
-		Assert.Empty(Saves());
+		Assert.Empty(SaveFiles());
 		Assert.Contains("[Analytics] CharacterDead Character=Bob Day=1 Hunger=100", output);
 		Assert.Contains("[Analytics] GameOver Day=1 WaterSupplies=", output);
 		Assert.Contains("YOUR_ACHIEVEMENT_ID_DEATH_HUNGER", output);
@@ -236,7 +203,7 @@ public class DayJobsTests : DayTest
 		Do("key Return");
 		Assert.False(L.ShareTheFoodPopup.Visible);
 		Assert.False(TPSingleton<DayManager>.Get()._SharingTheFood);
-		Assert.True(Until(() => L.ActionResultPopup.Visible));
+		Until(() => L.ActionResultPopup.Visible);
 	}
 
 	[Fact]
@@ -245,7 +212,7 @@ public class DayJobsTests : DayTest
 		Play();
 		TPSingleton<WaterSupplies>.Get().Value = 4;
 		PlayUntil(() => L.GameOverPopup.Visible);
-		Assert.True(Until(() => Screen.Contains("GameOverPopup/FirstPart/Title: NO MORE WATER")));
+		Until(() => Screen.Contains("GameOverPopup/FirstPart/Title: NO MORE WATER"));
 		Do("click GameOverPopup/SecondPart/MainMenuBtn", "wait 4");
 		Assert.Equal("MainMenu", Engine.CurrentScene);
 	}
@@ -256,13 +223,13 @@ public class DayJobsTests : DayTest
 		PlayerPrefs.SetInt("SkipTuto", 1);
 		Program.Boot(null, expo: true);
 		Do("click NewGameBtn", "click Slot1Btn", "wait 10");
-		Dialog();
+		CloseDialogue();
 		Until(() => L.TutoPopup.Visible);
 		Do("click TutoPopup/OkBtn");
 		for (int day = 1; day < 5; day++)
 			TPSingleton<DayManager>.Get().DebugIncDay();
 		PlayUntil(() => L.GameOverPopup.Visible);
-		Assert.True(Until(() => Screen.Contains("GameOverPopup/FirstPart/Title: END OF THE DEMO")));
+		Until(() => Screen.Contains("GameOverPopup/FirstPart/Title: END OF THE DEMO"));
 		Assert.False(L.ShareTheFoodPopup.Visible);
 	}
 

@@ -51,7 +51,7 @@ public class DayCharacterRulesTests : DayTest
 		CharacterEntity[] others = { Char("Winters"), Char("Jacob"), Char("Bob") };
 		Assert.All(others, c => Assert.Equal(0f, c.GetOpinionValue("Bob" == c.Name ? "Winters" : "Bob")));
 		Do("key Return");
-		Assert.True(Until(() => Screen.Contains("TimeOfDay: PM"), "key Return"));
+		Until(() => Screen.Contains("TimeOfDay: PM"), 30f, "key Return");
 		Assert.Contains(others, c => c.GetOpinionValue("Bob" == c.Name ? "Winters" : "Bob") != 0f);
 	}
 }
@@ -69,7 +69,7 @@ public class DayEventRulesTests : DayTest
 		Do("click Choices/ChoiceBtn0", "wait 3");
 		Assert.Contains("Text/Title: CA023_Talk1_OK_1_NAME", Screen);
 		Do("click Choices/OkBtn", "wait 1");
-		Until(() => !L.ActionResultPopup.Visible, "click ActionResultPopup/OkBtn");
+		Until(() => !L.ActionResultPopup.Visible, 30f, "click ActionResultPopup/OkBtn");
 
 		alejandro.AddToSkillValue("Discussion", -100f);
 		L.EventPopup.Display(alejandro, "CA008_Talk3_EVENT");
@@ -110,8 +110,9 @@ public class DayQuestRulesTests : DayTest
 	public void AQuestValidatedTwiceWhileItsTutorialShowsAdvancesOnce()
 	{
 		Play(false);
+		CloseDialogue();
 		QuestManager quests = TPSingleton<QuestManager>.Get();
-		Assert.True(Until(() => quests._CurrentQuestId == "TUTO_CRAFT" && L.TutoPopup.Visible, "click TutoPopup/OkBtn", 10));
+		Until(() => quests._CurrentQuestId == "TUTO_CRAFT" && L.TutoPopup.Visible, 5f, "click TutoPopup/OkBtn");
 		quests.ValidateCurrentQuestFlag();
 		quests.ValidateCurrentQuestFlag();
 		Do("click TutoPopup/OkBtn", "wait 0.5");

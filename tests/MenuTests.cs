@@ -62,13 +62,6 @@ public abstract class MenuTest : GameTest, IDisposable
 		Program.Boot(scene);
 	}
 
-	protected string[] SaveFiles(string profile = "0/Profile0")
-	{
-		string folder = Path.Combine(DataPath, profile);
-		return Directory.Exists(folder) ? Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal).ToArray() : new string[0];
-	}
-
-
 	/// <summary>The scenes passed through while the frames of the given time run.</summary>
 	protected static string Scenes(float seconds)
 	{
