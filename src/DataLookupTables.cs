@@ -26,6 +26,7 @@ public static partial class DataLookup
 		// Usable and equipable
 		AddItem("Coffee Cup", E_ItemType.Usable);
 		AddItem("Bandage", E_ItemType.Usable);	// also the infirmary's injury medicine
+		AddItem("Fuel", E_ItemType.Usable);		// found in a jerrycan lying on the shore, feeds a lit fire
 		AddItem("Knife", E_ItemType.Weapon);
 		#endregion
 
@@ -39,6 +40,7 @@ public static partial class DataLookup
 		AddList("Rotten Food", new DataUIE_AddToState("Hunger", new Vector2(-10f, -5f)), new DataUIE_AddToState("Sickness", new Vector2(10f, 20f)));
 		AddList("Coffee Cup", new DataUIE_AddToState("Fatigue", new Vector2(-20f, -10f)));
 		AddList("Bandage", new DataUIE_AddToState("Injury", new Vector2(-20f, -10f)));
+		AddList("Fuel", new DataUIE_AddToFireIntensity(new Vector2(15f, 25f)));
 
 		// Water supplies popup: one fruit into water
 		AddList("CAMP_Fruit", new DataUIE_GiveItem("Fruit", new Vector2(-1f, -1f)), new DataUIE_GiveWater(__CONVERT_FRUITS_INTO_WATER_RANGE));
@@ -82,11 +84,19 @@ public static partial class DataLookup
 		AddList("CAMP_Gather_All", new DataUIE_GiveItem("Wood", new Vector2(0f, 2f), "Scavenging", null), new DataUIE_GiveItem("Stone", new Vector2(0f, 2f), "Scavenging", null),
 		        new DataUIE_GiveItem("Rope", new Vector2(0f, 2f), "Scavenging", null), new DataUIE_GiveItem("MedicinalPlants", new Vector2(0f, 2f), "Scavenging", null));
 
-		// Events: each outcome that ends an event chain eases (or, on a fail, worsens) the actor's depression
+		// Events: each outcome that ends an event chain eases (or, on a fail, worsens) the actor's depression;
+		// the fruit tree's search also gets fermented fruit, ripe fruit eaten, a fall unless agile, or the tree down
+		Dictionary<string, DataUsableItemEffect> outcomes = new Dictionary<string, DataUsableItemEffect>() {
+			{ "CA024_Search_OK_2", new DataUIE_BeDrunk(new Vector2(10f, 20f)) },
+			{ "CA024_Search_OK_3", new DataUIE_ExecuteList("Fruit") },
+			{ "CA024_Search_FAIL_1", new DataUIE_SkillCheck("Agility", null, "CA024_Search_Fall") },
+			{ "CA024_Search_FAIL_3", new DataUIE_KillEntityInCurrentRoom("FruitTree") } };
+		AddList("CA024_Search_Fall", new DataUIE_AddToState("Injury", new Vector2(5f, 15f)));
 		foreach (KeyValuePair<string, DataEvent> entry in _events)
 		{
 			if (entry.Value._Choices == null || entry.Value._Choices.Count == 0)
-				AddList(DataEvent.GetAssociatedEffectsListId(entry.Key), new DataUIE_AddToState("Depression", entry.Key.Contains("_FAIL_") ? new Vector2(2f, 6f) : new Vector2(-6f, -2f)));
+				AddList(DataEvent.GetAssociatedEffectsListId(entry.Key), new DataUIE_AddToState("Depression", entry.Key.Contains("_FAIL_") ? new Vector2(2f, 6f) : new Vector2(-6f, -2f)),
+				        outcomes.ContainsKey(entry.Key) ? outcomes[entry.Key] : null);
 		}
 		#endregion
 
@@ -124,7 +134,8 @@ public static partial class DataLookup
 		_entitiesDistribution = new Dictionary<string, DataEntityDistribution>() {
 			{ "FruitTree", new DataEntityDistribution(new List<E_RoomType>() { E_RoomType.Jungle, E_RoomType.Beach }, new int[] { 2, 2, 2, 2, 1, 1, 1, 1, 1 }) },
 			{ "DeadWood", new DataEntityDistribution(new List<E_RoomType>() { E_RoomType.Beach, E_RoomType.Shore, E_RoomType.Jungle }, new int[] { 2, 2, 2, 2, 1, 1, 1, 1, 1 }) },
-			{ "Rocks", new DataEntityDistribution(new List<E_RoomType>() { E_RoomType.Rocky, E_RoomType.Shore, E_RoomType.Lake }, new int[] { 1, 1, 1, 1, 1, 1, 1, 1, 1 }) }
+			{ "Rocks", new DataEntityDistribution(new List<E_RoomType>() { E_RoomType.Rocky, E_RoomType.Shore, E_RoomType.Lake }, new int[] { 1, 1, 1, 1, 1, 1, 1, 1, 1 }) },
+			{ "Jerrycan", new DataEntityDistribution(new List<E_RoomType>() { E_RoomType.Shore, E_RoomType.Beach }, new int[] { 1, 1, 1, 0, 0, 0, 0, 0, 0 }) }
 		};
 		#endregion
 

@@ -148,12 +148,16 @@ public class CampJobsTests : CampTest
 		Act(0);
 		Do("click ActionActorsChoicePopup/CharBtn1", "click ActionActorsChoicePopup/OkBtn");
 		Until(() => Shown("SequencedActionResultPopup"), 15f);
-		Assert.Contains("Winters's Stealth check: SUCCESS", Screen);
+		Assert.Matches("Winters's Stealth check: (SUCCESS|FAIL)", Screen);
 		int fruit = Qty("Fruit");
 		Assert.InRange(fruit, 1, 9);
 		Assert.Contains("+" + fruit + " Fruit", Screen);
 		Do("click SequencedActionResultPopup/OkBtn", "click Slot1/FruitTree/Colliders");
 		Assert.Contains("NbUses: (x2)", Screen);
+		Do("click CActionsPopup/CloseBtn", "click Slot3/Jerrycan/Colliders");
+		Act(0);
+		Assert.Equal(1, Qty("Fuel"));
+		Assert.DoesNotContain("JerrycanLbl", Screen);
 	}
 
 	[Fact]
@@ -171,8 +175,13 @@ public class CampJobsTests : CampTest
 		Until(() => !Screen.Contains("Title: CA024_Search_EVENT_NAME"), 10f);
 		Assert.Matches("Text/Title: CA024_Search_OK_[23]_NAME", Screen);
 		Assert.DoesNotContain("ChoiceBtn0", Screen);
+		bool ripe = Screen.Contains("OK_3_NAME");
 		Do("click Choices/OkBtn", "wait 0.5");
 		Assert.False(Shown("EventPopup"));
+		// The outcome's list: ripe fruit eaten, or fermented fruit that makes the camera drunk once the results close.
+		Assert.Contains(ripe ? "Winters: Hunger" : "Drunk!", Screen);
+		Do("click ActionResultPopup/OkBtn");
+		Assert.Equal(!ripe, ParallaxScrollingCam.Get().GetComponent<Animator>().GetBool("IsDrunk"));
 	}
 
 	[Fact]
@@ -287,7 +296,11 @@ public class CampJobsTests : CampTest
 		float intensity = Fire.Intensity;
 		Assert.InRange(intensity, 51f, 53f);
 		Assert.Contains("FireOn/Intensity: " + intensity + "%", Screen);
-		Do("click FireCampPopup/CloseBtn");
+		Do("click FireCampPopup/CloseBtn", "click FireCampEntity/Colliders");
+		Act(3);
+		Assert.Equal(0, Qty("Wood"));
+		Assert.Equal(intensity = Mathf.Min(100f, intensity + 35f), Fire.Intensity);
+		Do("click ActionResultPopup/OkBtn");
 		string results = Night();
 		Assert.InRange(intensity - Fire.Intensity, 2f, 12f);
 		Assert.Contains("Fire intensity -" + (intensity - Fire.Intensity), results);

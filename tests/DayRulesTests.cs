@@ -50,6 +50,8 @@ public class DayCharacterRulesTests : DayTest
 
 		CharacterEntity[] others = { Char("Winters"), Char("Jacob"), Char("Bob") };
 		Assert.All(others, c => Assert.Equal(0f, c.GetOpinionValue("Bob" == c.Name ? "Winters" : "Bob")));
+		// The group's one opinion roll (-3 to 6) can be 0: rolls that are not.
+		Random.seed = 1;
 		Do("key Return");
 		Assert.True(Until(() => Screen.Contains("TimeOfDay: PM"), "key Return"));
 		Assert.Contains(others, c => c.GetOpinionValue("Bob" == c.Name ? "Winters" : "Bob") != 0f);

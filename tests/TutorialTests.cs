@@ -36,7 +36,7 @@ public class TutorialTests : GameTest
 			"click HudPanel/AdvanceTimeBtn",
 			"click WarningPopup/ContinueBtn",
 			"wait 40",
-			"click DialogPopup/NextBtn",
+			"click DialogPopup/ChoiceBtn1",
 			"click DialogPopup/NextBtn",
 			"wait 5",
 			"click ShareTheFoodPopup/OkBtn",

@@ -42,8 +42,8 @@ public static class GamePrefabs
 		{ "RadioEntity", "CAMP_Radio", null, "1", "Radio", "" }
 	};
 
-	// Room entities (DataLookup's distribution): name, item given, skill.
-	static readonly string[,] __ROOM_ENTITIES = { { "FruitTree", "Fruit", "Harvesting" }, { "DeadWood", "Wood", "Scavenging" }, { "Rocks", "Stone", "Strength" } };
+	// Room entities (DataLookup's distribution): name, item given, skill (none: an item lying there, picked up once).
+	static readonly string[,] __ROOM_ENTITIES = { { "FruitTree", "Fruit", "Harvesting" }, { "DeadWood", "Wood", "Scavenging" }, { "Rocks", "Stone", "Strength" }, { "Jerrycan", "Fuel", null } };
 
 	// The face ids the dialogues name.
 	public static readonly List<string> FaceIds = new List<string>();
@@ -217,16 +217,23 @@ public static class GamePrefabs
 		Entity entity = EntityRoot<Entity>(null, __ROOM_ENTITIES[index, 0], 0f);
 		entity.Name = __ROOM_ENTITIES[index, 0];
 		entity.AlwaysDisplayLbl = true;
+		if (__ROOM_ENTITIES[index, 2] == null)
+		{
+			CA_PickupItem pickup = AddAction<CA_PickupItem>(entity, "Pick up", null, E_CActionIntermediaryPopup.None, true);
+			pickup.ItemId = __ROOM_ENTITIES[index, 1];
+			pickup.Quantity = 1;
+			pickup.NbUses = 1;
+			return entity.gameObject;
+		}
 		CA_GiveItemRange give = AddAction<CA_GiveItemRange>(entity, "Gather " + __ROOM_ENTITIES[index, 1], __ROOM_ENTITIES[index, 2], E_CActionIntermediaryPopup.ActorsChoice, true);
 		give.ItemId = __ROOM_ENTITIES[index, 1];
 		give.QuantityRange = new Vector2(1f, 3f);
 		give.NbUses = 3;
-		// The fruit tree also hides something to search: the search's event (DataEvents) opens.
+		// The fruit tree also hides something to search: the search's event (DataEvents) opens, each time, as an event uses up no search.
 		if (__ROOM_ENTITIES[index, 0] == "FruitTree")
 		{
 			CA_ApplyEffectsList search = AddAction<CA_ApplyEffectsList>(entity, "Search", "Knowledge", E_CActionIntermediaryPopup.ActorsChoice, false);
 			search.EffectsListId = "CA024_Search";
-			search.NbUses = 1;
 		}
 		return entity.gameObject;
 	}
@@ -302,6 +309,10 @@ public static class GamePrefabs
 				cook.Conditions.Add(Condition(E_CActionConditionType.Flag, Constants.__GAMEFLAG__FIRECAMP));
 				cook.Conditions.Add(Condition(E_CActionConditionType.ItemInInventory, food));
 			}
+			CA_AddToEntityIntensity feed = AddAction<CA_AddToEntityIntensity>(entity, "Add wood", null, E_CActionIntermediaryPopup.None, true);
+			feed.Target = entity;
+			feed.Conditions.Add(Condition(E_CActionConditionType.Flag, Constants.__GAMEFLAG__FIRECAMP));
+			feed.Conditions.Add(Condition(E_CActionConditionType.ItemInInventory, feed.UsedItemId));
 		}
 		else if (entity is InfirmaryCampEntity)
 		{
@@ -315,6 +326,9 @@ public static class GamePrefabs
 			action.TitleOnActionRemoved = "PlaneEmpty_Title";
 			action.DescriptionOnActionRemoved = "PlaneEmpty_Desc";
 			action.EffectOnActionRemoved = "PlaneEmpty_Effect";
+			// The wreck keeps the camp's stock: the inventory and the water supplies.
+			AddAction<CA_OpenInventory>(entity, "Inventory", null, E_CActionIntermediaryPopup.None, false);
+			AddAction<CA_OpenWaterSupplies>(entity, "Water supplies", null, E_CActionIntermediaryPopup.None, false);
 		}
 		else if (name == "JungleEntity")
 			AddAction<CA_OpenMapInExplorationMode>(entity, "Choose the area to explore", null, E_CActionIntermediaryPopup.None, false, "HUD_btMap");
@@ -411,6 +425,12 @@ public static class GamePrefabs
 		AddAction<CA_PickCharacter>(character, "Move", null, E_CActionIntermediaryPopup.None, false);
 		character.SendToLastEntityAction = AddAction<CA_SendToCampEntity>(character, "Go back", null, E_CActionIntermediaryPopup.None, false);
 		character.SendToLastEntityAction.ComputeName = true;
+		// Then what the chosen actors do for this character (their skill above 50 counts), shown in the character's result popup.
+		CA_Heal heal = AddAction<CA_Heal>(character, "Heal", "Medecine", E_CActionIntermediaryPopup.ActorsChoice, true);
+		heal.Conditions.Add(Condition(E_CActionConditionType.CharacterStateValue, heal.CharacterStateToHealId));
+		CA_Talk talk = AddAction<CA_Talk>(character, "Talk", "Discussion", E_CActionIntermediaryPopup.ActorsChoice, true);
+		talk.Conditions.Add(Condition(E_CActionConditionType.CharacterStateValue, "Depression"));
+		heal.ActionResultIsSequenced = talk.ActionResultIsSequenced = false;
 
 		DataCharacterSkills skills = ScriptableObject.CreateInstance<DataCharacterSkills>();
 		skills.Skills = new List<DataCharacterSkill>();

@@ -11,7 +11,7 @@ public static partial class GameScene
 	#region Data
 	// Logic.Characters: the opinion, overview and actor-choice rows are indexed by character.
 	const int __NB_CHARACTERS = 5;
-	const int __NB_CACTION_SLOTS = 6;
+	const int __NB_CACTION_SLOTS = 7;
 	const int __NB_TRAITS = 4;
 	const int __NB_CHOICES = 3;
 	const float __POPUP_TWEEN = 0.25f;
