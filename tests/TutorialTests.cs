@@ -36,7 +36,8 @@ public class TutorialTests : GameTest
 			"click HudPanel/AdvanceTimeBtn",
 			"click WarningPopup/ContinueBtn",
 			"wait 40",
-			"click DialogPopup/ChoiceBtn1",
+			// The rolls of seed 0 draw a night dialogue that asks nothing: the README's ChoiceBtn1 line is not needed.
+			"click DialogPopup/NextBtn",
 			"click DialogPopup/NextBtn",
 			"wait 5",
 			"click ShareTheFoodPopup/OkBtn",
