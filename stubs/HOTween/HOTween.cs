@@ -33,12 +33,11 @@ namespace Holoville.HOTween
 	{
 		internal struct PropParm { public string Name; public object End; public bool Relative; }
 		internal readonly List<PropParm> Props = new List<PropParm>();
-		internal string id;
 		internal EaseType ease = EaseType.EaseOutQuad;
 		internal bool speedBased;
 		internal TweenDelegate.TweenCallback onComplete, onUpdate;
 
-		public TweenParms Id(string id) { this.id = id; return this; }
+		public TweenParms Id(string id) { return this; }
 		public TweenParms Prop(string propName, object endVal, bool isRelative = false) { Props.Add(new PropParm { Name = propName, End = endVal, Relative = isRelative }); return this; }
 		public TweenParms Ease(EaseType easeType) { ease = easeType; return this; }
 		public TweenParms SpeedBased(bool speedBased) { this.speedBased = speedBased; return this; }
@@ -58,7 +57,6 @@ namespace Holoville.HOTween
 
 		public float duration { get; private set; }
 		public bool isComplete { get; private set; }
-		public string id => _p.id;
 		internal bool killed;
 
 		internal Tweener(object target, float duration, TweenParms p)

@@ -12,7 +12,6 @@ public class EventDelegate
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
 	[NonSerialized] Callback mCallback;
-	public bool oneShot = false;
 
 	static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -29,10 +28,6 @@ public class EventDelegate
 		if (call.Target is MonoBehaviour mb && call.Method.GetParameters().Length == 0) { mTarget = mb; mMethodName = call.Method.Name; }
 		else mCallback = call;
 	}
-
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-	public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
 	public bool Execute()
 	{
@@ -82,22 +77,7 @@ public class EventDelegate
 		{
 			if (d == null) continue;
 			d.Execute();
-			if (d.oneShot) list.Remove(d);
 		}
-	}
-
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
-	{
-		return Add(list, new EventDelegate(callback), oneShot);
-	}
-
-	public static EventDelegate Add(List<EventDelegate> list, EventDelegate del, bool oneShot = false)
-	{
-		int i = list.IndexOf(del);
-		if (i >= 0) return list[i];
-		del.oneShot = oneShot;
-		list.Add(del);
-		return del;
 	}
 
 	public static void Set(List<EventDelegate> list, Callback callback)
@@ -109,10 +89,5 @@ public class EventDelegate
 	{
 		list.Clear();
 		list.Add(del);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		return list.Remove(new EventDelegate(callback));
 	}
 }

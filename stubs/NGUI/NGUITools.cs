@@ -3,10 +3,6 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	public static GameObject AddChild(GameObject parent)
-	{
-		return Attach(parent, new GameObject("GameObject"));
-	}
 
 	// A copy of prefab under parent, at the parent's origin with scale 1 and on the parent's layer.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)

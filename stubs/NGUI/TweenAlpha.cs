@@ -24,7 +24,4 @@ public class TweenAlpha : UITweener
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
-
-	public override void SetStartToCurrentValue() { from = value; }
-	public override void SetEndToCurrentValue() { to = value; }
 }

@@ -10,6 +10,5 @@ public class TweenPosition : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
 
-	public override void SetStartToCurrentValue() { from = value; }
-	public override void SetEndToCurrentValue() { to = value; }
+	public void SetStartToCurrentValue() { from = value; }
 }

@@ -9,7 +9,4 @@ public class TweenScale : UITweener
 	public Vector3 value { get { return cachedTransform.localScale; } set { cachedTransform.localScale = value; } }
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
-
-	public override void SetStartToCurrentValue() { from = value; }
-	public override void SetEndToCurrentValue() { to = value; }
 }

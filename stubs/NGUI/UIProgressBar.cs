@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
 {
-	public enum FillDirection { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+	public enum FillDirection { LeftToRight, RightToLeft, TopToBottom }
 
 	public FillDirection fillDirection = FillDirection.LeftToRight;
 	[SerializeField] float mValue = 1f;

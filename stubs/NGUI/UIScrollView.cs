@@ -8,8 +8,6 @@ public class UIScrollView : MonoBehaviour
 	public UIProgressBar verticalScrollBar;
 	[SerializeField] float mOffset;
 
-	public float offset { get { return mOffset; } }
-
 	public void ResetPosition()
 	{
 		mOffset = 0f;

@@ -10,8 +10,6 @@ public class UITooltip : MonoBehaviour
 	void Awake() { mInstance = this; }
 	void OnDestroy() { if (mInstance == this) mInstance = null; }
 
-	public static bool isVisible { get { return mInstance != null && mInstance.text != null && mInstance.text.alpha > 0f; } }
-
 	public static void ShowText(string tooltipText)
 	{
 		if (mInstance == null || mInstance.text == null) return;

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace AnimationOrTween
 {
-	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
+	public enum Direction { Reverse = -1, Forward = 1 }
 }
 
 public abstract class UITweener : MonoBehaviour
@@ -58,9 +58,6 @@ public abstract class UITweener : MonoBehaviour
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	public abstract void SetStartToCurrentValue();
-	public abstract void SetEndToCurrentValue();
-
 	public void Play(bool forward)
 	{
 		mForward = forward;
@@ -87,8 +84,4 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-	public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok = 0, NotInitialized = 1, AnalyticsDisabled = 2 }
+	public enum AnalyticsResult { Ok = 0 }
 
 	public static class Analytics
 	{

@@ -14,7 +14,6 @@ namespace UnityEngine
 			Engine.CheckScene(name);
 			return Engine._pendingAsync = new AsyncOperation { _scene = name };
 		}
-		public static string loadedLevelName => Engine.CurrentScene;
 		public static void Quit() { Engine.QuitRequested = true; Console.Out.WriteLine("Application.Quit"); }
 		public static void OpenURL(string url) => Console.Out.WriteLine("OpenURL: " + url);
 		public static string persistentDataPath
@@ -31,7 +30,6 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; private set; } = "";
 		internal static TextAsset FromFile(string file) => new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) };
@@ -65,6 +63,6 @@ namespace UnityEngine
 			o.name = Path.GetFileName(path);
 			return _loaded[(path, type)] = o;
 		}
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { _isDone = true, _progress = 1f };
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { _isDone = true };
 	}
 }

@@ -2,24 +2,19 @@
 // but say on the console which clip is played ("[Sound] <clip>").
 namespace UnityEngine
 {
-	public sealed class AudioClip : Object
-	{
-		public float length { get; set; }
-	}
+	public sealed class AudioClip : Object { }
 
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, ignoreListenerVolume, playOnAwake = true;
+		public float volume = 1f;
+		public bool loop, ignoreListenerVolume;
 		bool _playing;
 
-		// True from Play until Stop or Pause: the clips never end here.
+		// True from Play until Stop: the clips never end here.
 		public bool isPlaying => _playing;
 		public void Play() { _playing = true; Played(clip); }
 		public void Stop() => _playing = false;
-		public void Pause() => _playing = false;
-		public void PlayOneShot(AudioClip clip) => Played(clip);
 		public void PlayOneShot(AudioClip clip, float volumeScale) => Played(clip);
 
 		static void Played(AudioClip clip)
@@ -31,6 +26,5 @@ namespace UnityEngine
 	public static class AudioListener
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 }

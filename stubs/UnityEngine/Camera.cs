@@ -3,18 +3,16 @@ using System;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, Depth = 3 }
 
 	public sealed class Camera : Behaviour
 	{
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public float depth;
 		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
 		public RenderTexture targetTexture;
 		float _aspect = -1f;
 
@@ -31,12 +29,10 @@ namespace UnityEngine
 		}
 		public int pixelWidth => (int)pixelRect.width;
 		public int pixelHeight => (int)pixelRect.height;
-		// Follows the pixel size until set, as Unity (ResetAspect goes back to that).
+		// Follows the pixel size until set, as Unity.
 		public float aspect { get { Rect r = pixelRect; return _aspect > 0f ? _aspect : r.width / r.height; } set => _aspect = value; }
-		public void ResetAspect() => _aspect = -1f;
 
 		public static Camera[] allCameras => FindObjectsOfType<Camera>();
-		public static int allCamerasCount => allCameras.Length;
 		public static Camera main
 		{
 			get
@@ -47,7 +43,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Render() { }
 		public void RenderWithShader(Shader shader, string replacementTag) { }
 
 		// Half-height of the view at distance z (in camera space).
@@ -65,9 +60,7 @@ namespace UnityEngine
 			Vector3 l = new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
 			return transform.position + transform.rotation * l;
 		}
-		public Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
 		public Vector3 ScreenToViewportPoint(Vector3 s) { Rect r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
-		public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
 		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
 	}
 }

@@ -18,10 +18,7 @@ namespace UnityEngine
 	{
 		internal string _scene;
 		internal bool _isDone;
-		internal float _progress;
 		public bool isDone => _isDone;
-		public float progress => _progress;
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 	}
 
@@ -29,7 +26,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour _owner;
 		internal IEnumerator _routine;
-		internal string _method;
 		internal object _wait;
 		internal double _resumeAt;
 		internal int _stepFrame;

@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) => _scenes[name] = build;
 		public static void RegisterPrefab(string resourcesPath, Func<GameObject> build) { _prefabs[resourcesPath] = build; _prefabAssets.Remove(resourcesPath); }
 
-		public static void Set(Object target, string field, object value) => Serialization.SetField(target, field, value);
 		public static T Set<T>(this T target, string field, object value) where T : Object { Serialization.SetField(target, field, value); return target; }
 
 		public static GameObject[] AllObjects()
@@ -129,7 +128,7 @@ namespace UnityEngine
 		#endregion
 
 		#region Coroutines
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner._gameObject.activeInHierarchy || owner._destroyed)
@@ -137,7 +136,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { _owner = owner, _method = method };
+			var co = new Coroutine { _owner = owner };
 			co._routine = routine;
 			_coroutines.Add(co);
 			Step(co);
@@ -162,7 +161,7 @@ namespace UnityEngine
 				catch (Exception e) { Debug.LogException(e); Finish(co); return; }
 				co._wait = y;
 				if (y is WaitForSeconds w) co._resumeAt = _time + w.m_Seconds - 1e-6;
-				else if (y is IEnumerator inner) co._wait = y = StartCoroutine(co._owner, inner, null);
+				else if (y is IEnumerator inner) co._wait = y = StartCoroutine(co._owner, inner);
 				if (y is Coroutine nested)
 				{
 					if (nested._done) continue;
@@ -223,8 +222,7 @@ namespace UnityEngine
 			if (_pendingAsync != null)
 			{
 				AsyncOperation op = _pendingAsync;
-				if (op.allowSceneActivation) { _pendingAsync = null; LoadScene(op._scene); op._progress = 1f; op._isDone = true; }
-				else op._progress = 0.9f;
+				if (op.allowSceneActivation) { _pendingAsync = null; LoadScene(op._scene); op._isDone = true; }
 			}
 			_time += FrameTime * Time.timeScale;
 			_realTime += FrameTime;
@@ -275,7 +273,6 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode key) => Input._pressed.Add(key);
 		public static Vector3 MousePosition { get => Input._mousePosition; set => Input._mousePosition = value; }
-		public static void SetMouseButton(int button, bool down) => Input.SetMouseButton(button, down);
 		#endregion
 	}
 }

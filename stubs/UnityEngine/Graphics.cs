@@ -4,7 +4,6 @@ namespace UnityEngine
 	public static class GL
 	{
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
-		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth) { }
 	}
 
 	public static class QualitySettings

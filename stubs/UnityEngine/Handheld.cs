@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+	public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
 	public static class Handheld
 	{

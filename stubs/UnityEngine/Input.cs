@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Input, KeyCode, Gyroscope): key and mouse state set by the host for the frame.
+// Stand-in for the Unity engine (UnityEngine.Input, KeyCode, Gyroscope): key presses and the mouse position set by the host for the frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,35 +24,26 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static HashSet<KeyCode> _pressed = new HashSet<KeyCode>(), _released = new HashSet<KeyCode>();
-		static readonly HashSet<int> _held = new HashSet<int>(), _downs = new HashSet<int>(), _ups = new HashSet<int>();
+		internal static HashSet<KeyCode> _pressed = new HashSet<KeyCode>();
+		static readonly HashSet<int> _held = new HashSet<int>(), _downs = new HashSet<int>();
 		internal static Vector3 _mousePosition;
 		static readonly Gyroscope _gyro = new Gyroscope();
 
 		public static bool GetKeyDown(KeyCode key) => _pressed.Contains(key);
-		public static bool GetKey(KeyCode key) => _pressed.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => _released.Contains(key);
 		public static bool GetMouseButton(int button) => _held.Contains(button);
 		public static bool GetMouseButtonDown(int button) => _downs.Contains(button);
-		public static bool GetMouseButtonUp(int button) => _ups.Contains(button);
 		public static Vector3 mousePosition => _mousePosition;
 		public static Vector3 acceleration => Vector3.zero;
 		public static Gyroscope gyro => _gyro;
 
-		internal static void SetMouseButton(int button, bool down)
-		{
-			if (down && _held.Add(button)) _downs.Add(button);
-			else if (!down && _held.Remove(button)) _ups.Add(button);
-		}
 		internal static void EndFrame()
 		{
-			_released = _pressed;
 			_pressed = new HashSet<KeyCode>();
-			_downs.Clear(); _ups.Clear();
+			_downs.Clear();
 		}
 		internal static void Clear()
 		{
-			EndFrame(); _released.Clear(); _held.Clear();
+			EndFrame(); _held.Clear();
 			_mousePosition = Vector3.zero;
 		}
 	}

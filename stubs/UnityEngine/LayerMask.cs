@@ -21,12 +21,5 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(name)) return -1;
 			return System.Array.IndexOf(_names, name);
 		}
-		public static string LayerToName(int layer) => layer >= 0 && layer < _names.Length ? _names[layer] : "";
-		public static int GetMask(params string[] names)
-		{
-			int m = 0;
-			foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-			return m;
-		}
 	}
 }

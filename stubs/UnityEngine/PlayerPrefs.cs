@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { DeleteKey(key); S.Strings[key] = value; }
 		public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key);
 		public static void DeleteKey(string key) { S.Ints.Remove(key); S.Floats.Remove(key); S.Strings.Remove(key); }
-		public static void DeleteAll() => _store = new Store();
 		public static void Save() { if (_store != null) File.WriteAllText(FilePath, JsonSerializer.Serialize(_store)); }
 		internal static void Unload() => _store = null;
 	}

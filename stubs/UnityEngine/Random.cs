@@ -18,14 +18,5 @@ namespace UnityEngine
 
 		// Both ends inclusive.
 		public static float Range(float min, float max) => min + (max - min) * value;
-
-		public static Vector2 insideUnitCircle
-		{
-			get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-		}
-		public static Vector3 insideUnitSphere
-		{
-			get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-		}
 	}
 }

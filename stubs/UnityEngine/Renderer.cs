@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		public bool enabled { get => _enabled; set => _enabled = value; }
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
-		public bool isVisible => _enabled && gameObject != null && gameObject.activeInHierarchy;
 
 		// As Unity: .material gives this renderer its own copy of the shared material on first use.
 		public Material material
@@ -19,7 +17,6 @@ namespace UnityEngine
 			get { if (!_instanced) { _material = _material != null ? new Material(_material) : new Material((Shader)null); _instanced = true; } return _material; }
 			set { _material = value; _instanced = true; }
 		}
-		public Material sharedMaterial { get => _material; set { _material = value; _instanced = false; } }
 
 		// World box: set by the scene, else a point at the object's position.
 		public virtual Bounds bounds { get => _bounds ?? new Bounds(transform.position, Vector3.zero); set => _bounds = value; }
@@ -29,7 +26,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 
 		public override Bounds bounds
 		{

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float deltaTime => Engine.FrameTime * timeScale;
 		public static float realtimeSinceStartup => (float)Engine._realTime;
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount => Engine._frame;
 	}
 
 	internal static class Messages
@@ -62,12 +61,6 @@ namespace UnityEngine
 			foreach (Component c in go._components.ToArray())
 				if (c is MonoBehaviour && !c._destroyed) any |= Call(c, name, value, value != null);
 			return any;
-		}
-
-		internal static bool IsNamed(Type t, string name)
-		{
-			for (; t != null; t = t.BaseType) if (t.Name == name || t.FullName == name) return true;
-			return false;
 		}
 	}
 
@@ -161,7 +154,7 @@ namespace UnityEngine
 
 	internal static class Cloner
 	{
-		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original)
 		{
 			if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -180,8 +173,8 @@ namespace UnityEngine
 				GameObject root = CloneTree(src, null, map, pairs);
 				foreach (var (from, to) in pairs) CopyFields(from, to, map);
 				root.name = src.name + "(Clone)";
-				root.transform.localPosition = position ?? src.transform.position;
-				root.transform.localRotation = rotation ?? src.transform.rotation;
+				root.transform.localPosition = src.transform.position;
+				root.transform.localRotation = src.transform.rotation;
 				return (Object)map[original];
 			});
 		}

@@ -33,14 +33,12 @@ namespace UnityEngine
 		public static int height => M.Height;
 		public static bool fullScreen { get => M.FullScreen; set => M.FullScreen = value; }
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static float dpi => 96f;
 
 		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 		public static Resolution[] resolutions => new[] { R(1024, 768), R(1280, 720), R(1280, 800), R(1366, 768), R(1600, 900), R(1920, 1080) };
 		static Resolution R(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
 
 		public static void SetResolution(int width, int height, bool fullscreen) { M.Width = width; M.Height = height; M.FullScreen = fullscreen; }
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
 		internal static void Save() { if (_mode != null) File.WriteAllText(FilePath, JsonSerializer.Serialize(_mode)); }
 		internal static void Unload() => _mode = null;
 	}

@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.Texture, Texture2D, RenderTexture, Sprite): blank images with their sizes, no pixels.
 namespace UnityEngine
 {
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
-	public enum RenderTextureReadWrite { Default = 0, Linear = 1, sRGB = 2 }
+	public enum RenderTextureFormat { Default = 7 }
+	public enum RenderTextureReadWrite { Linear = 1 }
 
 	public class Texture : Object
 	{
@@ -22,16 +22,12 @@ namespace UnityEngine
 		public int depth;
 		public RenderTextureFormat format;
 		public int antiAliasing = 1;
-		bool _created;
 
-		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default, RenderTextureReadWrite.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite)
 		{
 			this.width = width; this.height = height; this.depth = depth; this.format = format;
 		}
-		public bool Create() { _created = true; return true; }
-		public bool IsCreated() => _created;
-		public void Release() => _created = false;
+		public bool Create() => true;
 	}
 
 	// A blank sprite: rect and pivot in pixels, bounds in world units (pixels / pixelsPerUnit, around the pivot).
@@ -42,7 +38,6 @@ namespace UnityEngine
 		public Vector2 pivot;
 		public float pixelsPerUnit = 100f;
 
-		public Rect textureRect => rect;
 		public Bounds bounds
 		{
 			get

@@ -14,7 +14,6 @@ namespace UnityEngine
 		[NonSerialized] Vector3 _localScale = Vector3.one;
 
 		public Transform parent { get => _parent; set => SetParent(value, true); }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == _parent) return;
@@ -55,7 +54,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
 		public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
 		public Vector3 localScale { get => _localScale; set => _localScale = value; }
-		public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 
 		public Vector3 position
@@ -68,7 +66,6 @@ namespace UnityEngine
 			get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
 			set => _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)

@@ -7,11 +7,8 @@ namespace UnityEngine
 	public sealed class WWW : IDisposable
 	{
 		public string url { get; }
-		public bool isDone => true;
-		public float progress => 1f;
 		public string error { get; }
 		public byte[] bytes { get; }
-		public string text => bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes);
 
 		public WWW(string url)
 		{
