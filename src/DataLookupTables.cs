@@ -88,7 +88,7 @@ public static partial class DataLookup
 		// the fruit tree's search also gets fermented fruit, ripe fruit eaten, a fall unless agile, or the tree down
 		Dictionary<string, DataUsableItemEffect> outcomes = new Dictionary<string, DataUsableItemEffect>() {
 			{ "CA024_Search_OK_2", new DataUIE_BeDrunk(new Vector2(10f, 20f)) },
-			{ "CA024_Search_OK_3", new DataUIE_ExecuteList("Fruit") },
+			{ "CA024_Search_OK_4", new DataUIE_ExecuteList("Fruit") },
 			{ "CA024_Search_FAIL_1", new DataUIE_SkillCheck("Agility", null, "CA024_Search_Fall") },
 			{ "CA024_Search_FAIL_3", new DataUIE_KillEntityInCurrentRoom("FruitTree") } };
 		AddList("CA024_Search_Fall", new DataUIE_AddToState("Injury", new Vector2(5f, 15f)));

@@ -125,7 +125,10 @@ public class CampJobsTests : CampTest
 		Assert.Contains("+" + fruit + " Fruit", Screen);
 		Do("click SequencedActionResultPopup/OkBtn", "click Slot1/FruitTree/Colliders");
 		Assert.Contains("NbUses: (x2)", Screen);
-		Do("click CActionsPopup/CloseBtn", "click Slot3/Jerrycan/Colliders");
+		// The jerrycan lies in one of the shore and beach rooms.
+		Room withCan = Engine.AllObjects().Select(go => go.GetComponent<Room>()).First(r => r != null && r._EntitiesOpti.Contains("Jerrycan"));
+		withCan.ExploredValue = withCan._ExplorationNeededValue;
+		Do("click CActionsPopup/CloseBtn", "click HudPanel/MapBtn", "click Map/Tiles/Tile_" + withCan.MapPosition.x + "_" + withCan.MapPosition.y, "click Jerrycan/Colliders");
 		Act(0);
 		Assert.Equal(1, Qty("Fuel"));
 		Assert.DoesNotContain("JerrycanLbl", Screen);
@@ -143,16 +146,18 @@ public class CampJobsTests : CampTest
 		Until(() => Shown("EventPopup"), 15f);
 		Assert.Contains("Choices/ChoiceBtn2/Title: Throw a stone into the branches (Hunting)", Screen);
 		Do("click Choices/ChoiceBtn0");
+		Until(() => Screen.Contains("SkillCheck/Success: SUCCESS") || Screen.Contains("SkillCheck/Fail: FAIL"), 10f);
 		Until(() => !Screen.Contains("Title: Something in the branches"), 10f);
-		Assert.Matches("Text/Title: (Only birds|Better left alone)", Screen);
+		Assert.Matches("Text/Title: (Only birds|Fermented fruit)", Screen);
 		Assert.DoesNotContain("ChoiceBtn0", Screen);
-		bool ripe = Screen.Contains("OK_3_NAME");
+		Assert.DoesNotContain("CA024_", Screen);
+		bool calm = Screen.Contains("Title: Only birds");
 		Do("click Choices/OkBtn", "wait 0.5");
 		Assert.False(Shown("EventPopup"));
-		// The outcome's list: ripe fruit eaten, or fermented fruit that makes the camera drunk once the results close.
-		Assert.Contains(ripe ? "Winters: Hunger" : "Drunk!", Screen);
+		// The outcome's list: depression eased, or fermented fruit that makes the camera drunk once the results close.
+		Assert.Contains(calm ? "Winters: Depression" : "Drunk!", Screen);
 		Do("click ActionResultPopup/OkBtn");
-		Assert.Equal(!ripe, ParallaxScrollingCam.Get().GetComponent<Animator>().GetBool("IsDrunk"));
+		Assert.Equal(!calm, ParallaxScrollingCam.Get().GetComponent<Animator>().GetBool("IsDrunk"));
 	}
 
 	[Fact]

@@ -179,13 +179,21 @@ public class MenuOptionsTests : MenuTest
 		Program.Boot();
 		Do("click OptionsBtn");
 		Assert.Equal("7 5 Windowed 1280x720 English No", Options());
-		Do("click MusicVolume/RightBtn", "click SfxVolume/LeftBtn", "click DisplayMode/RightBtn", "click Resolution/RightBtn", "click Language/RightBtn");
-		Assert.Equal("8 4 Fullscreen 1280x800 Français No", Options());
+		Do("click MusicVolume/RightBtn", "click SfxVolume/LeftBtn", "click DisplayMode/RightBtn", "click Resolution/RightBtn");
+		Assert.Equal("8 4 Fullscreen 1280x800 English No", Options());
 		Do("click OptionsPanel/BackBtn", "click QuitBtn");
 		Engine.Quit();
 		Reboot();
 		Do("click OptionsBtn");
-		Assert.Equal("8 4 Fullscreen 1280x800 Français No", Options());
+		Assert.Equal("8 4 Fullscreen 1280x800 English No", Options());
+	}
+
+	[Fact]
+	public void ChoosingDeutschInTheOptionsPutsTheMenuInGerman()
+	{
+		Program.Boot();
+		Do("click OptionsBtn", "click Language/RightBtn", "click Language/RightBtn", "click OptionsPanel/BackBtn");
+		Assert.Contains("NewGameBtn/Lbl: NEUES SPIEL", Screen);
 	}
 
 	[Fact]
