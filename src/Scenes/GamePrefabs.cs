@@ -418,7 +418,7 @@ public static class GamePrefabs
 		character.Set("VisualsContainerTR", character.transform.FindChild("Visual"));
 		character.CActionResultAnimator = Child(null, "CActionResultFx").AddComponent<Animator>();
 
-		// Index 1 and 2 are the item actions UseItemPopup switches between characters with.
+		// Index 1 is the use-item action that UseItemPopup and FocusCharacter switch characters with; 2 equips.
 		AddAction<CA_OpenCharacterSheet>(character, "Character sheet", null, E_CActionIntermediaryPopup.None, false);
 		AddAction<CA_UseItem>(character, "Use an item", null, E_CActionIntermediaryPopup.ItemSelection, true);
 		AddAction<CA_EquipItem>(character, "Equip a weapon", null, E_CActionIntermediaryPopup.ItemSelection, true);
