@@ -264,13 +264,14 @@ public class CampJobsTests : CampTest
 	{
 		Play();
 		Give("Wood", 5);
-		Give("Rope", 2);
+		Give("Fuel", 2);
 		Do("click HudPanel/InventoryBtn");
 		Assert.Contains("ItemSlot(Clone)/Quantity: x5", Screen);
 		Assert.Contains("ItemSlot(Clone)/Quantity: x2", Screen);
 		Assert.Contains("InventoryPopup/SelectedItemName: Wood", Screen);
 		Do("click InventoryPopup/ScrollView/Grid/ItemSlot(Clone)#2");
-		Assert.Contains("InventoryPopup/SelectedItemName: Rope", Screen);
+		Assert.Contains("InventoryPopup/SelectedItemName: Fuel", Screen);
+		Assert.Contains("InventoryPopup/SelectedItemEffects: Fire intensity +15 to +25", Screen);
 	}
 
 	[Fact]

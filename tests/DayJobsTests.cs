@@ -110,6 +110,8 @@ public class DayJobsTests : DayTest
 		Assert.Contains("Traits/Trait" + traits + "/Name: " + DataLookup.GetTraitName(julia._TraitsIds[traits]).ToUpper(), Screen);
 		Do("hover Traits/Trait" + traits);
 		Assert.Contains("UIRoot/Tooltip/Text: • " + DataLookup.GetTrait(julia._TraitsIds[traits]).GetDesc(null), Screen);
+		Do("click CharacterSheetPopup/CloseBtn");
+		Assert.DoesNotContain("Tooltip/Text", Screen);
 	}
 
 	[Fact]

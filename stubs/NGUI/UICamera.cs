@@ -71,22 +71,21 @@ public class UICamera : MonoBehaviour
 		currentTouchID = prevID;
 	}
 
-	// A press and release on go: OnPress(true), OnPress(false), OnClick. touchID -1 is the left mouse
-	// button, -2 the right one.
+	// The pointer moves onto go (see Hover) and stays there; a press and release on go: OnPress(true),
+	// OnPress(false), OnClick. touchID -1 is the left mouse button, -2 the right one.
 	public static void Click(GameObject go, int touchID = -1)
 	{
+		Hover(go);
 		MouseOrTouch prevTouch = currentTouch;
 		int prevID = currentTouchID;
-		GameObject prevHover = hoveredObject;
 		currentTouch = new MouseOrTouch { current = go, last = go, pressed = go };
 		currentTouchID = touchID;
-		hoveredObject = go;
 		Send(go, "OnPress", true);
+		Send(go, "OnTooltip", false);	// a press hides the tooltip, as NGUI's camera did
 		Send(go, "OnPress", false);
 		Send(go, "OnClick");
 		currentTouch = prevTouch;
 		currentTouchID = prevID;
-		hoveredObject = prevHover;
 	}
 
 	// Press on from, drag it over to and release there: from gets OnPress(true), OnDragStart, OnDrag;
