@@ -192,13 +192,13 @@ protected void StartFadeIn()
 {
     WaitingToAppear = false;
 
-    FadeInPercentage01 = 0f;
-    _fadeInFinished = false;
-
     // Completing the previous tweener fires its OnComplete, which sets _fadeInFinished to true.
-    // That is why the flag is reset above and why the tweener has to be created again right after.
+    // That is why it runs before the flag is reset below, and the tweener is created again after.
     if (_fadeInTweener != null)
         _fadeInTweener.Complete();
+
+    FadeInPercentage01 = 0f;
+    _fadeInFinished = false;
     // The property is tweened towards 1.5 over one second, so it reaches 1 after about two thirds
     // of a second. OnFadeInFinished then forces it back to exactly 1.
     _fadeInTweener = HOTween.To(this,

@@ -865,12 +865,12 @@ public class CampRoom : Room
             // The aspect is compared after rounding to two decimals, so 4:3 (1.333...) matches
             // "1.33". Only the first and last of exactly 5 spots change; other aspects keep spot 0
             // as serialized.
-            if (Camera.main.aspect.ToString("0.00") == "1.33")
+            if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33")
             {
                 _AutoScrollSpots[0] = -34.2f;
                 _AutoScrollSpots[4] = 34.2f;
             }
-            else if (Camera.main.aspect.ToString("0.00") == "1.60")
+            else if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.60")
             {
                 _AutoScrollSpots[0] = -32.43f;
                 _AutoScrollSpots[4] = 32.7f;

@@ -1490,7 +1490,7 @@ public class CharacterEntity : LivingEntity
 	{
 		string name = GetSkillName(id);
 
-		if (base.name == "Error") {
+		if (name == "Error") {
 			TPDebug.LogError(string.Format("GetSkillTooltipText() => id \"{0}\" not found! Aborting..", id), this);
 			return null;
 		}

@@ -256,7 +256,7 @@ public class CharacterSheetPopup : ScalingPopup
 		Vector2 vBounds = Logic.Get().GetNGuiRootCurrentBounds();
 		// The aspect is compared as text rounded to two decimals, so only screens near 4:3 get the
 		// compact layout; every other aspect restores the default scale and positions.
-		if( Camera.main.aspect.ToString("0.00") == "1.33" )
+		if( Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33" )
 		{
 			Vector3 parentPos = PortraitSprt.gameObject.transform.parent.localPosition;
 			PortraitSprt.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);

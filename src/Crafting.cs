@@ -53,8 +53,9 @@ public class Crafting : TPSingleton<Crafting>
 	{
 		get
 		{
-			// Unlike _CurrentResearchNeededValue, this does not guard the index, so it indexes
-			// past the array once research is complete.
+			// Once research is complete there is no tier left to index, and it reads as done.
+			if( _IsResearchComplete )
+				return 100.0f;
 			return (_CurrentResearchValue / DataLookup._craftableItems[_CurrentResearchIndex]._ResearchDifficulty) * 100.0f;
 		}
 	}

@@ -270,7 +270,7 @@ public class CraftingPopup : ScalingPopup
         Vector2 currentRootBounds = TPSingleton<Logic>.Get().GetNGuiRootCurrentBounds();
 
         //updatePopup size and position
-        if (Camera.main.aspect.ToString("0.00") == "1.33")//4:3
+        if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33")//4:3
         {
             WorkshopContainerSprite.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
             RecipeContainerSprite.transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);

@@ -58,14 +58,14 @@ public class CreditsLogic : TPSingleton<CreditsLogic>
 			
 			// Aspect is compared as two-decimal text; 16:9 (1.78) keeps the scene's layout, 4:3
 			// and 16:10 shrink the objects.
-			if (_cameraAspectRatioToCheck.aspect.ToString("0.00") != "1.78")
+			if (_cameraAspectRatioToCheck.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) != "1.78")
 			{
 				// The last element is left out of rescaling and placement.
 				for (int i = 0; i < _toDisableIfNotFinished.Length - 1; i++)
 				{
-					if (_cameraAspectRatioToCheck.aspect.ToString("0.00") == "1.33") // iPad 2 0.75
+					if (_cameraAspectRatioToCheck.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33") // iPad 2 0.75
 					    _toDisableIfNotFinished[i].transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
-					else if (_cameraAspectRatioToCheck.aspect.ToString("0.00") == "1.60") // iPhone 3GS 0.63953488372093 (iPhone 4S = 0.66)
+					else if (_cameraAspectRatioToCheck.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.60") // iPhone 3GS 0.63953488372093 (iPhone 4S = 0.66)
 						_toDisableIfNotFinished[i].transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
 						
 					if (_toDisableIfNotFinished[i].GetComponent<SpriteRenderer>() != null)

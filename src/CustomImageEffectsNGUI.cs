@@ -51,6 +51,16 @@ public class RenderColorMaskFade : MonoBehaviour
 	}
 	
 	// -------------------------------------------------------------------
+	// OnDestroy()
+	// -------------------------------------------------------------------
+	private void OnDestroy()
+	{
+		// The texture is kept out of the scene, so it is not released with it.
+		if (_maskTexture != null)
+			DestroyImmediate(_maskTexture);
+	}
+	
+	// -------------------------------------------------------------------
 	// UpdateRenderTextures()
 	// Create buffers and render textures so they persist no matter what the settings are
 	// -------------------------------------------------------------------
@@ -171,6 +181,16 @@ public class RenderColorMaskFadeAndBlocker : MonoBehaviour
 		// Create buffers and render textures so they update them whenever there's a resize in the parent camera
 		UpdateRenderTextures();
 		UpdateCameraProperties();
+	}
+	
+	// -------------------------------------------------------------------
+	// OnDestroy()
+	// -------------------------------------------------------------------
+	private void OnDestroy()
+	{
+		// The texture is kept out of the scene, so it is not released with it.
+		if (_maskTexture != null)
+			DestroyImmediate(_maskTexture);
 	}
 	
 	// -------------------------------------------------------------------

@@ -74,10 +74,8 @@ public class DataCharacterTraits : ScriptableObject {
 		// 80% of unlocking positive, 20% of unlocking negative, if all negative have been unlocked, guarantee positive
 		string traitId = null;
 		// Random.value is in [0,1], so about 80% of rolls pick a positive id; an empty negative
-		// list forces the positive branch.
-		if(UnityEngine.Random.value <= 0.8f || _remainingNegativeTraitsIds.Count == 0) {
-			// If the positive list is empty here, traitId stays null and nothing unlocks on this
-			// roll, even when negatives remain.
+		// list forces the positive branch, and an empty positive list the negative one.
+		if(UnityEngine.Random.value <= 0.8f && _remainingPositiveTraitsIds.Count > 0 || _remainingNegativeTraitsIds.Count == 0) {
 			if(_remainingPositiveTraitsIds.Count > 0) // some could only be negative!
 				traitId = _remainingPositiveTraitsIds[UnityEngine.Random.Range(0, _remainingPositiveTraitsIds.Count)];
 		}

@@ -335,8 +335,13 @@ public abstract class DataUsableItemEffect
 				_nbOpinions += 2;
 			}
 		}
+		// With fewer than two non-null characters there is no pair, so no opinion bonus.
+		if (_nbOpinions == 0)
+		{
+			return 0.0f;
+		}
 		// Averages the opinions and scales them to ±50%. For example, an average of 60 gives 60 ×
-		// 0.01 × 0.5 = 0.3. All-null entries leave _nbOpinions at 0, which makes this 0/0.
+		// 0.01 × 0.5 = 0.3.
 		_opinionMultiplier = (_opinionMultiplier / _nbOpinions) * 0.01f * 0.5f; //From -100 to 100 to -100% to 100% //From -100%,100%, to -50%, 50%
 		
 		return _opinionMultiplier;

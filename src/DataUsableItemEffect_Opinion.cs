@@ -175,7 +175,7 @@ public class DataUIE_AddToOpinionWithPossibleFail : DataUsableItemEffect
 	/// <param name="targets">Targets.</param>
 	protected override bool OnExecute(List<CharacterEntity> targets)
 	{
-		if (targets == null)
+		if (targets == null || targets.Count == 0)
 		{
 			return false;
 		}
@@ -218,8 +218,7 @@ public class DataUIE_AddToOpinionWithPossibleFail : DataUsableItemEffect
 			TPSingleton<EffectsLog>.Get(false).AddDynamicLogEntry(new DLE_OpinionsShifting(targets[i], _opinionOffset));
 		}
 
-		// An empty target list makes this index -1, and GetValue above has already read
-		// targets[0].
+		// The last character, which the loop above never logs.
 		if (targets[targets.Count - 1] != null && !targets[targets.Count - 1]._IsDead)
 		{
 			_opinionOffset = Mathf.RoundToInt(targets[targets.Count - 1].GetOpinionRealOffset(_value));

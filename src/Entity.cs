@@ -146,8 +146,9 @@ public class Entity : TPBehavior
 		// here. That is why the checks below compare entries against it.
 		CAction[] actions = GetActions();
 		// The entity dies when nothing else would remain. That is either the removed action alone,
-		// or the removed action plus one other whose IfLastOneDestroyEntity is set.
-		if (actions == null || actions.Length == 0 || actions.Length == 1 && actions[0] == action || actions.Length == 2 && actions[1] == action && (actions[0].IfLastOneDestroyEntity))
+		// or the removed action plus one other whose IfLastOneDestroyEntity is set, in either order.
+		if (actions == null || actions.Length == 0 || actions.Length == 1 && actions[0] == action || actions.Length == 2 && actions[1] == action && (actions[0].IfLastOneDestroyEntity)
+			|| actions.Length == 2 && actions[0] == action && actions[1].IfLastOneDestroyEntity)
 		{
 			if (_extendedDebug.Logs)
 				TPDebug.Log("No more CAction for me, so I became useless! Bye bye cruel world...", this);

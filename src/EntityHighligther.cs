@@ -174,7 +174,7 @@ public class EntityHighligther : TPSingleton<EntityHighligther>
 		}
 		
 		_animatedBlurFinished = false;
-		_overlayTweener = Holoville.HOTween.HOTween.To(this, SelectedTransitionDuration, new Holoville.HOTween.TweenParms().Prop("_currentOverlayAlpha", _isGoingBackwards ? 0f : _overlayAlphaTarget).Ease(Holoville.HOTween.EaseType.EaseInOutSine).OnUpdate(OnOverlayTweenUpdate).OnComplete(OnAnimatedBlurTweenFinished));
+		_overlayTweener = Holoville.HOTween.HOTween.To(this, duration, new Holoville.HOTween.TweenParms().Prop("_currentOverlayAlpha", _isGoingBackwards ? 0f : _overlayAlphaTarget).Ease(Holoville.HOTween.EaseType.EaseInOutSine).OnUpdate(OnOverlayTweenUpdate).OnComplete(OnAnimatedBlurTweenFinished));
 		
 		// Cleared in OnAnimatedBlurTweenFinished, which also runs when a later Select or
 		// AnimatedBlur calls Complete on this tween.
@@ -267,7 +267,8 @@ public class EntityHighligther : TPSingleton<EntityHighligther>
 	
 	private void DisplayEntityAdditionalInfo(Entity entity)
 	{
-		if (entity == null)
+		// Only characters have this panel, so any other entity hides it too.
+		if (!(entity is CharacterEntity))
 		{
 			_characterHoverGrid.enabled = false;
 			_characterHoverContainerGO.SetActive(false);

@@ -392,7 +392,7 @@ public class EventPopup : ScalingPopup
         if (!string.IsNullOrEmpty(_dataEvent._OptionalEventSprite))
         {
             // Skip if same sprite
-            if (forceHiddenAtFirst || _dataEvent._OptionalEventSprite != _entity2DSprt.sprite2D.name)
+            if (forceHiddenAtFirst || _entity2DSprt.sprite2D == null || _dataEvent._OptionalEventSprite != _entity2DSprt.sprite2D.name)
             {
                 // Sprites are loaded from Resources under Textures/Events; a missing file leaves
                 // the sprite null and skips pixel-perfect sizing.
@@ -430,9 +430,9 @@ public class EventPopup : ScalingPopup
 
         // Aspect ratios are compared as two-decimal strings: 16:9 gives "1.78" at that precision,
         // so this branch is taken at 16:9 as well.
-        if (Camera.main.aspect.ToString("0.00") != "1.77")
+        if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) != "1.77")
         {
-            if (Camera.main.aspect.ToString("0.00") == "1.33")
+            if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33")
             {
                 _entity2DSprt.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
                 _entityTweener.to = new Vector3(0.85f, 0.85f, 0.85f);

@@ -91,7 +91,10 @@ public class FireCampEntity : CampEntity
 
 	public void AddIntensity(float offset)
 	{
+		float prevInt = Intensity;
 		Intensity += offset;
+		// The change actually applied after clamping.
+		offset = Intensity - prevInt;
 		TPSingleton<EffectsLog>.Get().AddEntry(Localization.Format("LOG_FireIntensity", (offset < 0) ? string.Empty : "+", offset, Intensity, (Intensity < 35) ? "[FF0000]" : "[9E393A]", "[9E393A]"));
 		if (Intensity == 0)
 			TPSingleton<EffectsLog>.Get().AddEntry(string.Format("[b]{0}{2}{1}[/b]", "[FF0000]", "[9E393A]", Localization.Get("LOG_FireDied")));

@@ -9,6 +9,7 @@ public class FlaggedEntity : TPBehavior
 	public bool KeepEntityWhenFlaggedOut;
 	
 	protected Entity _myEntity;
+	protected GameFlag _gameFlag;
 	
 	public FlaggedEntityDebug CustomDebug;
 
@@ -23,15 +24,24 @@ public class FlaggedEntity : TPBehavior
 			enabled = false;
 			return;
 		}
+		_myEntity = GetComponent<Entity>();
 		// Subscribes even before flags init; if they are already inited, the current value is
 		// applied now since no change event will come for it.
+		_gameFlag = gameFlag;
 		gameFlag.ValueChanged += OnFlagValueChanged;
 		if (TPSingleton<GameFlags>.Get(false)._IsInited)
 		{
 			OnFlagValueChanged(gameFlag.value);
 		}
-
-		_myEntity = GetComponent<Entity>();
+	}
+	
+	private void OnDestroy()
+	{
+		// The flag can outlive this object, so it must stop calling it.
+		if (_gameFlag != null)
+		{
+			_gameFlag.ValueChanged -= OnFlagValueChanged;
+		}
 	}
 	
 	

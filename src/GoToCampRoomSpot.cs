@@ -61,8 +61,7 @@ public class GoToCampRoomSpot : MonoBehaviour
 	
 	public void Awake()
 	{
-		// The static list persists across scenes, and instances are added without ever being
-		// removed.
+		// The static list persists across scenes; each instance leaves it when destroyed.
 		if(GoToRoomSpotBtns == null)
 		{
 			GoToRoomSpotBtns = new List<GoToCampRoomSpot>();
@@ -80,6 +79,13 @@ public class GoToCampRoomSpot : MonoBehaviour
 		{
 			CurrentSelectedSpotIndex = 2;
 		}
+	}
+	
+	public void OnDestroy()
+	{
+		GoToRoomSpotBtns.Remove(this);
+		// A camp loaded again selects its middle spot anew.
+		_CurrentSelectedSpotIndex = -1;
 	}
 	
 	// ########################################

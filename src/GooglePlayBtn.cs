@@ -46,8 +46,7 @@ public class GooglePlayBtn : MonoBehaviour
         _gpm = TPSingleton<GooglePlayManager>.Get();
         if (_gpm != null)
         {
-            // The display is skipped when there is no manager, and UpdateBtnDisplay would fail on
-            // a null _gpm.
+            // The display is skipped when there is no manager, as UpdateBtnDisplay does.
             UpdateBtnDisplay();
         }
     }
@@ -87,6 +86,10 @@ public class GooglePlayBtn : MonoBehaviour
 
     public void UpdateBtnDisplay()
     {
+        // Before Start, or with no manager, there is no sign-in state to show.
+        if (_gpm == null)
+            return;
+
         switch (btnType)
         {
             case E_GOOGLE_PLAY_BTN.Login:

@@ -204,7 +204,7 @@ public class InventoryPopup : ScalingPopup
 
 		// Aspect is compared as text rounded to two decimals, so only ratios that round to 1.33
 		// (4:3) take the reduced layout.
-		if (Camera.main.aspect.ToString("0.00") == "1.33")
+		if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33")
 		{
 			ItemContainerSprite.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
 			SelectedItemContainerSprite.transform.localScale = new Vector3(0.95f, 0.95f, 0.95f);

@@ -59,7 +59,9 @@ public class ItemStock : TPBehavior
 	
 	public void RefreshContent()
 	{
-		ItemSprite.spriteName = DataLookup.GetItem(_assignedItemId)._SpriteName;
+		// An empty or unknown id has no item, so no icon.
+		DataItem tempItem = DataLookup.GetItem(_assignedItemId);
+		ItemSprite.spriteName = tempItem != null ? tempItem._SpriteName : string.Empty;
 		int tempQty = TPSingleton<Inventory>.Get(false).GetItemQuantity(_assignedItemId);
 		string tempStr = string.Format("x{0}", tempQty.ToString());
 		// Only an exact zero is tinted; the NGUI colour tag prefix turns "x0" red when

@@ -113,8 +113,11 @@ public class LevelData : TPSingleton<LevelData>
 
     private IEnumerator ParseLevelData()
     {
-        // Width is taken from the first row. The array is indexed [column, line], that is [x, y].
-        _Rooms = new Room[_LevelCodes[0].Length, _LevelCodes.Length];
+        // Width is taken from the longest row. The array is indexed [column, line], that is [x, y].
+        int width = 0;
+        for(int i = 0; i < _LevelCodes.Length; ++i)
+            width = Mathf.Max(width, _LevelCodes[i].Length);
+        _Rooms = new Room[width, _LevelCodes.Length];
 
         int nbExploredButNotVisitedRooms = 0;
 

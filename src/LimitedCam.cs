@@ -39,11 +39,11 @@ public class LimitedCam : TPSingleton<LimitedCam>
 		if (MotionType == E_MotionType.Move)
 			_transform.localPosition = new Vector3(valMouse.x * MoveMaxValue, valMouse.y * MoveMaxValue, _transform.localPosition.z);
 		else if (MotionType == E_MotionType.Rotate)
-			_transform.localRotation = Quaternion.Euler(new Vector3(-valMouse.y * RotateMaxValue, valMouse.x * RotateMaxValue, _transform.localRotation.z));
+			_transform.localRotation = Quaternion.Euler(new Vector3(-valMouse.y * RotateMaxValue, valMouse.x * RotateMaxValue, _transform.localEulerAngles.z));
 		else
 		{
 			_transform.localPosition = new Vector3(-valMouse.x * MoveMaxValue, -valMouse.y * MoveMaxValue, _transform.localPosition.z);
-			_transform.localRotation = Quaternion.Euler(new Vector3(-valMouse.y * RotateMaxValue, valMouse.x * RotateMaxValue, _transform.localRotation.z));
+			_transform.localRotation = Quaternion.Euler(new Vector3(-valMouse.y * RotateMaxValue, valMouse.x * RotateMaxValue, _transform.localEulerAngles.z));
 		}
 	}
 

@@ -290,14 +290,14 @@ public class ParallaxScrollingCam : TPSingleton<ParallaxScrollingCam>
 			}
 			else if(ParallaxMotionType == E_ParallaxMotionType.Rotate)
 			{
-				_transform.localRotation = Quaternion.Euler(new Vector3(-posRatio.y * RotateMaxValue, posRatio.x * RotateMaxValue, _transform.localRotation.z));
+				_transform.localRotation = Quaternion.Euler(new Vector3(-posRatio.y * RotateMaxValue, posRatio.x * RotateMaxValue, _transform.localEulerAngles.z));
 			}
 			else if(ParallaxMotionType == E_ParallaxMotionType.MoveRotate)
 			{
 				// MoveRotate moves opposite to the Move mode so translation and rotation offset
 				// each other.
 				_transform.localPosition = _posScrollOffset + new Vector3(-posRatio.x * MoveMaxValue.x, -posRatio.y * MoveMaxValue.y, _transform.localPosition.z);
-				_transform.localRotation = Quaternion.Euler(new Vector3(-posRatio.y * RotateMaxValue, posRatio.x * RotateMaxValue, _transform.localRotation.z));
+				_transform.localRotation = Quaternion.Euler(new Vector3(-posRatio.y * RotateMaxValue, posRatio.x * RotateMaxValue, _transform.localEulerAngles.z));
 			}
 		}
 	}

@@ -45,9 +45,15 @@ public class PermissionChecker : TPBehavior
 		
 		_explanationGo.SetActive(false);
 
-		// The result comes back on this callback; it is subscribed here and never unsubscribed in
-		// this class.
+		// The result comes back on this callback; it is subscribed here and unsubscribed on
+		// destroy.
 		NoodlePermissionGranter.PermissionRequestCallback += PermissionRequestCallback;
+	}
+	
+	// OnDestroy
+	private void OnDestroy()
+	{
+		NoodlePermissionGranter.PermissionRequestCallback -= PermissionRequestCallback;
 	}
 	
 	// Start

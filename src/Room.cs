@@ -266,19 +266,21 @@ public class Room : TPBehavior
 	
 	
 	/// <summary>
-	/// _Entities, _EntitiesOpti and the saved names are index-aligned. Removing at the same index
-	/// keeps them aligned. Only the first match is removed.
+	/// _EntitiesOpti and the saved names are index-aligned with the room's slots (index 0 is
+	/// Slot1); _Entities holds only the entities generated, so its index can differ. Only the first
+	/// match is removed.
 	/// </summary>
 	public void RemoveEntity(Entity entity)
 	{
 		for (int i = 0; i < _Entities.Count; ++i) {
 			if (_Entities[i] == entity) {
 				_Entities.RemoveAt(i);
+				int slotIndex = int.Parse(entity._transform.parent.name.RemoveFirstOccurrence("Slot")) - 1;
 				StartCoroutine(entity.FadeOutAndDestroy());
 				
 				// Optis
-				_EntitiesOpti.RemoveAt(i);
-				_SavedData.EntitiesNames.RemoveAt(i);
+				_EntitiesOpti.RemoveAt(slotIndex);
+				_SavedData.EntitiesNames.RemoveAt(slotIndex);
 				
 				return;
 			}
@@ -363,6 +365,7 @@ public class Room : TPBehavior
 		if (_SavedData.EntitiesNames.Count > 0) {
 			for (int i = 0; i < _SavedData.EntitiesNames.Count; ++i) {
 				if (string.IsNullOrEmpty(_SavedData.EntitiesNames[i])) {
+					_EntitiesOpti.Add(string.Empty);
 					continue; // Found an empty slot, so continue the loop without adding an entity; doesn't make the others shift forward in the loaded save list, which is important for sync
 				}
 				_EntitiesOpti.Add(_SavedData.EntitiesNames[i]);

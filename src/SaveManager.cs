@@ -90,7 +90,7 @@ public class SaveManager : TPSingleton<SaveManager>
 		base.Start();
 
 		// Load previous game
-		if(loadId != __CHECKPOINT_INDEX_DONTLOAD)	Load(loadId);
+		if(loadId != __CHECKPOINT_INDEX_DONTLOAD && CustomDebug.LoadType != SaveManagerDebug.E_LoadType.DontLoad)	Load(loadId);
 	}
 
 	protected override void Update()

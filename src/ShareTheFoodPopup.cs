@@ -84,7 +84,7 @@ public class ShareTheFoodPopup : TranslatingPopup
         Vector2 currentBounds = Logic.Get(false).GetNGuiRootCurrentBounds();
         // Aspect is compared as rounded text. 4:3 is 1.333 and gives "1.33"; 16:10 is 1.6 and
         // gives "1.60". Any other ratio falls through to the scene layout.
-        if (Camera.main.aspect.ToString("0.00") == "1.33")
+        if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33")
         {
             _perishableFoodGO.transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);
             _perishableFoodGO.transform.localPosition = new Vector3(-360f, -284f, _perishableFoodGO.transform.localPosition.z);
@@ -94,13 +94,15 @@ public class ShareTheFoodPopup : TranslatingPopup
 
             _titleLabel.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
         }
-        else if (Camera.main.aspect.ToString("0.00") == "1.60")
+        else if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.60")
         {
             _perishableFoodGO.transform.localScale = new Vector3(1f, 1f, 1f);
             _perishableFoodGO.transform.localPosition = new Vector3(-400f, -278f, _perishableFoodGO.transform.localPosition.z);
 
             _nonPerishableFoodGO.transform.localScale = new Vector3(1f, 1f, 1f);
             _nonPerishableFoodGO.transform.localPosition = new Vector3(246, -278f, _nonPerishableFoodGO.transform.localPosition.z);
+
+            _titleLabel.transform.localScale = new Vector3(1f, 1f, 1f);
         }
         else
         {

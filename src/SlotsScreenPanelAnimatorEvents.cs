@@ -20,7 +20,7 @@ public class SlotsScreenPanelAnimatorEvents : TPBehavior
 		// The aspect ratio is compared as text rounded to two decimals, so only about 4:3 (1.33)
 		// selects the alternate animator; if the matching controller is unassigned, the one
 		// already set is kept.
-		if (Camera.main.aspect.ToString("0.00") == "1.33")
+		if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33")
 		{
 			if (_4_3AspectRatioAnimator != null)
 			{

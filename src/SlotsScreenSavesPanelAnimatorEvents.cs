@@ -21,7 +21,7 @@ public class SlotsScreenSavesPanelAnimatorEvents : TPBehavior
 		_animator = GetComponent<Animator>();
 		
 		// About 4:3 screens use the alternate controller, matching the logic in the slots panel.
-		if (Camera.main.aspect.ToString("0.00") == "1.33")
+		if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33")
 		{
 			if (_4_3AspectRatioAnimator != null)
 			{

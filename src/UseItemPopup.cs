@@ -111,7 +111,7 @@ public class UseItemPopup : ScalingPopup
 		
 		// Gauges are collected once here, including inactive ones, since they are toggled on and
 		// off later.
-		_characterStateGauges = _characterGaugesContainerGO.GetComponentsInChildren<CharacterStateGauge>();
+		_characterStateGauges = _characterGaugesContainerGO.GetComponentsInChildren<CharacterStateGauge>(true);
 		_characterSkillDisplay = _characterSkillContainerGO.GetComponentInChildren<CharacterSkillDisplay>();
 	}
 	
@@ -165,6 +165,8 @@ public class UseItemPopup : ScalingPopup
 		// The owner must be a CharacterEntity and the action a CA_UseItem or CA_EquipItem;
 		// otherwise this fails without touching the portrait or title.
 		CharacterEntity tempChar = action._OwnerEntity as CharacterEntity;
+		CAction tempPrevAction = _actionToPerform;
+		E_ItemPopupType tempPrevType = _type;
 		
 		_actionToPerform = action;
 		
@@ -184,6 +186,9 @@ public class UseItemPopup : ScalingPopup
 		if (tempChar == null || _type == E_ItemPopupType.Error)
 		{
 			TPDebug.LogError("actor is null OR _type == Error. Anyhow, this won't work... Aborting.", null);
+			// The popup keeps the action it showed.
+			_actionToPerform = tempPrevAction;
+			_type = tempPrevType;
 			return false;
 		}
 		
@@ -379,7 +384,7 @@ public class UseItemPopup : ScalingPopup
 
 	protected override void RefreshPopupForAspectRatioSupport()
 	{
-		if (Camera.main.aspect.ToString("0.00") == "1.33")
+		if (Camera.main.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.33")
 		{
 			Debug.Log("Camera en 4/3");
 

@@ -28,6 +28,9 @@ public class CampRulesTests : CampTest
 		CampEntityAction workshop = Logic.Get().CampRoom.GetCampEntity("WorkshopEntity")._Action;
 		Assert.Equal(100f, workshop.GetActionPower(new List<CharacterEntity>()));
 		Assert.True(workshop.GetActionPower(new List<CharacterEntity> { bob, winters }) > workshop.GetActionPower(new List<CharacterEntity> { bob }));
+		// An empty place in the list makes no opinion pair, and no pair is no opinion bonus.
+		Assert.InRange(workshop.GetActionPower(new List<CharacterEntity> { bob, null }), 1f, 100f * DataLookup.__ACTIONBONUS_CLAMP.y);
+		Assert.False(new DataUIE_AddToOpinionWithPossibleFail(new Vector2(1f, 2f)).Execute(new List<CharacterEntity>()));
 		foreach (CharacterEntity c in CharacterEntity.__Characters)
 		{
 			c.AddToSkillValue("Crafting", 100f);
@@ -155,6 +158,7 @@ public class CampRulesTests : CampTest
 		}
 		Assert.True(crafting._IsResearchComplete);
 		Assert.False(crafting.Research(1000f));
+		Assert.Equal(100f, crafting._CurrentResearchValuePercentage);
 
 		CActionEffect.SetFlag("Radio", true);
 		crafting.UseRadio();

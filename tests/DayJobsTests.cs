@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -118,11 +119,17 @@ public class DayJobsTests : DayTest
 	public void TheOverviewListsTheCharactersAndOpensTheirSheet()
 	{
 		Play();
+		// On a 4:3 screen the sheet takes its compact layout, whatever the decimal separator.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		UnityEngine.Screen.SetResolution(1024, 768, false);
 		Do("click HudPanel/OverviewBtn");
 		Assert.Contains("StatesGrid/Char2/Name: Julia", Screen);
 		Assert.Contains("SkillsGrid/Char4/Name: Bob", Screen);
 		Do("click StatesGrid/Char2/CharSheetBtn");
+		CultureInfo.CurrentCulture = culture;
 		Assert.Contains("CharacterSheetPopup/Name: Julia", Screen);
+		Assert.Equal(new Vector3(0.7f, 0.7f, 0.7f), L.CharacterSheetPopup.PortraitSprt.transform.localScale);
 	}
 
 	[Fact]

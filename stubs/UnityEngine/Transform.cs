@@ -53,6 +53,19 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
 		public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
+		/// <summary>localRotation as Euler angles in degrees (0 to 360), the inverse of Quaternion.Euler.</summary>
+		public Vector3 localEulerAngles
+		{
+			get
+			{
+				Quaternion q = _localRotation;
+				double x = Math.Asin(Math.Clamp(2.0 * (q.w * q.x - q.y * q.z), -1.0, 1.0));
+				double y = Math.Atan2(2.0 * (q.w * q.y + q.x * q.z), 1.0 - 2.0 * (q.x * q.x + q.y * q.y));
+				double z = Math.Atan2(2.0 * (q.w * q.z + q.x * q.y), 1.0 - 2.0 * (q.x * q.x + q.z * q.z));
+				return new Vector3(Degrees(x), Degrees(y), Degrees(z));
+			}
+		}
+		static float Degrees(double radians) => (float)((radians * 180.0 / Math.PI + 360.0) % 360.0);
 		public Vector3 localScale { get => _localScale; set => _localScale = value; }
 		public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 
