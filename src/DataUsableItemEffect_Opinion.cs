@@ -218,7 +218,6 @@ public class DataUIE_AddToOpinionWithPossibleFail : DataUsableItemEffect
 			TPSingleton<EffectsLog>.Get(false).AddDynamicLogEntry(new DLE_OpinionsShifting(targets[i], _opinionOffset));
 		}
 
-		// The last character, which the loop above never logs.
 		if (targets[targets.Count - 1] != null && !targets[targets.Count - 1]._IsDead)
 		{
 			_opinionOffset = Mathf.RoundToInt(targets[targets.Count - 1].GetOpinionRealOffset(_value));
