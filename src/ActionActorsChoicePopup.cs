@@ -97,7 +97,7 @@ public class ActionActorsChoicePopup : ScalingPopup
         _action.PrepareAndExecute(new List<CharacterEntity>(_actors));
     }
 
-    #region PopabstractUp
+    #region PopUp
     public override void OnPopupDisplay()
     {
         base.OnPopupDisplay();

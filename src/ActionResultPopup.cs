@@ -85,7 +85,7 @@ public class ActionResultPopup : ScalingPopup
     }
     #endregion
 
-    #region PopabstractUp
+    #region PopUp
     public override void OnPopupDisplay()
     {
         base.OnPopupDisplay();

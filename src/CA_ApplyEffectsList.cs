@@ -23,9 +23,9 @@ public class CA_ApplyEffectsList : CAction
 	/// </summary>
 	public override void Execute (List<CharacterEntity> actors)
 	{
-		bool tmp = CActionEffect.ApplyEffectsList(actors, EffectsListId);
+		bool applied = CActionEffect.ApplyEffectsList(actors, EffectsListId);
 		bool prev = DoDisplayActionResult;
-		if (DoDisplayActionResult) DoDisplayActionResult = tmp;
+		if (DoDisplayActionResult) DoDisplayActionResult = applied;
 		
 		base.Execute(actors);
 		

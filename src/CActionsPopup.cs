@@ -146,7 +146,7 @@ public class CActionsPopup : ScalingPopup
             Vector2 nguiPos = Logic.Get().ViewportToNGUISpace(viewportPos) + new Vector2(0, 10); // We add 10 px on Y.
             transform.localPosition = new Vector3(nguiPos.x, nguiPos.y);
 
-            CAction[] _actions = _charactersCActionsGO.GetComponents<CAction>();
+            CAction[] characterActions = _charactersCActionsGO.GetComponents<CAction>();
             // Takes a copy of the character list so changes to it during this loop don't affect
             // the iteration.
             CharacterEntity[] clonedCharacters = CharacterEntity.__Characters.ToArray();
@@ -155,17 +155,17 @@ public class CActionsPopup : ScalingPopup
 
             CampEntity owner = entitySlot.OwnerEntity;
 
-            // _i counts only the actions actually added, so their Index values stay consecutive
-            // when characters are skipped.
-            int _i = 0;
+            // actionIndex counts only the actions actually added, so their Index values stay
+            // consecutive when characters are skipped.
+            int actionIndex = 0;
             for (int i = 0; i < clonedCharacters.Length; ++i)
-                if (i < _actions.Length && !clonedCharacters[i]._IsDead)
+                if (i < characterActions.Length && !clonedCharacters[i]._IsDead)
                 {
                     if (owner != null && owner._AssignedCharacters.Contains(clonedCharacters[i]))
                         continue; // Skip owner's assigned characters cause they're already assigned!
 
-                    action = _actions[i] as CA_SendCharacterToCampEntitySlot;
-                    action.Index = _i;
+                    action = characterActions[i] as CA_SendCharacterToCampEntitySlot;
+                    action.Index = actionIndex;
                     action.Name = "Send back";
                     action.IconSpriteName = "arrow_bt";
                     action.ComputeName = true;
@@ -175,7 +175,7 @@ public class CActionsPopup : ScalingPopup
                     action.SlotIndex = entitySlot.OwnerEntity.Slots.IndexOf(entitySlot);
                     action.CampEntityDestination = entitySlot.OwnerEntity;
                     actionsL.Add(action);
-                    ++_i;
+                    ++actionIndex;
                 }
 
             Display(actionsL.ToArray(), entitySlot.transform.position.x <= 0);

@@ -333,9 +333,9 @@ public Vector2 GetHudInfoPosition()
 {
     // The anchor is lifted from the sprite's pivot to its top edge. For example, a sprite 40 units
     // tall with a pivot at 0.25 is lifted by 30.
-    Vector2 screenPos = Camera.main.WorldToViewportPoint(OptionalRefSpriteRenderer.transform.position + new Vector3(0f, OptionalRefSpriteRenderer.bounds.size.y * (1f - TPHelpers.GetSpritePivot(OptionalRefSpriteRenderer.sprite).y), 0f) /* adapt to creature height */);
+    Vector2 viewportPos = Camera.main.WorldToViewportPoint(OptionalRefSpriteRenderer.transform.position + new Vector3(0f, OptionalRefSpriteRenderer.bounds.size.y * (1f - TPHelpers.GetSpritePivot(OptionalRefSpriteRenderer.sprite).y), 0f) /* adapt to creature height */);
 
-    return Logic.Get(false).ViewportToNGUISpace(screenPos) + _hudInfoDisplayOffset;
+    return Logic.Get(false).ViewportToNGUISpace(viewportPos) + _hudInfoDisplayOffset;
 }
 
 #endregion
@@ -346,13 +346,13 @@ public List<CharacterEntity> _AssignedCharacters
 {
     get
     {
-        List<CharacterEntity> _list = new List<CharacterEntity>();
+        List<CharacterEntity> characters = new List<CharacterEntity>();
         for(int i = 0; i < Slots.Count; i++)
         {
             if (Slots[i] != null && Slots[i].AssignedCharacter != null)
-                _list.Add(Slots[i].AssignedCharacter);
+                characters.Add(Slots[i].AssignedCharacter);
         }
-        return _list;
+        return characters;
     }
 }
 public bool _HasAssignedCharacters

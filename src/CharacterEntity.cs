@@ -839,9 +839,9 @@ public class CharacterEntity : LivingEntity
 		}
 
 		// note : assume there's only one camera here
-		Vector3 temp = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, -Camera.main.transform.position.z));
+		Vector3 pointerPos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, -Camera.main.transform.position.z));
 		if (_dragNDropGhostGO != null) {
-			_dragNDropGhostGO.transform.position = new Vector3(temp.x, temp.y, _CharacterSprite.transform.position.z);
+			_dragNDropGhostGO.transform.position = new Vector3(pointerPos.x, pointerPos.y, _CharacterSprite.transform.position.z);
 		}		
 	}
 	
@@ -3297,7 +3297,7 @@ public class CharacterEntity : LivingEntity
 		}
 		
 		float depr = 0;
-		int j = 0;
+		int nbActors = 0;
 		
 		// -1 avg depr
 		for (int i = 0; i < actors.Count; i++) {
@@ -3306,14 +3306,14 @@ public class CharacterEntity : LivingEntity
 			}
 			
 			depr += actors[i].DepressionStateValue;
-			j++;
+			nbActors++;
 		}
 		
-		if (j == 0) {
+		if (nbActors == 0) {
 			return false;
 		}
 		
-		depr /= j;
+		depr /= nbActors;
 
 		// -2 avg relationship score on all characters
 		float avgAffinity = GetTotalRelationshipScore(actors);

@@ -8,9 +8,9 @@ public class DataUIE_AddToExploration : DataUsableItemEffect
     #region Lifecycle
     public DataUIE_AddToExploration(Vector2 valueRange, string skillMultiplierId, string skillCheckId,
         bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors",
-        bool addlnjuryIfInjured = false)
+        bool addInjuryIfInjured = false)
         : base(valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType,
-            addlnjuryIfInjured, false)
+            addInjuryIfInjured, false)
     {
         _bonusType = E_BonusType.TowardsPositive;
     }

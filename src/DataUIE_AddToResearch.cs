@@ -8,9 +8,9 @@ public class DataUIE_AddToResearch : DataUsableItemEffect
     #region Lifecycle
     public DataUIE_AddToResearch(Vector2 valueRange, string skillMultiplierId, string skillCheckId,
         bool invertedSkillCheck = false, bool addXpToSkill = true,
-        string targetType = "Actors", bool addlnjuryIfInjured = false, bool useCampEntityCondition = false)
+        string targetType = "Actors", bool addInjuryIfInjured = false, bool useCampEntityCondition = false)
         : base(valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType,
-            addlnjuryIfInjured, useCampEntityCondition)
+            addInjuryIfInjured, useCampEntityCondition)
     {
         // TowardsPositive makes skill bonuses increase the research gained.
         _bonusType = E_BonusType.TowardsPositive;

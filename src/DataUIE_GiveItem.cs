@@ -13,9 +13,9 @@ public class DataUIE_GiveItem : DataUsableItemEffect
     #region Lifecycle
     public DataUIE_GiveItem(string itemId, Vector2 valueRange,
         string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true,
-        string targetType = "Actors", bool addlnjuryIfInjured = false, bool useCampEntityCondition = false)
+        string targetType = "Actors", bool addInjuryIfInjured = false, bool useCampEntityCondition = false)
             : this(itemId, false, valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill,
-                targetType, addlnjuryIfInjured, useCampEntityCondition) { }
+                targetType, addInjuryIfInjured, useCampEntityCondition) { }
     /// <summary>
     /// Without skill ids no skill multiplier or skill check is applied, and the item goes to no
     /// particular target.
@@ -24,9 +24,9 @@ public class DataUIE_GiveItem : DataUsableItemEffect
 
     public DataUIE_GiveItem(string itemId, bool multiplyByTargetsCount, Vector2 valueRange,
         string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true,
-        string targetType = "Actors", bool addlnjuryIfInjured = false, bool useCampEntityCondition = false)
+        string targetType = "Actors", bool addInjuryIfInjured = false, bool useCampEntityCondition = false)
         : base(valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType,
-            addlnjuryIfInjured, useCampEntityCondition)
+            addInjuryIfInjured, useCampEntityCondition)
     {
         _itemId = itemId;
         _multiplyByTargetsCount = multiplyByTargetsCount;

@@ -11,9 +11,9 @@ public class DataUIE_GiveWater : DataUsableItemEffect
     /// </summary>
     public DataUIE_GiveWater(Vector2 valueRange, string skillMultiplierId, string skillCheckId,
         bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors",
-        bool addlnjuryIfInjured = false)
+        bool addInjuryIfInjured = false)
         : base(valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType,
-            addlnjuryIfInjured, false) { }
+            addInjuryIfInjured, false) { }
     public DataUIE_GiveWater(Vector2 valueRange) : this(valueRange, null, null) { }
     #endregion
 

@@ -13,9 +13,9 @@ public class DataUIE_Heal : DataUsableItemEffect
     #region Lifecycle
     public DataUIE_Heal(string stateToHealId, string itemId, Vector2 valueRange,
         string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true,
-        string targetType = "Actors", bool addlnjuryIfInjured = false, bool useCampEntityCondition = false)
+        string targetType = "Actors", bool addInjuryIfInjured = false, bool useCampEntityCondition = false)
         : base(valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType,
-            addlnjuryIfInjured, useCampEntityCondition)
+            addInjuryIfInjured, useCampEntityCondition)
     {
         // TowardsNegative makes skill bonuses push the state change further negative.
         _bonusType = E_BonusType.TowardsNegative;

@@ -14,9 +14,9 @@ public class DataUIE_SetFlag : DataUsableItemEffect
     #region Lifecycle
     public DataUIE_SetFlag(string flagId, bool newVal, string skillCheckId, bool invertedSkillCheck = false,
         bool addXpToSkill = true, string targetType = "Actors",
-        bool addlnjuryIfInjured = false)
+        bool addInjuryIfInjured = false)
         : base(UnityEngine.Vector2.zero, null, skillCheckId, invertedSkillCheck, addXpToSkill, targetType,
-            addlnjuryIfInjured, false)
+            addInjuryIfInjured, false)
     {
         _flagId = flagId;
         _newVal = newVal;

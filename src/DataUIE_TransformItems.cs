@@ -14,9 +14,9 @@ public class DataUIE_TransformItems : DataUsableItemEffect
     public DataUIE_TransformItems(List<string> sourceItemIds, string targetItemId,
         Vector2 valueRange,
         string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true,
-                string targetType = "Actors", bool addlnjuryIfInjured = false, bool useCampEntityCondition = false)
+                string targetType = "Actors", bool addInjuryIfInjured = false, bool useCampEntityCondition = false)
         : base(valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType,
-            addlnjuryIfInjured, useCampEntityCondition)
+            addInjuryIfInjured, useCampEntityCondition)
     {
         _sourceItemIds = sourceItemIds;
         _targetItemId = targetItemId;

@@ -39,7 +39,7 @@ public abstract class DataUsableItemEffect
 	protected readonly bool _addXpToSkill;
 
 	//If characters must have their injury state increased if under physical skill use
-	protected readonly bool _addlnjuryIfInjured;
+	protected readonly bool _addInjuryIfInjured;
 
 	//Determines whether this effect should be used onto characters in a list or by checking the characters in pairs, according to their skills
 	protected readonly string _skillCheckId;
@@ -73,8 +73,8 @@ public abstract class DataUsableItemEffect
 	/// <param name="invertedSkillCheck">If set to <c>true</c> inverts the outcome of the skill check to determine if the result should be applied.</param>
 	/// <param name="addXpToSkill">If set to <c>true</c> causes any character doing the action to react to having done said action.</param>
 	/// <param name="targetType">Target identifier (such as '"Tenshi", "Haru"', '"Actors"', '"All"').</param>
-	/// <param name="addlnjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
-	public DataUsableItemEffect(Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addlnjuryIfInjured = false, bool useCampEntityCondition = false)
+	/// <param name="addInjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
+	public DataUsableItemEffect(Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addInjuryIfInjured = false, bool useCampEntityCondition = false)
 	{
 		// The range is stored ordered so that x is always the minimum and y the maximum. For
 		// example (5, -3) is kept as (-3, 5), and the estimate and random roll code can rely on
@@ -92,7 +92,7 @@ public abstract class DataUsableItemEffect
 		this._skillCheckId = skillCheckId;
 		this._invertedSkillCheck = invertedSkillCheck;
 		this._addXpToSkill = addXpToSkill;
-		this._addlnjuryIfInjured = addlnjuryIfInjured;
+		this._addInjuryIfInjured = addInjuryIfInjured;
 		this._targetType = targetType;
 		this.UseCampEntityCondition = useCampEntityCondition;
 	}
@@ -120,7 +120,7 @@ public abstract class DataUsableItemEffect
 		}
 
 		//Check for injured people if concerned.
-		if (this._addlnjuryIfInjured)
+		if (this._addInjuryIfInjured)
 		{
 			for(int i = 0; i < targets.Count; i++)
 			{

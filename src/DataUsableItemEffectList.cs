@@ -28,8 +28,8 @@ public abstract class DataUsableItemEffectList
     /// </summary>
     public static string GetAssociatedEventId(string effectListId)
     {
-        DataUsableItemEffectList l = DataLookup.GetEffectsList(effectListId);
-        if (l != null && l._IsSpecialCaseForEventId) { return l.GetCustomAssociatedEventId(); }
+        DataUsableItemEffectList effectList = DataLookup.GetEffectsList(effectListId);
+        if (effectList != null && effectList._IsSpecialCaseForEventId) { return effectList.GetCustomAssociatedEventId(); }
         return effectListId + "_EVENT";
     }
 

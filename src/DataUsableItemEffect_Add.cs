@@ -21,8 +21,8 @@ public class DataUIE_AddToState : DataUsableItemEffect
 	/// <param name="invertedSkillCheck">If set to <c>true</c> inverts the outcome of the skill check to determine if the result should be applied.</param>
 	/// <param name="addXpToSkill">If set to <c>false</c> causes any character to react to having done said action.</param>
 	/// <param name="targetType">Target identifier (such as '"Tenshi", "Haru"', '"Actors"', '"All"').</param>	
-	/// <param name="addlnjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
-	public DataUIE_AddToState(string stateId, Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addlnjuryIfInjured = false, bool useCampEntityCondition = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addlnjuryIfInjured, useCampEntityCondition)
+	/// <param name="addInjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
+	public DataUIE_AddToState(string stateId, Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addInjuryIfInjured = false, bool useCampEntityCondition = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addInjuryIfInjured, useCampEntityCondition)
 	{
 		// Assigned after the base constructor, so this overrides the base default of Standard.
 		this._stateId = stateId;
@@ -109,8 +109,8 @@ public class DataUIE_AddToSkill : DataUsableItemEffect
 	/// <param name="invertedSkillCheck">If set to <c>true</c> inverts the outcome of the skill check to determine if the result should be applied.</param>
 	/// <param name="addXpToSkill">If set to <c>false</c> causes any character to react to having done said action.</param>
 	/// <param name="targetType">Target identifier (such as '"Tenshi", "Haru"', '"Actors"', '"All"').</param>	
-	/// <param name="addlnjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
-	public DataUIE_AddToSkill (string skillId, Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addlnjuryIfInjured = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addlnjuryIfInjured)
+	/// <param name="addInjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
+	public DataUIE_AddToSkill (string skillId, Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addInjuryIfInjured = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addInjuryIfInjured)
 	{
 		this._skillId = skillId;
 		// Skills use TowardsPositive, so bonuses amplify positive gains.

@@ -17,8 +17,8 @@ public class DataUIE_AddToOpinion : DataUsableItemEffect
 	/// <param name="invertedSkillCheck">If set to <c>true</c> inverts the outcome of the skill check to determine if the result should be applied.</param>
 	/// <param name="addXpToSkill">If set to <c>false</c> causes any character to react to having done said action.</param>
 	/// <param name="targetType">Target identifier (such as '"Tenshi", "Haru"', '"Actors"', '"All"').</param>	
-	/// <param name="addlnjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
-	public DataUIE_AddToOpinion (Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addlnjuryIfInjured = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addlnjuryIfInjured)
+	/// <param name="addInjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
+	public DataUIE_AddToOpinion (Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addInjuryIfInjured = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addInjuryIfInjured)
 	{
 		this._bonusType = E_BonusType.TowardsPositive;
 	}
@@ -86,8 +86,8 @@ public class DataUIE_AddToOpinionUnilateral : DataUsableItemEffect
 	/// <param name="invertedSkillCheck">If set to <c>true</c> inverts the outcome of the skill check to determine if the result should be applied.</param>
 	/// <param name="addXpToSkill">If set to <c>false</c> causes any character to react to having done said action.</param>
 	/// <param name="targetType">Target identifier (such as '"Tenshi", "Haru"', '"Actors"', '"All"').</param>	
-	/// <param name="addlnjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
-	public DataUIE_AddToOpinionUnilateral (Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addlnjuryIfInjured = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addlnjuryIfInjured)
+	/// <param name="addInjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
+	public DataUIE_AddToOpinionUnilateral (Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addInjuryIfInjured = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addInjuryIfInjured)
 	{
 		this._bonusType = E_BonusType.TowardsPositive;
 	}
@@ -149,8 +149,8 @@ public class DataUIE_AddToOpinionWithPossibleFail : DataUsableItemEffect
 	/// <param name="invertedSkillCheck">If set to <c>true</c> inverts the outcome of the skill check to determine if the result should be applied.</param>
 	/// <param name="addXpToSkill">If set to <c>false</c> causes any character to react to having done said action.</param>
 	/// <param name="targetType">Target identifier (such as '"Tenshi", "Haru"', '"Actors"', '"All"').</param>	
-	/// <param name="addlnjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
-	public DataUIE_AddToOpinionWithPossibleFail (Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addlnjuryIfInjured = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addlnjuryIfInjured)
+	/// <param name="addInjuryIfInjured">If set to <c>true</c> characters not having enough rest will get their injury gauge increased.</param>
+	public DataUIE_AddToOpinionWithPossibleFail (Vector2 valueRange, string skillMultiplierId, string skillCheckId, bool invertedSkillCheck = false, bool addXpToSkill = true, string targetType = "Actors", bool addInjuryIfInjured = false) : base (valueRange, skillMultiplierId, skillCheckId, invertedSkillCheck, addXpToSkill, targetType, addInjuryIfInjured)
 	{
 		this._bonusType = E_BonusType.TowardsPositive;
 	}

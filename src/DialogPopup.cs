@@ -127,7 +127,7 @@ public class DialogPopup : ScalingPopup
     }
     #endregion
 
-    #region PopabstractUp
+    #region PopUp
     public override void OnPopupDisplay()
     {
         base.OnPopupDisplay();

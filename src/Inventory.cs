@@ -147,7 +147,7 @@ public class Inventory : TPSingleton<Inventory>
 		bool _result = true;
 		
 		DataInventoryEntry entry;
-		DataItem item1, item2;
+		DataItem item, transformedItem;
 		string dailyResult = string.Empty;
 
 		for (int i = 0; i < DataLookup._DailyTransformedItems.Length; i++)
@@ -159,12 +159,12 @@ public class Inventory : TPSingleton<Inventory>
 				if (nb == 0)
 					continue;
 
-				item1 = DataLookup.GetItem(DataLookup._DailyTransformedItems[i]._ItemId);
-				item2 = DataLookup.GetItem(DataLookup._DailyTransformedItems[i]._TransformedItemId);
+				item = DataLookup.GetItem(DataLookup._DailyTransformedItems[i]._ItemId);
+				transformedItem = DataLookup.GetItem(DataLookup._DailyTransformedItems[i]._TransformedItemId);
 				
 				// Each new line is put before the earlier ones, so the log lists items in reverse
 				// order.
-				dailyResult = string.Format("{1}{2}{0}", dailyResult, Localization.Format("LOG_FoodDeteriorationContent", nb, entry.Quantity, item1._Name, item2._Name), (string.IsNullOrEmpty(dailyResult)) ? string.Empty : "\n");
+				dailyResult = string.Format("{1}{2}{0}", dailyResult, Localization.Format("LOG_FoodDeteriorationContent", nb, entry.Quantity, item._Name, transformedItem._Name), (string.IsNullOrEmpty(dailyResult)) ? string.Empty : "\n");
 				
 				// Logging is turned off here because the combined message is written once below.
 				AddItem(entry.ItemId, -nb, true);

@@ -122,7 +122,7 @@ public class Map : ScalingPopup
     }
     #endregion
 
-    #region PopabstractUp
+    #region PopUp
     public void Display(bool explorationMode)
     {
         _explorationMode = explorationMode;

@@ -10,7 +10,7 @@ public class OptionsPopup : ScalingPopup
     [SerializeField] protected OptionsPanelAnimatorEvents _options = null;
     #endregion
 
-    #region PopabstractUp
+    #region PopUp
     public override void OnPopupDisplay()
     {
         base.OnPopupDisplay();

@@ -92,7 +92,7 @@ public class OverviewPopup : ScalingPopup
     }
     #endregion
 
-    #region PopabstractUp
+    #region PopUp
     /// <summary>
     /// SetContent runs before the popup is shown, so it never appears with stale rows.
     /// </summary>

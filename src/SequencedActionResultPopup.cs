@@ -54,7 +54,7 @@ public class SequencedActionResultPopup : ScalingPopup
     }
     #endregion
 
-    #region PopabstractUp
+    #region PopUp
     public override void OnPopupDisplay()
     {
         base.OnPopupDisplay();

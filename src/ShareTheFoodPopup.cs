@@ -56,7 +56,7 @@ public class ShareTheFoodPopup : TranslatingPopup
     }
     #endregion
 
-    #region PopabstractUp
+    #region PopUp
     public override void OnPopupDisplay()
     {
         base.OnPopupDisplay();

@@ -147,11 +147,11 @@ public class SoundManager : TPSingleton<SoundManager>
     }
     //---
     
-    private float _fadeAttenuationStartTime = -1;
     /// <summary>
     /// -1 in _fadeAttenuationStartTime means no fade is running, and UpdateFadeMusicAttenuation
     /// returns at once while it holds that value.
     /// </summary>
+    private float _fadeAttenuationStartTime = -1;
     private float _fadeAttenuationDuration;
     private float _fadeAttenuationSource;
     private float _fadeAttenuationTarget;

@@ -66,7 +66,7 @@ public class TraitDiscoveredPopup : ScalingPopup
     }
     #endregion
 
-    #region PopabstractUp
+    #region PopUp
     public override void OnPopupDisplay()
     {
         base.OnPopupDisplay();

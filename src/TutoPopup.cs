@@ -61,7 +61,7 @@ public class TutoPopup : TranslatingPopup
     }
     #endregion
 
-    #region PopabstractUp
+    #region PopUp
     public override void OnPopupDisplay()
     {
         base.OnPopupDisplay();

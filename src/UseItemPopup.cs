@@ -314,16 +314,16 @@ public class UseItemPopup : ScalingPopup
 	{
 		CharacterEntity tempActor = _actionToPerform._OwnerEntity as CharacterEntity;
 		// No selection, or an item without an effects list, hides both gauges and skill display.
-		DataUsableItemEffectList tempItemData = (SelectedItemSlot == null ? null : DataLookup.GetEffectsList(SelectedItemSlot.AssignedItemId));
+		DataUsableItemEffectList tempEffectsList = (SelectedItemSlot == null ? null : DataLookup.GetEffectsList(SelectedItemSlot.AssignedItemId));
 		
-		if (tempActor == null || tempItemData == null)
+		if (tempActor == null || tempEffectsList == null)
 		{
 			_characterGaugesContainerGO.SetActive(false);
 			_characterSkillContainerGO.SetActive(false);
 			return;
 		}
 		
-		List<string> tempStateIds = tempItemData.GetAssociatedModifiedStatesIds();
+		List<string> tempStateIds = tempEffectsList.GetAssociatedModifiedStatesIds();
 		int tempGaugesActivatedCounter = 0;
 		for (int i = 0; i < _characterStateGauges.Length; i++)
 		{
@@ -357,7 +357,7 @@ public class UseItemPopup : ScalingPopup
 		}
 		
 		// Manage the character skill container
-		List<string> tempSkillsIds = tempItemData.GetAssociatedModifiedSkillsIds();
+		List<string> tempSkillsIds = tempEffectsList.GetAssociatedModifiedSkillsIds();
 		if (_characterSkillDisplay != null)
 		{
 			// The skill panel appears only when exactly one non-empty skill id is affected.
