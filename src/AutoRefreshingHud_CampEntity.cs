@@ -156,7 +156,7 @@ public class AutoRefreshingHud_CampEntity : AutoRefreshingHud
         {
             // The condition gauge runs on a fixed 0..100 scale, and the entity's condition is
             // rounded to an int.
-            _conditionGauge.Init(null, Mathf.RoundToInt(_targetAsCampEntity.Condition), Mathf.RoundToInt(100f), 0f);
+            _conditionGauge.Init(null, Mathf.RoundToInt(_targetAsCampEntity.Condition), Mathf.RoundToInt(CampEntity.__MAX_CONDITION), 0f);
         }
 
         for (int i = 0; i < _slotsHuds.Length; ++i)

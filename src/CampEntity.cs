@@ -153,7 +153,7 @@ public override void Init()
         if (Logic.Get(false).LoadedCampEntitiesConditions != null && Logic.Get(false).LoadedCampEntitiesConditions.TryGetValue(this.name, out fLoadedCondition) == true)
             Condition = fLoadedCondition;
         else
-            Condition = 100f;
+            Condition = __MAX_CONDITION;
     }
 
     if (UsesAttritionSystem)
@@ -265,7 +265,7 @@ public IEnumerator GoToAndExecuteAction(float duration)
     if (UsesConditionSystem)
         AddToCondition(-TPSingleton<DayManager>.Get(false)._CampEntityConditionDecreasePerActor * _AssignedCharacters.Count);
     if (UsesAttritionSystem)
-        AddToAttrition(1.3f);
+        AddToAttrition(DataLookup.__CAMPENTITY_ATTRITION_INCREASE_PER_USE);
 
     yield return StartCoroutine(
         TPSingleton<EntityHighligther>.Get(false).AnimatedBlur(null, 0.5f)

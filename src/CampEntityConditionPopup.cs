@@ -76,7 +76,7 @@ public class CampEntityConditionPopup : ScalingPopup
         _convertionItemStock.RefreshContent();
         // Conversion is allowed only when the resource is in the inventory and the condition is
         // below 100.
-        _convertionBtn.isEnabled = TPSingleton<Inventory>.Get().IsItemInInventory(_campEntity.ConditionAssociatedResourceId) && _campEntity.Condition < 100f;
+        _convertionBtn.isEnabled = TPSingleton<Inventory>.Get().IsItemInInventory(_campEntity.ConditionAssociatedResourceId) && _campEntity.Condition < CampEntity.__MAX_CONDITION;
         // Sprite names are "i" followed by the entity name with the first "Entity" removed.
         _entitySprt.spriteName = "i" + TPHelpers.RemoveFirstOccurrence(_campEntity.name, "Entity");
         _entitySprt.keepAspectRatio = UIWidget.AspectRatioSource.Free;

@@ -1213,7 +1213,7 @@ public class CharacterEntity : LivingEntity
 		if (skill.Skill._Type == E_SkillType.Learnable) {
 			// Random.Range on ints excludes the upper bound, so learnable skills start offset by
 			// −5 to +5.
-			skill.AddToValue(UnityEngine.Random.Range(-5, 6));
+			skill.AddToValue(UnityEngine.Random.Range(-DataLookup.__MAX_SKILL_RANDOM_VARIATION, DataLookup.__MAX_SKILL_RANDOM_VARIATION + 1));
 		}
 	}
 	
@@ -1870,10 +1870,10 @@ public class CharacterEntity : LivingEntity
 		// NB: leveloffset should always be 0 for all other skill lvlup except base character
 		if (levelOffset == 0) {
 			if (HasTrait("Character_Xp_Up")) {
-				offset *= 2f;
+				offset *= DataLookup.__TRAITS_CHARACTERS_XP_POSITIVE_MULTIPLIER;
 			}
 			if (HasTrait("Character_Xp_Down")) {
-				offset *= 0.5f;
+				offset *= DataLookup.__TRAITS_CHARACTERS_XP_NEGATIVE_MULTIPLIER;
 			}
 		}
 		
@@ -1903,7 +1903,7 @@ public class CharacterEntity : LivingEntity
 	{
 		// The threshold grows linearly with level. Level 0 needs 2 XP, level 10 needs 12, and
 		// level 100 needs 102.
-		return 2f + level;
+		return DataLookup.__CHARACTER_XP_BASE_THRESHOLD + level;
 	}
 
 	public float GetXpAsPercentage01()
@@ -1917,7 +1917,7 @@ public class CharacterEntity : LivingEntity
 	{
 		// Each standard gain is a fixed 0.75 XP before trait multipliers. At level 0 it takes
 		// three gains to level up (2.25 against 2).
-		int levelOffset = AddToXp(0.75f);
+		int levelOffset = AddToXp(DataLookup.__CHARACTER_XP_STANDARD);
 		if (levelOffset > 0) {
 			LevelUp (levelOffset);
 		}
@@ -2007,35 +2007,35 @@ public class CharacterEntity : LivingEntity
 		// load but the state objects are still built, so the value getters keep working for the
 		// dead.
 		float stateVal = _SavedData.StatesValues[0];
-		if (stateVal == 100f)
+		if (stateVal == KillingState.__MAX_VALUE)
 		{
 			DisableEntity();
 		}
 		_hungerState = new KillingState(stateVal, this, "Hunger");
 		
 		stateVal = _SavedData.StatesValues[1];
-		if (stateVal == 100f)
+		if (stateVal == KillingState.__MAX_VALUE)
 		{
 			DisableEntity();
 		}
 		_fatigueState = new KillingState(stateVal, this, "Fatigue");
 		
 		stateVal = _SavedData.StatesValues[2];
-		if (stateVal == 100f)
+		if (stateVal == KillingState.__MAX_VALUE)
 		{
 			DisableEntity();
 		}
 		_sicknessState = new KillingState(stateVal, this, "Sickness");
 		
 		stateVal = _SavedData.StatesValues[3];
-		if (stateVal == 100f)
+		if (stateVal == KillingState.__MAX_VALUE)
 		{
 			DisableEntity();
 		}
 		_injuryState = new KillingState(stateVal, this, "Injury");
 		
 		stateVal = _SavedData.StatesValues[4];
-		if (stateVal == 100f)
+		if (stateVal == KillingState.__MAX_VALUE)
 		{
 			DisableEntity();
 		}
@@ -2132,11 +2132,11 @@ public class CharacterEntity : LivingEntity
 		// punishment for leaving mission zone whereas fire camp is off
 		if (!TPSingleton<GameFlags>.Get().GetFlag("FireCamp").value) {
 
-			_HungerPostNightOffset += 10f;
-			_SicknessPostNightOffset += 5f;
-			_FatiguePostNightOffset += 20f;
-			_InjuryPostNightOffset += 10f;
-			_DepressionPostNightOffset += 20f;
+			_HungerPostNightOffset += DataLookup.__NIGHT_STATE_INCREASE_HUNGER_DUE_TO_NO_FIRE;
+			_SicknessPostNightOffset += DataLookup.__NIGHT_STATE_INCREASE_SICKNESS_DUE_TO_NO_FIRE;
+			_FatiguePostNightOffset += DataLookup.__NIGHT_STATE_INCREASE_FATIGUE_DUE_TO_NO_FIRE;
+			_InjuryPostNightOffset += DataLookup.__NIGHT_STATE_INCREASE_INJURY_DUE_TO_NO_FIRE;
+			_DepressionPostNightOffset += DataLookup.__NIGHT_STATE_INCREASE_DEPRESSION_DUE_TO_NO_FIRE;
 		}
 	}
 	
@@ -2164,14 +2164,14 @@ public class CharacterEntity : LivingEntity
 		get {
 			// One tenth of sickness, rounded. Sickness 47 adds 5 fatigue per night; sickness 0
 			// adds none. Mathf.Round rounds halves to even, so 45 gives 4.
-			return SicknessStateValue == 0? 0 : Mathf.Round(SicknessStateValue * 0.1f);
+			return SicknessStateValue == 0? 0 : Mathf.Round(SicknessStateValue * DataLookup.__NIGHT_STATE_INCREASE_FATIGUE_DUE_TO_SICKNESS_MULTIPLIER);
 		}
 	}
 	public float	_OvernightSicknessContaminationChance {
 		get {
 			// The same one-tenth value, read as a percent chance. Sickness 47 gives a 5% chance
 			// per healthy survivor each night.
-			return SicknessStateValue == 0? 0 : Mathf.Round(SicknessStateValue * 0.1f);
+			return SicknessStateValue == 0? 0 : Mathf.Round(SicknessStateValue * DataLookup.__NIGHT_STATE_SICKNESS_CONTAMINATION_CHANCES_MULTIPLIER);
 		}
 	}
 	public float	_OvernightSicknessContaminationValue {
@@ -2188,7 +2188,7 @@ public class CharacterEntity : LivingEntity
 			// Depression from time only starts after day 20. Each further day scales the range
 			// multiplier, and each bound is clamped between 0 and its own maximum. Example: day 25
 			// gives 5 × the multiplier range.
-			Vector2 val = (Mathf.Max(TPSingleton<DayManager>.Get()._DayNumber - 20, 0)) * DataLookup.__NIGHT_STATE_INCREASE_DEPRESSION_PER_DAY_PASSED_MULTIPLIER_RANGE;
+			Vector2 val = (Mathf.Max(TPSingleton<DayManager>.Get()._DayNumber - DataLookup.__NIGHT_STATE_INCREASE_DEPRESSION_PER_DAY_PASSED_STARTING_DAY, 0)) * DataLookup.__NIGHT_STATE_INCREASE_DEPRESSION_PER_DAY_PASSED_MULTIPLIER_RANGE;
 			return new Vector2(
 				Mathf.Clamp(val.x, 0f, DataLookup.__NIGHT_STATE_INCREASE_DEPRESSION_PER_DAY_PASSED_MAX_VALUES.x),
 				Mathf.Clamp(val.y,0f,  DataLookup.__NIGHT_STATE_INCREASE_DEPRESSION_PER_DAY_PASSED_MAX_VALUES.y)
@@ -2253,7 +2253,7 @@ public class CharacterEntity : LivingEntity
 	
 	public float		_InjuryIncreaseDueToPhysicalSkillUse {
 		get {
-			return InjuryStateValue == 0? 0 : Mathf.Round(1f);
+			return InjuryStateValue == 0? 0 : Mathf.Round(DataLookup.__STATE_INJURY_INCREASE_DUE_TO_PHYSICAL_SKILL_USE);
 		}
 	}
 	
@@ -2385,23 +2385,23 @@ public class CharacterEntity : LivingEntity
 		if (offset > 0f) {
 			
 			if (TPSingleton<Logic>.Get().GameMode == E_GameMode.Easy) {
-				offset *= 0.5f;
+				offset *= DataLookup.__GAMEMODE_EASY_STATE_INCREASE_MULTIPLIER;
 			}
 			
 			if (HasTrait ("Hunger_State_Up_Mult_Up")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_UP;
 			}
 			if (HasTrait ("Hunger_State_Up_Mult_Down")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_DOWN;
 			}
 		}
 		else if (offset < 0f) {
 			
 			if (HasTrait ("Hunger_State_Down_Mult_Up")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_UP;
 			}
 			if (HasTrait ("Hunger_State_Down_Mult_Down")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_DOWN;
 			}
 		}
 		
@@ -2426,23 +2426,23 @@ public class CharacterEntity : LivingEntity
 		if (offset > 0f) {
 			
 			if (TPSingleton<Logic>.Get().GameMode == E_GameMode.Easy) {
-				offset *= 0.5f;
+				offset *= DataLookup.__GAMEMODE_EASY_STATE_INCREASE_MULTIPLIER;
 			}
 			
 			if (HasTrait ("Fatigue_State_Up_Mult_Up")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_UP;
 			}
 			if (HasTrait ("Fatigue_State_Up_Mult_Down")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_DOWN;
 			}
 		}
 		else if (offset < 0f) {
 			
 			if (HasTrait ("Fatigue_State_Down_Mult_Up")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_UP;
 			}
 			if (HasTrait ("Fatigue_State_Down_Mult_Down")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_DOWN;
 			}
 		}
 	
@@ -2473,22 +2473,22 @@ public class CharacterEntity : LivingEntity
 		if (offset > 0f) {
 			
 			if (TPSingleton<Logic>.Get().GameMode == E_GameMode.Easy) {
-				offset *= 0.5f;
+				offset *= DataLookup.__GAMEMODE_EASY_STATE_INCREASE_MULTIPLIER;
 			}
 			
 			if (HasTrait ("Sickness_State_Up_Mult_Up")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_UP;
 			}
 			if (HasTrait ("Sickness_State_Up_Mult_Down")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_DOWN;
 			}
 		}
 		else if (offset < 0f) {
 			if (HasTrait ("Sickness_State_Down_Mult_Up")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_UP;
 			}
 			if (HasTrait ("Sickness_State_Down_Mult_Down")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_DOWN;
 			}
 		}
 		
@@ -2516,22 +2516,22 @@ public class CharacterEntity : LivingEntity
 		if (offset > 0f) {
 			
 			if (TPSingleton<Logic>.Get().GameMode == E_GameMode.Easy) {
-				offset *= 0.5f;
+				offset *= DataLookup.__GAMEMODE_EASY_STATE_INCREASE_MULTIPLIER;
 			}
 			
 			if (HasTrait ("Injury_State_Up_Mult_Up")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_UP;
 			}
 			if (HasTrait ("Injury_State_Up_Mult_Down")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_DOWN;
 			}
 		}
 		else if (offset < 0f) {
 			if (HasTrait ("Injury_State_Down_Mult_Up")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_UP;
 			}
 			if (HasTrait ("Injury_State_Down_Mult_Down")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_DOWN;
 			}
 		}
 		
@@ -2554,22 +2554,22 @@ public class CharacterEntity : LivingEntity
 		if (offset > 0f) {
 			
 			if (TPSingleton<Logic>.Get().GameMode == E_GameMode.Easy) {
-				offset *= 0.5f;
+				offset *= DataLookup.__GAMEMODE_EASY_STATE_INCREASE_MULTIPLIER;
 			}
 			
 			if (HasTrait ("Depression_State_Up_Mult_Up")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_UP;
 			}
 			if (HasTrait ("Depression_State_Up_Mult_Down")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_UP_MULT_DOWN;
 			}
 		}
 		else if (offset < 0f) {
 			if (HasTrait ("Depression_State_Down_Mult_Up")) {
-				offset *= 0.6f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_UP;
 			}
 			if (HasTrait ("Depression_State_Down_Mult_Down")) {
-				offset *= 1.5f;
+				offset *= DataLookup.__TRAITS_STATES_DOWN_MULT_DOWN;
 			}
 		}
 		
@@ -2721,20 +2721,20 @@ public class CharacterEntity : LivingEntity
 		if (id == "Hunger") {
 			// The modifiers are negative thirds of the state, except fatigue, which is a fifth.
 			// Hunger 60 gives −20 and fatigue 60 gives −12.
-			return Mathf.Round(-HungerStateValue * 0.33f);
+			return Mathf.Round(-HungerStateValue * DataLookup.__SKILL_STATE_MALUS_MODIFIER);
 
 		}
 		else if (id == "Fatigue") {
-			return Mathf.Round(-FatigueStateValue * 0.2f);
+			return Mathf.Round(-FatigueStateValue * DataLookup.__SKILL_FATIGUE_MALUS_MODIFIER);
 		}
 		else if (id == "Sickness") {
-			return Mathf.Round(-SicknessStateValue * 0.33f);
+			return Mathf.Round(-SicknessStateValue * DataLookup.__SKILL_STATE_MALUS_MODIFIER);
 		}
 		else if (id == "Injury") {
-			return Mathf.Round(-InjuryStateValue * 0.33f);
+			return Mathf.Round(-InjuryStateValue * DataLookup.__SKILL_STATE_MALUS_MODIFIER);
 		}
 		else if (id == "Depression") {
-			return Mathf.Round(-DepressionStateValue * 0.33f);
+			return Mathf.Round(-DepressionStateValue * DataLookup.__SKILL_STATE_MALUS_MODIFIER);
 		}
 		else {
 			TPDebug.LogError(string.Format("GetStateModifier() => id \"{0}\" not found! Aborting..", id), this);
@@ -2785,7 +2785,7 @@ public class CharacterEntity : LivingEntity
 			                                         	"[-]",
 			                                         	string.Empty
 			                                         	),
-			                       string.Format("({1}[b]x{2}[/b]{0})", "[-]", "[FF0000]", 1.5f)
+			                       string.Format("({1}[b]x{2}[/b]{0})", "[-]", "[FF0000]", DataLookup.__TRAITS_STATES_UP_MULT_UP)
 			                       );
 		}
 		traitId = id + "_State_Up_Mult_Down";
@@ -2797,7 +2797,7 @@ public class CharacterEntity : LivingEntity
 			                                         	"[-]",
 			                                         	string.Empty
 			                                         	),
-			                       string.Format("({1}[b]x{2}[/b]{0})", "[-]", "[00FF00]", 0.6f)
+			                       string.Format("({1}[b]x{2}[/b]{0})", "[-]", "[00FF00]", DataLookup.__TRAITS_STATES_UP_MULT_DOWN)
 			                       );
 		}
 		traitId = id + "_State_Down_Mult_Up";
@@ -2809,7 +2809,7 @@ public class CharacterEntity : LivingEntity
 			                                         	"[-]",
 			                                         	string.Empty
 			                                         	),
-			                       string.Format("({1}[b]x{2}[/b]{0})", "[-]", "[FF0000]", 0.6f)
+			                       string.Format("({1}[b]x{2}[/b]{0})", "[-]", "[FF0000]", DataLookup.__TRAITS_STATES_DOWN_MULT_UP)
 			                       );
 		}
 		traitId = id + "_State_Down_Mult_Down";
@@ -2821,7 +2821,7 @@ public class CharacterEntity : LivingEntity
 			                                         	"[-]",
 			                                         	string.Empty
 			                                         	),
-			                       string.Format("({1}[b]x{2}[/b]{0})", "[-]", "[00FF00]", 1.5f)
+			                       string.Format("({1}[b]x{2}[/b]{0})", "[-]", "[00FF00]", DataLookup.__TRAITS_STATES_DOWN_MULT_DOWN)
 			                       );
 		}
 
@@ -3190,18 +3190,18 @@ public class CharacterEntity : LivingEntity
 		// Opinions_On_Me_Up_Mult_Up becomes +20.
 		if (offset > 0f) {
 			if (targetChar.HasTrait("Opinions_On_Me_Up_Mult_Up")) {
-				offset *= 2f;
+				offset *= DataLookup.__TRAITS_OPINIONS_OF_OTHERS_UP_MULT_UP;
 			}
 			if (targetChar.HasTrait("Opinions_On_Me_Up_Mult_Down")) {
-				offset *= 0.5f;
+				offset *= DataLookup.__TRAITS_OPINIONS_OF_OTHERS_UP_MULT_DOWN;
 			}
 		}
 		else if (offset < 0f) {
 			if (targetChar.HasTrait("Opinions_On_Me_Down_Mult_Up")) {
-				offset *= 0.5f;
+				offset *= DataLookup.__TRAITS_OPINIONS_OF_OTHERS_DOWN_MULT_UP;
 			}
 			if (targetChar.HasTrait("Opinions_On_Me_Down_Mult_Down")) {
-				offset *= 2f;
+				offset *= DataLookup.__TRAITS_OPINIONS_OF_OTHERS_DOWN_MULT_DOWN;
 			}
 		}
 		
@@ -3209,14 +3209,14 @@ public class CharacterEntity : LivingEntity
 		opinion.AddToValue(offset);
 		
 		// achievements !
-		if (opinion.GetValue() == 100f && targetChar.GetOpinionValue(Name) == 100f) {
+		if (opinion.GetValue() == DataCharacterOpinion.__MAX_OPINION_VALUE && targetChar.GetOpinionValue(Name) == DataCharacterOpinion.__MAX_OPINION_VALUE) {
 			if (TPSingleton<GooglePlayAchievements>.Get(true)) {
-				TPSingleton<GooglePlayAchievements>.Get().OnCharactersRelationshipReachedValue(100f);
+				TPSingleton<GooglePlayAchievements>.Get().OnCharactersRelationshipReachedValue(DataCharacterOpinion.__MAX_OPINION_VALUE);
 			}
 		}
-		else if (opinion.GetValue() == -100f && targetChar.GetOpinionValue(Name) == -100f) {
+		else if (opinion.GetValue() == DataCharacterOpinion.__MIN_OPINION_VALUE && targetChar.GetOpinionValue(Name) == DataCharacterOpinion.__MIN_OPINION_VALUE) {
 			if (TPSingleton<GooglePlayAchievements>.Get(true)) {
-				TPSingleton<GooglePlayAchievements>.Get().OnCharactersRelationshipReachedValue(-100f);
+				TPSingleton<GooglePlayAchievements>.Get().OnCharactersRelationshipReachedValue(DataCharacterOpinion.__MIN_OPINION_VALUE);
 			}
 		}
 
@@ -3235,18 +3235,18 @@ public class CharacterEntity : LivingEntity
 	{
 		if (offset > 0f) {
 			if (HasTrait("Opinions_On_Me_Up_Mult_Up")) {
-				offset *= 2f;
+				offset *= DataLookup.__TRAITS_OPINIONS_OF_OTHERS_UP_MULT_UP;
 			}
 			if (HasTrait("Opinions_On_Me_Up_Mult_Down")) {
-				offset *= 0.5f;
+				offset *= DataLookup.__TRAITS_OPINIONS_OF_OTHERS_UP_MULT_DOWN;
 			}
 		}
 		else if (offset < 0f) {
 			if (HasTrait("Opinions_On_Me_Down_Mult_Up")) {
-				offset *= 0.5f;
+				offset *= DataLookup.__TRAITS_OPINIONS_OF_OTHERS_DOWN_MULT_UP;
 			}
 			if (HasTrait("Opinions_On_Me_Down_Mult_Down")) {
-				offset *= 2f;
+				offset *= DataLookup.__TRAITS_OPINIONS_OF_OTHERS_DOWN_MULT_DOWN;
 			}
 		}
 		

@@ -63,13 +63,13 @@ public class CharacterSkillGauge : TPBehavior
 		// The label grows with the base value across 0 to 100: with the default range, 50 gives a
 		// scale of 1.0 and 100 gives 1.5. Mathf.Lerp clamps, so values outside that span keep the
 		// end scales.
-		float valueLblScale = Mathf.Lerp(_valueLblScaleRange.x, _valueLblScaleRange.y, originalValue / 100);
+		float valueLblScale = Mathf.Lerp(_valueLblScaleRange.x, _valueLblScaleRange.y, originalValue / DataCharacterSkill.__MAX_VALUE);
 		SkillValueLbl.cachedTransform.localScale = new Vector3(valueLblScale, valueLblScale, valueLblScale);
 		
 		// The spend button is shown only while points remain and the base skill is under 100,
 		// which caps spending at 100.
 		if (DistributeSkillPointBtn != null)
-			DistributeSkillPointBtn.gameObject.SetActive(character._SkillPointsToDistribute > 0 && character.GetSkillOriginalValue(Skill.name) < 100);
+			DistributeSkillPointBtn.gameObject.SetActive(character._SkillPointsToDistribute > 0 && character.GetSkillOriginalValue(Skill.name) < DataCharacterSkill.__MAX_VALUE);
 	}
 	
 	

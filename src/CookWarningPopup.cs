@@ -44,7 +44,7 @@ public class CookWarningPopup : ScalingPopup
 			FireCampEntity fce = Logic.Get().CampRoom.GetCampEntity( "FireCampEntity" ) as FireCampEntity;
 			// Warns only when the fire flag is set, the fire entity exists and its intensity is 35
 			// or less; in every other case the action runs without the popup.
-			if( fce != null && fce.Intensity <= 35f )
+			if( fce != null && fce.Intensity <= DataLookup.__FIRE_INTENSITY_CRITICAL_THRESHOLD )
 			{
 				Display();
 				return;

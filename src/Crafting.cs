@@ -157,7 +157,7 @@ public class Crafting : TPSingleton<Crafting>
 		{
 			_SavedData				= new SavedData_Craft();
 			// Index 0 is skipped, so research starts at the second entry of _craftableItems.
-			_CurrentResearchIndex	= 1; // First index is the tier 1
+			_CurrentResearchIndex	= DataLookup.__CRAFTING_RESEARCH_START_INDEX; // First index is the tier 1
 			_CurrentResearchValue	= 0.0f;
 
 			CurrentlySelectedCraftableElementIndex = -1;

@@ -72,7 +72,7 @@ public class DataCharacterSkill {
     //! Returns the percentage modifier to use when handling an action, ranges between -1 (terrible) and +1 (amazing).
     public float GetActionModifier(CharacterEntity character) {
         // Maps the final value around 50 to a modifier: 100 gives 0.665, 0 gives -0.665.
-        return ((GetFinalValue(character) - 50f) * 0.01f) * 1.33f;
+        return ((GetFinalValue(character) - 50f) * 0.01f) * DataLookup.__ACTIONBONUS_SKILLS_FACTOR;
     }
 
     //! Returns the percentage modifier to use when handling an action and has to be displayed, times 100f. Ranges between -100% (terrible) and +100% (amazing).
@@ -143,7 +143,7 @@ public class DataCharacterSkill {
     }
 
     public int GainStandardXp(CharacterEntity character) {
-        return AddToXp(character, 7f);
+        return AddToXp(character, DataLookup.__SKILL_XP_STANDARD);
     }
 
     //! Returns the xp traits multiplier.
@@ -151,17 +151,17 @@ public class DataCharacterSkill {
         float result = 1f;
         // Skill and category traits stack: both up gives x4, one up and one down gives x1.
         if (character.HasTrait(Skill.name + "_Xp_Up")) {
-            result *= 2f;
+            result *= DataLookup.__TRAITS_SKILLS_XP_POSITIVE_MULTIPLIER;
         }
         if (character.HasTrait(Skill.name + "_Xp_Down")) {
-            result *= 0.5f;
+            result *= DataLookup.__TRAITS_SKILLS_XP_NEGATIVE_MULTIPLIER;
         }
 
         if (character.HasTrait(Skill._Category + "_Xp_Up")) {
-            result *= 2f;
+            result *= DataLookup.__TRAITS_SKILLS_XP_POSITIVE_MULTIPLIER;
         }
         if (character.HasTrait(Skill._Category + "_Xp_Down")) {
-            result *= 0.5f;
+            result *= DataLookup.__TRAITS_SKILLS_XP_NEGATIVE_MULTIPLIER;
         }
 
         return result;

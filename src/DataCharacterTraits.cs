@@ -61,7 +61,7 @@ public class DataCharacterTraits : ScriptableObject {
 		get {
 			// Discovery stops at 5 unlocked traits even if ids remain, or earlier when both
 			// remaining lists are empty.
-			return _NbTraits == 5 || (_remainingNegativeTraitsIds.Count == 0 && _remainingPositiveTraitsIds.Count == 0);
+			return _NbTraits == DataLookup.__TRAITS_MAX_AMOUNT || (_remainingNegativeTraitsIds.Count == 0 && _remainingPositiveTraitsIds.Count == 0);
 		}
 	}
 
@@ -75,7 +75,7 @@ public class DataCharacterTraits : ScriptableObject {
 		string traitId = null;
 		// Random.value is in [0,1], so about 80% of rolls pick a positive id; an empty negative
 		// list forces the positive branch, and an empty positive list the negative one.
-		if(UnityEngine.Random.value <= 0.8f && _remainingPositiveTraitsIds.Count > 0 || _remainingNegativeTraitsIds.Count == 0) {
+		if(UnityEngine.Random.value <= DataLookup.__TRAITS_CHANCES_TO_BE_POSITIVE && _remainingPositiveTraitsIds.Count > 0 || _remainingNegativeTraitsIds.Count == 0) {
 			if(_remainingPositiveTraitsIds.Count > 0) // some could only be negative!
 				traitId = _remainingPositiveTraitsIds[UnityEngine.Random.Range(0, _remainingPositiveTraitsIds.Count)];
 		}
@@ -154,9 +154,9 @@ public class DataCharacterTraits : ScriptableObject {
 
 		// Both modifiers stack: having both traits gives offset * 2 * 0.5, i.e. unchanged.
 		if(character.HasTrait("Traits_Xp_Up"))
-			offset *= 2f;
+			offset *= DataLookup.__TRAITS_TRAITS_XP_POSITIVE_MULTIPLIER;
 		if(character.HasTrait("Traits_Xp_Down"))
-			offset *= 0.5f;
+			offset *= DataLookup.__TRAITS_TRAITS_XP_NEGATIVE_MULTIPLIER;
 
 		// Clamping means overflow beyond the threshold is lost, and negative offsets can't push XP
 		// below 0.

@@ -342,7 +342,7 @@ public abstract class DataUsableItemEffect
 		}
 		// Averages the opinions and scales them to ±50%. For example, an average of 60 gives 60 ×
 		// 0.01 × 0.5 = 0.3.
-		_opinionMultiplier = (_opinionMultiplier / _nbOpinions) * 0.01f * 0.5f; //From -100 to 100 to -100% to 100% //From -100%,100%, to -50%, 50%
+		_opinionMultiplier = (_opinionMultiplier / _nbOpinions) * 0.01f * DataLookup.__ACTIONBONUS_OPINIONS_FACTOR; //From -100 to 100 to -100% to 100% //From -100%,100%, to -50%, 50%
 		
 		return _opinionMultiplier;
 	}
@@ -362,8 +362,7 @@ public abstract class DataUsableItemEffect
 		
 		//1, 1.7, 2, 2.3, etc.
 		//Participation is not linear per character!
-		float _nbParticipantBonusMult = (((float)characters.Count - 0.3f * (float)(characters.Count - 1)));
-		return _nbParticipantBonusMult;
+		return characters.Count - DataLookup.__ACTIONBONUS_NB_ACTORS_FACTOR * (characters.Count - 1);
 	}
 	
 	/// <summary>

@@ -116,7 +116,7 @@ public abstract class DataUsableItemEffectList
         get
         {
             if (AssociatedCampEntity == null || !AssociatedCampEntity.UsesConditionSystem) { return 1f; }
-            return AssociatedCampEntity.Condition * 0.01f *
+            return AssociatedCampEntity.Condition * DataLookup.__ACTIONBONUS_CAMPENTITY_CONDITION_FACTOR *
                 (DataLookup.__ACTIONBONUS_CAMPENTITY_CONDITION_MULT_BOUNDARIES.y -
                  DataLookup.__ACTIONBONUS_CAMPENTITY_CONDITION_MULT_BOUNDARIES.x) +
                 DataLookup.__ACTIONBONUS_CAMPENTITY_CONDITION_MULT_BOUNDARIES.x;
@@ -150,7 +150,7 @@ public abstract class DataUsableItemEffectList
         get
         {
             if (AssociatedCampEntity == null || !AssociatedCampEntity.UsesAttritionSystem) { return 1f; }
-            return AssociatedCampEntity.Attrition * 0.01f + 1f;
+            return AssociatedCampEntity.Attrition * DataLookup.__ACTIONBONUS_CAMPENTITY_ATTRITION_FACTOR + DataLookup.__ACTIONBONUS_CAMPENTITY_ATTRITION_FACTOR_BASE;
         }
     }
     public void UpdateEffectsAttritionMult(float forcedValue = -1)

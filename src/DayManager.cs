@@ -231,7 +231,7 @@ public class DayManager : TPSingleton<DayManager>
 	/// </summary>
 	public float _MonsterAttackDifficulty {
 		get {
-			return Mathf.Clamp(DataLookup.__MONSTERATTACK_STEALTHCHECK_DIFFICULTY_RANGE.x + _DayNumber * 0.5f, DataLookup.__MONSTERATTACK_STEALTHCHECK_DIFFICULTY_RANGE.x, DataLookup.__MONSTERATTACK_STEALTHCHECK_DIFFICULTY_RANGE.y);
+			return Mathf.Clamp(DataLookup.__MONSTERATTACK_STEALTHCHECK_DIFFICULTY_RANGE.x + _DayNumber * DataLookup.__MONSTERATTACK_STEALTHCHECK_DIFFICULTY_INCREASE, DataLookup.__MONSTERATTACK_STEALTHCHECK_DIFFICULTY_RANGE.x, DataLookup.__MONSTERATTACK_STEALTHCHECK_DIFFICULTY_RANGE.y);
 		}
 	}
 	/// <summary>
@@ -239,7 +239,7 @@ public class DayManager : TPSingleton<DayManager>
 	/// </summary>
 	public float _CampEntityConditionDecreasePerActor {
 		get {
-			return Mathf.Clamp(DataLookup.__CAMPENTITY_CONDITION_DECREASE_PER_USE_BOUNDARIES.x + _DayNumber * 0.05f, DataLookup.__CAMPENTITY_CONDITION_DECREASE_PER_USE_BOUNDARIES.x, DataLookup.__CAMPENTITY_CONDITION_DECREASE_PER_USE_BOUNDARIES.y);
+			return Mathf.Clamp(DataLookup.__CAMPENTITY_CONDITION_DECREASE_PER_USE_BOUNDARIES.x + _DayNumber * DataLookup.__CAMPENTITY_CONDITION_DECREASE_PER_USE_PER_DAY, DataLookup.__CAMPENTITY_CONDITION_DECREASE_PER_USE_BOUNDARIES.x, DataLookup.__CAMPENTITY_CONDITION_DECREASE_PER_USE_BOUNDARIES.y);
 		}
 	}   
 	#endregion
@@ -396,7 +396,7 @@ public class DayManager : TPSingleton<DayManager>
 		StartCoroutine(AdvanceTime(true));
 		StartCoroutine(TPSingleton<ParallaxScrollingCam>.Get().AutoScrollTo(fireCampEntity.transform.position.x, 0.0f, false, false));
 
-		if(TPSingleton<DemoManager>.Get(true) != null && _DayNumber >= 5) {
+		if(TPSingleton<DemoManager>.Get(true) != null && _DayNumber >= DemoManager.__END_OF_DEMO_DAY_NUMBER) {
 			TPSingleton<Logic>.Get().GameIsOver = true;
 			return;
 		}
@@ -557,7 +557,7 @@ public class DayManager : TPSingleton<DayManager>
 			if(TPSingleton<Logic>.Get().CampRoom.CampEntitiesExecutionOrder[i] != null && TPSingleton<Logic>.Get().CampRoom.CampEntitiesExecutionOrder[i].gameObject.activeInHierarchy && TPSingleton<Logic>.Get().CampRoom.CampEntitiesExecutionOrder[i].UsesConditionSystem) {
 				// Every active camp entity that uses the condition system loses 1 per night,
 				// whether it was used or not.
-				TPSingleton<Logic>.Get().CampRoom.CampEntitiesExecutionOrder[i].AddToCondition(-1f);
+				TPSingleton<Logic>.Get().CampRoom.CampEntitiesExecutionOrder[i].AddToCondition(-DataLookup.__CAMPENTITY_CONDITION_DECREASE_OVERNIGHT);
 			}
 		}
 	}

@@ -17,7 +17,7 @@ public class DayTimeAffectedContent : TPBehavior
     // Array containing values telling wether or not certain content
     // will be activated or not based on its index (0 = DayTime, 1 = PM, 2= AM)
     [SerializeField]
-    protected bool[] _isActiveForDaytime = new bool[4];
+    protected bool[] _isActiveForDaytime = new bool[DayManager.DAYTIME_DIVISION];
     #region Debug
     // METADATA
     // Date: 14/11/2015

@@ -84,7 +84,7 @@ public class FireCampEntity : CampEntity
 		// The change actually applied after clamping, which can be smaller than the sum of the
 		// rolls.
 		float curIntOffset = Intensity - prevInt;
-		TPSingleton<EffectsLog>.Get().AddEntry(Localization.Format("LOG_FireIntensity", (curIntOffset < 0) ? string.Empty : "+", curIntOffset, Intensity, (Intensity < 35) ? "[FF0000]" : "[9E393A]", "[9E393A]"));
+		TPSingleton<EffectsLog>.Get().AddEntry(Localization.Format("LOG_FireIntensity", (curIntOffset < 0) ? string.Empty : "+", curIntOffset, Intensity, (Intensity < DataLookup.__FIRE_INTENSITY_CRITICAL_THRESHOLD) ? "[FF0000]" : "[9E393A]", "[9E393A]"));
 		if (Intensity == 0)
 			TPSingleton<EffectsLog>.Get().AddEntry(string.Format("[b]{0}{2}{1}[/b]", "[FF0000]", "[9E393A]", Localization.Get("LOG_FireDied")));
 	}
@@ -95,7 +95,7 @@ public class FireCampEntity : CampEntity
 		Intensity += offset;
 		// The change actually applied after clamping.
 		offset = Intensity - prevInt;
-		TPSingleton<EffectsLog>.Get().AddEntry(Localization.Format("LOG_FireIntensity", (offset < 0) ? string.Empty : "+", offset, Intensity, (Intensity < 35) ? "[FF0000]" : "[9E393A]", "[9E393A]"));
+		TPSingleton<EffectsLog>.Get().AddEntry(Localization.Format("LOG_FireIntensity", (offset < 0) ? string.Empty : "+", offset, Intensity, (Intensity < DataLookup.__FIRE_INTENSITY_CRITICAL_THRESHOLD) ? "[FF0000]" : "[9E393A]", "[9E393A]"));
 		if (Intensity == 0)
 			TPSingleton<EffectsLog>.Get().AddEntry(string.Format("[b]{0}{2}{1}[/b]", "[FF0000]", "[9E393A]", Localization.Get("LOG_FireDied")));
 	}

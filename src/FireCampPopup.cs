@@ -65,9 +65,9 @@ public class FireCampPopup : ScalingPopup
         _intensityLbl.text = string.Format("{0}%", campIntensity);
 
         _convertionItemStock.RefreshContent();
-        // Conversion needs at least one wood and an intensity below 100; the intensity is not
-        // capped here, so one wood can push it past 100.
-        _convertionBtn.isEnabled = TPSingleton<Inventory>.Get(false).IsItemInInventory("Wood") && campIntensity < 100;
+        // Conversion needs at least one wood and an intensity below the maximum; the Intensity
+        // setter clamps the gain, so one wood never pushes it past the maximum.
+        _convertionBtn.isEnabled = TPSingleton<Inventory>.Get(false).IsItemInInventory("Wood") && campIntensity < FireCampEntity.__MAX_INTENSITY;
     }
 
     public override void OnPopupDisplay()

@@ -338,13 +338,13 @@ class GooglePlayAchievements : TPSingleton<GooglePlayAchievements>
 
     public void OnCharactersRelationshipReachedValue(float val)
     {
-        // Exact float equality is used, so only values of exactly 100 or -100 trigger these
-        // unlocks.
-        if (val == 100f)
+        // Exact float equality is used, so only values of exactly the opinion maximum (100) or
+        // minimum (-100) trigger these unlocks.
+        if (val == DataCharacterOpinion.__MAX_OPINION_VALUE)
         {
             this.UnlockAchievement("RelationshipMax");
         }
-        else if (val == -100f)
+        else if (val == DataCharacterOpinion.__MIN_OPINION_VALUE)
         {
             this.UnlockAchievement("RelationshipMin");
         }

@@ -228,9 +228,9 @@ public class LevelData : TPSingleton<LevelData>
 
     private void CreateRoomsDistribLookup()
     {
-        // 9 covers severity indices 0-8. The second dimension spans every E_RoomType value up to
-        // the highest.
-        _RoomsLookup = new List<Room>[9, (int)TPHelpers.HighestValueInEnum<E_RoomType>() + 1];
+        // DataLookup.__MAX_SEVERITY covers severity indices 0-8. The second dimension spans every
+        // E_RoomType value up to the highest.
+        _RoomsLookup = new List<Room>[DataLookup.__MAX_SEVERITY, (int)TPHelpers.HighestValueInEnum<E_RoomType>() + 1];
 
         Room    tmpRoom;
         int     sev, roomType;
@@ -294,7 +294,7 @@ public class LevelData : TPSingleton<LevelData>
             if(_extendedDebug.Logs == true)
                 TPDebug.Log("-- Distributing \"" + entry.Key + "\"", this);
 
-            for(int sev = 0, sevMax = 9;
+            for(int sev = 0, sevMax = DataLookup.__MAX_SEVERITY;
                     sev < sevMax;
                     ++sev)
             {
@@ -423,9 +423,9 @@ public class LevelData : TPSingleton<LevelData>
         // ----
         else
         {
-            // 9 is the highest single-digit severity, so rooms at 9 still match through the
+            // Starting at the highest severity, rooms at that severity still match through the
             // equality branch.
-            int lowestSeverity = 9;
+            int lowestSeverity = DataLookup.__MAX_SEVERITY;
 
             for (int i = 0; i < _Rooms.GetLength(0); i++)
             {

@@ -941,7 +941,7 @@ public class Logic : TPSingleton<Logic> {
     protected override void DebugInputs() {
         base.DebugInputs();
 
-        if( Input.GetKeyDown( KeyCode.F1 + 6 ) ) {
+        if( Input.GetKeyDown( KeyCode.F7 ) ) {
             TPDebug.ToggleOnscreenDisplay();
         }
         if( Input.GetKeyDown( KeyCode.F10 ) ) {

@@ -343,7 +343,7 @@ public class Room : TPBehavior
 		_generated = false;
 		
 		// Example: severity 12 becomes 9.
-		Severity = Mathf.Min(Severity, 9);																	// Limit severity to 9 (because 99 would impact our rooms prefab naming convention Room_{Type}_{Severity})
+		Severity = Mathf.Min(Severity, DataLookup.__MAX_SEVERITY);																	// Limit severity to 9 (because 99 would impact our rooms prefab naming convention Room_{Type}_{Severity})
 		
 		// First time opening this room (or first time entering the world)
 		if (TPSingleton<LevelData>.Get(false).LoadedDataRooms == null) {

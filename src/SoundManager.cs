@@ -205,7 +205,7 @@ public class SoundManager : TPSingleton<SoundManager>
             // PlayMusic(0) so a picker on that source plays its track 0. If index 2 is out of
             // range or null, SetMusic does nothing and PlayMusic acts on whatever source was
             // assigned in the inspector.
-            SetMusic(2);
+            SetMusic(Constants.__MUSIC_INDEX_NEW_GAME);
             PlayMusic(0);
         }
         // Otherwise, no music

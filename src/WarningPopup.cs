@@ -138,7 +138,7 @@ public class WarningPopup : ScalingPopup
 				FireCampEntity fireCamp = TPSingleton<Logic>.Get().CampRoom.GetCampEntity("FireCampEntity") as FireCampEntity;
 				// A fire intensity of 35 or less counts as weak; the check only runs once the
 				// "FireCamp" flag is set.
-				if (fireCamp != null && fireCamp.Intensity <= 35)
+				if (fireCamp != null && fireCamp.Intensity <= DataLookup.__FIRE_INTENSITY_CRITICAL_THRESHOLD)
 				{
 					actualFireIntensityText = string.Format("{0}\n\n", Localization.Get(_fireIntensityText));
 				}

@@ -85,10 +85,10 @@ public static partial class GameScene
 			source.clip = Resources.Load<AudioClip>("Musics/" + musics[i]);
 			source.loop = true;
 		}
-		sources[2].gameObject.AddComponent<BgMusicRotation>().MusicClips = System.Array.ConvertAll(__START_MUSICS, n => Resources.Load<AudioClip>("Musics/" + n));
+		sources[Constants.__MUSIC_INDEX_NEW_GAME].gameObject.AddComponent<BgMusicRotation>().MusicClips = System.Array.ConvertAll(__START_MUSICS, n => Resources.Load<AudioClip>("Musics/" + n));
 		SoundManager sound = Manager<SoundManager>(managers);
 		sound.MusicAudioSources = sources;
-		sound.MusicAudioSource = sources[0];
+		sound.MusicAudioSource = sources[Constants.__MUSIC_INDEX_DAY];
 		// Each sound effect plays its clip, named after the field.
 		foreach (string sfx in __SFX)
 		{
