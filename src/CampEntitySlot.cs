@@ -155,7 +155,7 @@ public class CampEntitySlot : TPBehavior
 		// pivot. For example, a pivot at y 0.25 with a height of 2 adds 1.5 units.
 		Vector3 topToViewport = Camera.main.WorldToViewportPoint(_spriteRenderer.transform.position + new Vector3(0.0f, _spriteRenderer.bounds.size.y * (1.0f - TPHelpers.GetSpritePivot(_spriteRenderer.sprite).y), 0.0f));
 		Vector2 r = nguiSpace ?
-		TPSingleton<Logic>.Get().ViewportToNGUISpace((Vector2)topToViewport) :
+		TPSingleton<Logic>.Get().ViewportToNGUISpace(topToViewport) :
 		(Vector2)topToViewport;
 		
 		// The offset is added after any NGUI conversion, so it is in NGUI units when nguiSpace is

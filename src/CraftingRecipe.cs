@@ -117,7 +117,7 @@ public class CraftingRecipe : TPBehavior
 
             // GetCraftingValueAsPercentage returns 0 to 100 and is scaled to 0 to 1 for the gauge.
             // For example, 40 becomes 0.4.
-            _completionValue = (float)TPSingleton<Crafting>.Get().GetCraftingValueAsPercentage(index) / 100f;
+            _completionValue = TPSingleton<Crafting>.Get().GetCraftingValueAsPercentage(index) / 100f;
             // A blueprint is done once the game flag named by its target id is set. Done takes
             // priority over ongoing.
             if (_CraftElem._Type == DataCraftableElem.E_DataCraftableElemType.BLUEPRINT && TPSingleton<GameFlags>.Get().GetFlag(_CraftElem._TargetId).value)
@@ -180,7 +180,7 @@ public class CraftingRecipe : TPBehavior
             {
                 DoneLbl.gameObject.SetActive(false);
 
-                _completionValue = (float)TPSingleton<Crafting>.Get().GetCraftingValueAsPercentage(index) / 100f;
+                _completionValue = TPSingleton<Crafting>.Get().GetCraftingValueAsPercentage(index) / 100f;
                 CompletionGauge.value = _completionValue;
 
                 activeButton = true;

@@ -56,9 +56,8 @@ public class DataUIE_GiveItem : DataUsableItemEffect
     /// </summary>
     public override Vector2 GetEstimatedResults(List<CharacterEntity> targets)
     {
-        Vector2 value = _valueRange * GetTotalBonusMultiplier(targets, false, false) *
+        return _valueRange * GetTotalBonusMultiplier(targets, false, false) *
             (_multiplyByTargetsCount ? targets.Count : 1);
-        return value;
     }
     #endregion
 }

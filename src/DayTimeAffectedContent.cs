@@ -82,9 +82,9 @@ public class DayTimeAffectedContent : TPBehavior
     #region EVENTS
     public void UpdateDayTimeAffectedContent()
     {
-        // The time of day is cast straight to an index, so every value it can take needs an entry
+        // The time of day is used straight as an index, so every value it can take needs an entry
         // in this array.
-        bool mustDisplayParticles = _isActiveForDaytime[(int)DayManager.Get()._TimeOfDay];
+        bool mustDisplayParticles = _isActiveForDaytime[DayManager.Get()._TimeOfDay];
 
         // If we there is a particle system we handle the emission
         // (the particle system has to be always activated).

@@ -115,7 +115,7 @@ public class DialogFacesStorage : TPSingleton<DialogFacesStorage>
 				overrideNeeded = true;
 			}
 				
-			face = ((GameObject)NGUITools.AddChild(parent.gameObject, Resources.Load("Prefabs/Interface/Dialogs/Faces/" + id) as GameObject)).GetComponent<DialogExpressionAnim>();
+			face = NGUITools.AddChild(parent.gameObject, Resources.Load("Prefabs/Interface/Dialogs/Faces/" + id) as GameObject).GetComponent<DialogExpressionAnim>();
 			face.name = id;
 
 			if(overrideNeeded) {

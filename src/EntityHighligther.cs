@@ -221,7 +221,7 @@ public class EntityHighligther : TPSingleton<EntityHighligther>
 			{
 				// Fallback when the label has no FollowEntity: placed once at the entity top and
 				// not tracked afterwards.
-				EntityNameLbl.transform.localPosition = (Vector3)entity.GetTop(true, true);
+				EntityNameLbl.transform.localPosition = entity.GetTop(true, true);
 			}
 			
 			CharacterEntity asCharacterEntity = entity as CharacterEntity;

@@ -396,8 +396,7 @@ public class EventPopup : ScalingPopup
             {
                 // Sprites are loaded from Resources under Textures/Events; a missing file leaves
                 // the sprite null and skips pixel-perfect sizing.
-                Sprite sprite = Resources.Load<Sprite>("Textures/Events/" + _dataEvent._OptionalEventSprite);
-                _entity2DSprt.sprite2D = sprite;
+                _entity2DSprt.sprite2D = Resources.Load<Sprite>("Textures/Events/" + _dataEvent._OptionalEventSprite);
                 if (_entity2DSprt.sprite2D != null)
                 {
                     _entity2DSprt.MakePixelPerfect();

@@ -516,12 +516,8 @@ public class LevelData : TPSingleton<LevelData>
 
     public void UnlockAllRooms()
     {
-        Room    room;
-
-        foreach(Room r in _Rooms)
+        foreach(Room room in _Rooms)
         {
-            room = r;
-
             if(room != null && room.RoomType != E_RoomType.Error && room.RoomType != E_RoomType.Unknown)
             {
                 if(room._IsExplored == false)

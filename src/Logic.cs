@@ -892,9 +892,7 @@ public class Logic : TPSingleton<Logic> {
 
     public void ToggleCharactersStatesCantChangeCheats() {
         // The new state is taken from the first character and applied to all of them.
-        bool temp = !( CharacterEntity.__Characters[0].Cheat_statesCantChange );
-
-        EnableCharactersStatesCantChangeCheats( temp );
+        EnableCharactersStatesCantChangeCheats( !( CharacterEntity.__Characters[0].Cheat_statesCantChange ) );
     }
 
     public void EnableAllHUD( bool enable ) {

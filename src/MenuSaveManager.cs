@@ -163,8 +163,7 @@ public class MenuSaveManager : TPSingleton<MenuSaveManager>
 		string questId = ES2.Load<string>(_savePrefix + "QuestId");
 		string timestamp = ES2.Load<string>(_savePrefix + "Timestamp");
 
-		SaveSlotData slotData = new SaveSlotData(days, survivors, questId, timestamp);
-		return slotData;
+		return new SaveSlotData(days, survivors, questId, timestamp);
 	}
 
 	public void Delete(int checkpointNumber = -1)

@@ -433,7 +433,7 @@ public class UseItemPopup : ScalingPopup
 		if (tempPrevChar != null && tempPrevChar != tempActor)
 		{
 			// Index 1 of GetActions is the character's use-item action, as FocusCharacter takes it.
-			bool tempRes = SetContent(tempPrevChar.GetActions()[1]);
+			SetContent(tempPrevChar.GetActions()[1]);
 		}
 	}
 	
@@ -443,7 +443,7 @@ public class UseItemPopup : ScalingPopup
 		CharacterEntity tempNextChar = CharacterEntity.GetNextLivingCharacter(tempActor);
 		if (tempNextChar != null && tempNextChar != tempActor)
 		{
-			bool tempRes = SetContent(tempNextChar.GetActions()[1]);
+			SetContent(tempNextChar.GetActions()[1]);
 		}
 	}
 	#endregion

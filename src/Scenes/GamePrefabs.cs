@@ -84,8 +84,7 @@ public static class GamePrefabs
 			if (!FaceIds.Contains(name + "_Neutral")) FaceIds.Add(name + "_Neutral");
 		foreach (string id in FaceIds)
 		{
-			string f = id;
-			Engine.RegisterPrefab(Constants.__PREFABPATH_DIALOGS_FACES + f, () => BuildFace(f));
+			Engine.RegisterPrefab(Constants.__PREFABPATH_DIALOGS_FACES + id, () => BuildFace(id));
 		}
 
 		for (int i = 0; i < CharacterNames.Length; i++)
